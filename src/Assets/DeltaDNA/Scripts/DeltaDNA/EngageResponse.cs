@@ -1,0 +1,4 @@
+namespace DeltaDNA
+{
+	public delegate void EngageResponse(string response, int statusCode, string error);
+}

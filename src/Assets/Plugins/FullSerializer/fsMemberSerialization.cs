@@ -1,0 +1,8 @@
+namespace FullSerializer
+{
+	public enum fsMemberSerialization {
+		OptIn,
+		OptOut,
+		Default
+	}
+}

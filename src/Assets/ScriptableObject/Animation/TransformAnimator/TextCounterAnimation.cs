@@ -1,0 +1,24 @@
+using UnityEngine;
+using TMPro;
+
+[System.Serializable]
+public class TextCounterAnimation : IAnimatable
+{
+    public TextMeshProUGUI textLabel;
+    public float fromValue;
+    public float toValue;
+    public string format;
+    public string preFix;
+    public string postFix;
+    public void OnValueUpdate(float value)
+    {
+        if (toValue == 0)
+        {
+            textLabel.text = preFix + toValue.ToString(format) + postFix;
+        }else
+        {
+            float animValue = Mathf.LerpUnclamped(fromValue, toValue, value);
+            textLabel.text = preFix + animValue.ToString(format) + postFix;
+        }
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ViewEntityReference : MonoBehaviour
+{
+    public Entity entity;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class PixelCloudRef : BasePickupRef 
+{
+    public Animator sparkleAnimation;
+    public ParticleSystem pickupParticles;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class ShieldPickupRefs : BasePickupRef 
+{
+    public ParticleSystem idleParticles;
+    public ParticleSystem deathParticles;
+}

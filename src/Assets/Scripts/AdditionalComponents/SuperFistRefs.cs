@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class SuperFistRefs : MonoBehaviour 
+{
+    void Start() 
+    {
+
+    }
+
+    void Update() 
+    {
+
+    }
+}

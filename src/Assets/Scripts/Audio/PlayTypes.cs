@@ -1,0 +1,12 @@
+namespace IXVELIX.Audio
+{
+	public enum PlayQueueType {
+		Sequence,
+		RandomSequence
+	}
+
+	public enum PlayType {
+		Loop,
+		RandomSequence
+	}
+}

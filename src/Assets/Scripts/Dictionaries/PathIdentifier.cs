@@ -1,0 +1,9 @@
+using Vectrosity;
+using UnityEngine;
+
+public class PathIdentifier : MonoBehaviour
+{
+    public PathLine pathData;
+    public VectorLine vectorLine;
+    public string ChunkName;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CurrencyComponent : IComponent
+{
+    public IXVELIX.Stats.Modifiable<float> Multiplier { get; set; }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class DifficultySpeedComponent : IComponent
+{
+    public AnimationCurve Speed;
+    public AnimationCurve SpeedMax;
+}

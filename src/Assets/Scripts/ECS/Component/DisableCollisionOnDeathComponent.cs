@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class DisableCollisionOnDeathComponent : IComponent
+{
+    public CollisionHook[] collisionHooks;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class DustyComponent : IComponent
+{
+    public DustyRefs refs;
+}

@@ -1,0 +1,4 @@
+public class ChaserComponent : IComponent
+{
+    public ChaserRefs references;
+}

@@ -1,0 +1,4 @@
+public class PatrolerComponent : IComponent
+{
+    public PatrollingRefs refs;
+}

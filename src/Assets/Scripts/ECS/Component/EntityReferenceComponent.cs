@@ -1,0 +1,4 @@
+public class EntityReferenceComponent : IComponent
+{
+    public Entity entity;
+}

@@ -1,0 +1,19 @@
+using System;
+using IXVELIX;
+
+namespace ItemEffects
+{
+    public class EETriggerSuperSpeed : EventEffectBase
+    {
+        public EETriggerSuperSpeed(Func<float, float> evaluatePower) : base(evaluatePower) {}
+        public override string GetDescription(float effectPower, bool available) {
+            return "Triggers " + (available ? "Super Speed" : "??").Color(new UnityEngine.Color(1f, 0.5f, 0f));
+        }
+        public override void Trigger(float effectPower)
+        {
+            DustyDo(e => {
+                e.Messager.PostMessage<MSGS.DUSTY_ENABLE_SUPER_SPEED>(msg => {});
+            });
+        }
+    }
+}

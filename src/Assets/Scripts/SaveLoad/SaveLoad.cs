@@ -1,0 +1,165 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Runtime.Serialization;
+using UnityEngine;
+
+[InitializeClass(-2)]
+public class SaveLoad
+{
+	public class RegisteredSerializableObject
+	{
+		public FieldInfo field;
+
+		public Dictionary<SaveLoadCallback, List<MethodInfo>> callbackDic = new Dictionary<SaveLoadCallback, List<MethodInfo>>();
+
+		public void OnSuccese()
+		{
+			InitiateCallbacks(SaveLoadCallback.Load);
+		}
+
+		public void OnFailed()
+		{
+			InitiateCallbacks(SaveLoadCallback.Failure);
+		}
+
+		public void InitiateCallbacks(SaveLoadCallback callbackType)
+		{
+			List<MethodInfo> value;
+			if (callbackDic.TryGetValue(callbackType, out value))
+			{
+				for (int i = 0; i < value.Count; i++)
+				{
+					value[i].Invoke(null, null);
+				}
+			}
+		}
+	}
+
+	public static Dictionary<string, RegisteredSerializableObject> registeredObjects = new Dictionary<string, RegisteredSerializableObject>();
+
+	[InitializeMethod]
+	public static void Initialize()
+	{
+		Assembly[] assemblies = AppDomain.CurrentDomain.GetAssemblies();
+		foreach (Assembly assembly in assemblies)
+		{
+			foreach (Type type in assembly.GetTypes())
+			{
+				object[] customAttributes = type.GetCustomAttributes(typeof(SaveLoadClass), inherit: true);
+				if (customAttributes.Length <= 0)
+				{
+					continue;
+				}
+				FieldInfo[] fields = type.GetFields();
+				foreach (FieldInfo member in fields)
+				{
+					HandleAttribute(member);
+				}
+				MethodInfo[] methods = type.GetMethods();
+				foreach (MethodInfo member2 in methods)
+				{
+					HandleAttribute(member2);
+				}
+			}
+		}
+		foreach (KeyValuePair<string, RegisteredSerializableObject> registeredObject in registeredObjects)
+		{
+			if (registeredObject.Value.field != null)
+			{
+				object value = LoadObject<object>(registeredObject.Key, registeredObject.Value.field.FieldType);
+				if (value != null)
+				{
+					registeredObject.Value.field.SetValue(null, value);
+					registeredObject.Value.OnSuccese();
+				}
+				else
+				{
+					registeredObject.Value.OnFailed();
+				}
+			}
+			else
+			{
+				Debug.LogError("No object field were found for " + registeredObject.Key + " to store its data");
+			}
+		}
+	}
+
+	private static void HandleAttribute(MemberInfo member)
+	{
+		object[] customAttributes = member.GetCustomAttributes(inherit: true);
+		for (int i = 0; i < customAttributes.Length; i++)
+		{
+			if (!(customAttributes[i] is SaveLoadAttribute))
+			{
+				continue;
+			}
+			SaveLoadAttribute saveLoadAttribute = (SaveLoadAttribute)customAttributes[i];
+			if (!registeredObjects.TryGetValue(saveLoadAttribute.path, out RegisteredSerializableObject value))
+			{
+				value = new RegisteredSerializableObject();
+				registeredObjects.Add(saveLoadAttribute.path, value);
+			}
+			if (member is FieldInfo)
+			{
+				value.field = (FieldInfo)member;
+			}
+			else if (member is MethodInfo)
+			{
+				SaveLoadMethod saveLoadMethod = (SaveLoadMethod)(object)saveLoadAttribute;
+				if (!value.callbackDic.TryGetValue(saveLoadMethod.callbackType, out List<MethodInfo> value2))
+				{
+					value2 = new List<MethodInfo>();
+					value.callbackDic.Add(saveLoadMethod.callbackType, value2);
+				}
+				MethodInfo item = (MethodInfo)member;
+				value2.Add(item);
+			}
+		}
+	}
+
+	public static List<Type> GetKnownTypes()
+	{
+		List<Type> list = new List<Type>();
+		list.Add(typeof(IEnumerable<string>));
+		return list;
+	}
+
+	public static T LoadObject<T>(string path, Type type, bool ifNullCreateNew = false)
+	{
+		path = Application.persistentDataPath + "/" + path;
+		if (File.Exists(path))
+		{
+			try
+			{
+				using (FileStream stream = File.Open(path, FileMode.Open))
+				{
+					DataContractSerializer dataContractSerializer = new DataContractSerializer(type);
+					return (T)dataContractSerializer.ReadObject(stream);
+				}
+			}
+			catch
+			{
+				return default(T);
+			}
+		}
+		if (ifNullCreateNew)
+		{
+			return (T)Activator.CreateInstance(typeof(T));
+		}
+		return default(T);
+	}
+
+	public static void SaveObject(string path, object data)
+	{
+		path = Application.persistentDataPath + "/" + path;
+		File.Delete(path);
+		using (FileStream stream = File.OpenWrite(path))
+		{
+			DataContractSerializer dataContractSerializer = new DataContractSerializer(data.GetType());
+			dataContractSerializer.WriteObject(stream, data);
+			Debug.Log("Saved to " + path);
+		}
+	}
+}

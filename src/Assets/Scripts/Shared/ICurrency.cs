@@ -1,0 +1,14 @@
+public enum CurrencyType {
+	Free,
+	Premium,
+	Real
+}
+public interface ICurrency
+{
+    string GetFormattedPrice();
+
+	CurrencyType CurrencyRewardType();
+
+	int GetQuantity();
+	CurrencyType GetCurrencyType();
+}

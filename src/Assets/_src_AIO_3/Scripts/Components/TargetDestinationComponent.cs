@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class TargetDestinationComponent : IComponent
+{
+
+	public Vector3 position;
+}

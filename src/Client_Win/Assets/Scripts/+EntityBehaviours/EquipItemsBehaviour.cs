@@ -1,0 +1,18 @@
+public class EquipItemsBehaviour : EntityBehaviour
+{
+	
+	protected override void OnEntityAttached ()
+	{
+	
+	}
+	
+	protected override void OnStopped ()
+	{
+		
+	}	
+	
+	protected override bool UseUpdate()
+	{
+		return false;		
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class SuperSpeedComponent : IComponent
+{
+    public SuperSpeedComponent()
+    {
+    }
+}

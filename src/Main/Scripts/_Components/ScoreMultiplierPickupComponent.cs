@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ScoreMultiplierPickupComponent : IComponent
+{
+	public ScoreMultiplierRefs refs;
+}

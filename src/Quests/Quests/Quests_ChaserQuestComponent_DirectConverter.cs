@@ -1,0 +1,34 @@
+namespace FullSerializer.Speedup {
+    public class Quests_ChaserQuestComponent_DirectConverter : fsDirectConverter<Quests.ChaserQuestComponent> {
+        protected override fsResult DoSerialize(Quests.ChaserQuestComponent model, System.Collections.Generic.Dictionary<string, fsData> serialized) {
+            var result = fsResult.Success;
+
+            result += this.SerializeMember(serialized, null, "CurrentValue", model.CurrentValue);
+            result += this.SerializeMember(serialized, null, "Condition", model.Condition);
+
+            return result;
+        }
+
+        protected override fsResult DoDeserialize(System.Collections.Generic.Dictionary<string, fsData> data, ref Quests.ChaserQuestComponent model) {
+            var result = fsResult.Success;
+		
+            {
+                System.Single t = model.CurrentValue;
+                result += this.DeserializeMember(data, null, "CurrentValue", out t);
+                model.CurrentValue = t;
+            }
+
+            {
+                System.Int32 t = model.Condition;
+                result += this.DeserializeMember(data, null, "Condition", out t);
+                model.Condition = t;
+            }
+
+            return result;
+        }
+
+        public override object CreateInstance(fsData data, System.Type storageType) {
+            return new Quests.ChaserQuestComponent();
+        }
+    }
+}

@@ -1,0 +1,177 @@
+using System;
+using IXVELIX;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using MSGS = IXVELIX.Messages.SUR.MSGS;
+using IXVELIX.Messages;
+
+public class GUIFreeRewardButton : MonoBehaviour, GUIInitialize
+{
+    [SerializeField]
+    TextMeshProUGUI timeLeftText;
+    [SerializeField]
+    Color colorFaded;
+    [SerializeField]
+    Color colorAvailable;
+
+    [SerializeField]
+    Image[] imageChests;
+
+    bool setChests = true;
+
+    TimeSpan rewardWaitTime = new TimeSpan(4, 0, 0);
+    bool[] isChestAvailable;
+
+    PlayerDataComponent player;
+    TimeSpan timeLeft;
+
+    private void Awake()
+    {
+        for (int i = 0; i < imageChests.Length; i++)
+        {
+            imageChests[i].sprite = EntityFactory.Reward.rewardVisuals[RewardTiers.Free4Hour].Mini;
+        }
+    }
+
+    private void Update()
+    {
+        if (player != null)
+        {
+            timeLeft = rewardWaitTime - (DateTime.Now - player.FreeRewardTimestamp);
+
+            if (timeLeft.Ticks >= 0)
+            {
+                timeLeftText.text = $"{timeLeft.Hours.ToString("0")}H {timeLeft.Minutes.ToString("0")}M {timeLeft.Seconds.ToString("0")}S";
+
+                CalculateChests();
+            }
+            else
+            {
+                timeLeftText.text = $"READY!";
+
+                CalculateChests();
+            }
+        }
+    }
+
+    public void Clicked()
+    {
+        MSGer.Post<MSGS.TUTORIAL_MSG_CLOSE>(msg => { });
+        MSGer.Post<MSGS.GUI_UNHIGHLIGHT>(msg => { });
+
+        int availableChests = CalculateChests();
+        Debug.Log($"Chests available: {availableChests}");
+
+        if (player != null && timeLeft.Ticks < 0)
+        {
+            timeLeft = rewardWaitTime;
+            player.FreeRewardTimestamp = DateTime.Now;
+
+            for (int i = 0; i < availableChests; i++)
+            {
+                Entity reward;
+                if (Singleton<Main>.Instance.PlayerData.tutorialGUI != -1)
+                {
+                    var item = EntityFactory.Items.CreateSpecific(new ItemEffect[] { ItemEffectSystem.itemEffects["ID1"], ItemEffectSystem.itemEffects["ID28"] });
+                    item.GetComponent<ItemDataComponent>().itemEffects.ForEach(x => x.EffectPower = EntityFactory.Items.effectTierMinimumEP[ItemEffectTier.Bit8]);
+
+                    reward = EntityFactory.Reward.New().AddSpecificItem(item, 1).AddRewardTier(RewardTiers.Free4Hour).Finish();
+                }
+                else
+                {
+                    reward = EntityFactory.Reward.CreateRewardFromTier(RewardTiers.Free4Hour);
+                }
+
+                MSGer.Post<MSGS.REWARD_GAINED>(msg => msg.reward = reward);
+                CalculateChests();
+            }
+
+            MSGer.Post<MSGS.GUI_OPEN_POPUP>(msg => msg.popupToOpen = PopupWindowType.RewardScreen);
+            MSGer.Post<MSGS.SETTINGS_PUSH_REFRESH>(msg => { });
+        }
+    }
+
+    void SetChestColour()
+    {
+        setChests = false;
+
+        for (int i = 0; i < imageChests.Length; i++)
+        {
+            if (isChestAvailable[i])
+                imageChests[i].color = colorAvailable;
+            else
+                imageChests[i].color = colorFaded;
+        }
+    }
+
+    private int CalculateChests()
+    {
+        var lastClickedTimestamp = player.FreeRewardTimestamp;
+
+        if (lastClickedTimestamp != DateTime.MinValue)
+        {
+            var totalAmount = DateTime.Now - lastClickedTimestamp;
+            int j = 0;
+
+            for (int i = totalAmount.Days; i > 0; i--)
+            {
+                j += 24;
+            }
+
+            for (int i = totalAmount.Hours; i > 0; i--)
+            {
+                j++;
+            }
+
+            int x = j / 4;
+
+            var actualX = Mathf.Clamp(x, 0, imageChests.Length);
+
+            int j2 = 0;
+
+            for (; j2 < actualX; j2++)
+            {
+                isChestAvailable[j2] = true;
+            }
+
+            for (; j2 < imageChests.Length; j2++)
+            {
+                isChestAvailable[j2] = false;
+            }
+
+            SetChestColour();
+            return actualX;
+        }
+        else
+        {
+            for (int i = 0; i < imageChests.Length; i++)
+            {
+                isChestAvailable[i] = true;
+            }
+
+            SetChestColour();
+            return 2;
+        }
+    }
+
+    public void Initialize()
+    {
+        Singleton<Main>.Instance.OnNewPlayer += OnPlayerInitialized;
+
+        if (Singleton<Main>.Instance.PlayerData != null)
+            OnPlayerInitialized(Singleton<Main>.Instance.PlayerData);
+
+    }
+
+    private void OnPlayerInitialized(PlayerDataComponent plr)
+    {
+        player = plr;
+
+        isChestAvailable = new bool[imageChests.Length];
+
+        CalculateChests();
+
+        SetChestColour();
+    }
+}

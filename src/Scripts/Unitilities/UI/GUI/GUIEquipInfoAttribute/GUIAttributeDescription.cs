@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+using TMPro;
+
+public class GUIAttributeDescription : MonoBehaviour
+{
+    public TextMeshProUGUI attributeName;
+    public TextMeshProUGUI attributeDescription;
+    public Image attributeIcon;
+}

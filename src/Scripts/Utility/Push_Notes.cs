@@ -1,0 +1,118 @@
+using IXVELIX;
+using IXVELIX.Messages;
+using System;
+using UnityEngine;
+using UTNotifications;
+[InitializeClass(-1)]
+public static class PushNotes
+{
+	private const string MSG_18_CHEST_AND_DAILY = "Hey, you haven't completed your daily quest. I even have a free chest for ya.";
+
+	private const string MSG_18_DAILY = "Hey, you haven't completed your daily quest.";
+
+	private const string MSG_18_CHEST = "There's a free chest waiting for ya.";
+
+	private const string PROFILE_CHEST_READY = "chest_ready";
+
+	private const string PROFILE_ITEM_UPGRADED = "item_upgraded";
+
+	private const string PROFILE_DAILY_QUEST = "daily_quest";
+
+	private static PlayerDataComponent playerData;
+
+	public static readonly int t18Notification = 2;
+
+	public static readonly int ItemUpgradedStart;
+
+	[InitializeMethod]
+	private static void Init()
+	{
+		Manager.Instance.Initialize(false, 0, false);
+		MSGer.AddListener<MSGS.SETTINGS_PUSH_NOTIFICATIONS_CHANGED>(PushSettingsChanged);
+		MSGer.AddListener(delegate(MSGS.SETTINGS_PUSH_REFRESH msg)
+		{
+			RefreshNotifications();
+		});
+		Singleton<Main>.Instance.OnNewPlayer += delegate(PlayerDataComponent plr)
+		{
+			playerData = plr;
+			RefreshNotifications();
+		};
+		playerData = Singleton<Main>.Instance.PlayerData;
+		if (playerData != null)
+		{
+			RefreshNotifications();
+		}
+	}
+
+	private static void DebugPushNote(MSG msg)
+	{
+		Manager.Instance.ScheduleNotification(DateTime.Now.AddSeconds(10.0), "ITEM UPGRADE COMPLETE!", "Item Upgrade", 500, null, "item_upgraded");
+		Manager.Instance.ScheduleNotification(DateTime.Now.AddSeconds(20.0), "Daily Quest", "Daily Quest", 501, null, "daily_quest");
+		Manager.Instance.ScheduleNotification(DateTime.Now.AddSeconds(30.0), "Free Chest", "Free Chest", 502, null, "chest_ready");
+	}
+
+	private static void PushSettingsChanged(MSG unused)
+	{
+		if (!RRCOMSettings.Instance.PushItemUpgrade)
+		{
+			Manager.Instance.CancelNotification(ItemUpgradedStart);
+		}
+		RefreshNotifications();
+	}
+
+	public static void RemoveItemNotification(int id)
+	{
+		Manager.Instance.CancelNotification(id);
+	}
+
+	public static void ScheduleItemNotification(DateTime completeTime, string upgradeDescription)
+	{
+		if (RRCOMSettings.Instance.PushItemUpgrade)
+		{
+			Manager.Instance.ScheduleNotification(completeTime, "ITEM UPGRADE COMPLETE!", upgradeDescription, ItemUpgradedStart, null, "item_upgraded");
+		}
+	}
+
+	public static void RefreshNotifications()
+	{
+		if (playerData == null)
+		{
+			return;
+		}
+		if (RRCOMSettings.Instance.PushChestReady || RRCOMSettings.Instance.PushDailyQuest)
+		{
+			DateTime t = DateTime.UtcNow.Date.AddHours(19.0);
+			if (DateTime.UtcNow > t)
+			{
+				t = t.AddDays(1.0);
+			}
+			string text = "Hey, you haven't completed your daily quest. I even have a free chest for ya.";
+			string profileTag = "daily_quest";
+			TimeSpan timeSpan = t - playerData.FreeRewardTimestamp;
+			int value = (int)(timeSpan.TotalHours / 4.0);
+			bool flag = RRCOMSettings.Instance.PushChestReady && value > 0;
+			bool flag2 = playerData.LastDailyRewardDateTime.Date != t.Date && RRCOMSettings.Instance.PushDailyQuest;
+			if (flag && !flag2)
+			{
+				text = "There's a free chest waiting for ya.";
+				profileTag = "chest_ready";
+			}
+			else if (flag2 && !flag)
+			{
+				text = "Hey, you haven't completed your daily quest.";
+				profileTag = "daily_quest";
+			}
+			else if (!flag2 && !flag)
+			{
+				t = t.AddDays(1.0);
+			}
+			Manager.Instance.CancelNotification(t18Notification);
+			Manager.Instance.ScheduleNotificationRepeating(t, (int)(TimeSpan.FromDays(1.0).TotalSeconds + 0.5), "Surfatron!", text, t18Notification, null, profileTag);
+		}
+		else
+		{
+			Manager.Instance.CancelNotification(t18Notification);
+		}
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class RotationComponent : IComponent
+{
+	public Transform view;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class DeathVisualComponent : IComponent
+{
+	public ParticleSystem deathParticles;
+	public SpriteRenderer[] renders;
+	public bool destroyEntityAfterParticles = true;
+}

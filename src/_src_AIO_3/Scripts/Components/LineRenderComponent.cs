@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class LineRenderComponent : IComponent
+{
+	public LineRenderer lineRender;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class LivingEnityComponent : IComponent
+{
+	public bool isDead = false;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class MatchTransformComponent : IComponent {
+
+	public Transform targetTransform;
+	public Transform toTargetTransform;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class NameComponent : IComponent
+{
+	public string name;
+}

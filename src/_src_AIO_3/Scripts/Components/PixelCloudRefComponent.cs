@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PixelCloudRefComponent : IComponent
+{
+	public PixelCloudRef pixelCloudRef;
+}

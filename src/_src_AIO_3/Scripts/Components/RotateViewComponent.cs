@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class RotateViewComponent : IComponent
+{
+	public Transform rotationTransform;
+	public bool rotateClockwise = false;
+}

@@ -1,0 +1,31 @@
+using UnityEngine;
+
+public class StroposcopeVisualComponent : IComponent
+{
+    public StroposcopeVisualComponent(float RunDuration, float PingpongDuration)
+    {
+        this.RunDuration = RunDuration;
+        PingPongDuration = PingpongDuration;
+    }
+
+    private float runDuration;
+
+    public float PingPongDuration
+    {
+        get { return pingpongDuration; } set { pingpongDuration = value; }
+    }
+
+    public float RunDuration
+    {
+        get { return runDuration; }
+        set
+        {
+            float clampedValue = Mathf.Max(value, 0f);
+            runDuration = clampedValue;
+        }
+    }
+    private float pingpongDuration;
+
+    public Color StartColor;
+    public Color EndColor;
+}

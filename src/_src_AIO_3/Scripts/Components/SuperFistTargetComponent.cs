@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class SuperFistTargetComponent : IComponent
+{
+	public Transform target;
+}

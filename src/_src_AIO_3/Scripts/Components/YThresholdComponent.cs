@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class YThresholdComponent : IComponent
+{
+	public float yThreshold;	
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class PathPointBuyComponent : IComponent
+{
+	public float EnemyPoints;
+	public float RewardPoints;
+}
