@@ -1,0 +1,226 @@
+// Stand-in for UnityEngine (Unity engine): the player loop (lifecycle messages in Unity's order, end-of-frame destroy) and its entry for the host and tests.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    // Messages found by name on the object's type (private or public, inherited), cached per type.
+    static class Messages
+    {
+        static readonly Dictionary<Type, Dictionary<string, MethodInfo>> s_Cache = new Dictionary<Type, Dictionary<string, MethodInfo>>();
+        const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+
+        public static MethodInfo Find(Type type, string name, int args)
+        {
+            Dictionary<string, MethodInfo> d;
+            if (!s_Cache.TryGetValue(type, out d)) s_Cache[type] = d = new Dictionary<string, MethodInfo>();
+            string key = name + "/" + args;
+            MethodInfo m;
+            if (!d.TryGetValue(key, out m))
+            {
+                for (Type t = type; t != null && m == null; t = t.BaseType)
+                    m = t.GetMethods(Flags).FirstOrDefault(x => x.Name == name && x.GetParameters().Length == args && !x.IsGenericMethod);
+                d[key] = m;
+            }
+            return m;
+        }
+
+        // Calls the message if the type has it; an exception is logged and swallowed, as Unity does.
+        public static bool Send(object target, string name, params object[] args)
+        {
+            MethodInfo m = Find(target.GetType(), name, args.Length);
+            if (m == null) return false;
+            try
+            {
+                object r = m.Invoke(target, args.Length == 0 ? null : args);
+                var e = r as System.Collections.IEnumerator;
+                var mb = target as MonoBehaviour;
+                if (e != null && mb != null) mb.StartCoroutine(e);
+            }
+            catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException ?? ex); }
+            return true;
+        }
+    }
+
+    public static class Engine
+    {
+        internal static readonly List<GameObject> s_Objects = new List<GameObject>();
+        internal static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
+        static readonly List<KeyValuePair<Object, double>> s_Doomed = new List<KeyValuePair<Object, double>>();
+        internal static int s_Limbo, s_Cloning;
+
+        internal static void Added(Component c, bool fillFields)
+        {
+            c.OnSceneEnter();
+            var mb = c as MonoBehaviour;
+            if (mb == null) return;
+            if (fillFields) Serialization.FillDefaults(mb);
+            s_Behaviours.Add(mb);
+            if (c.m_GameObject.activeInHierarchy) Wake(mb);
+        }
+
+        static void Wake(MonoBehaviour mb)
+        {
+            if (!mb.m_Awoken) { mb.m_Awoken = true; Messages.Send(mb, "Awake"); }
+            if (mb.m_Enabled && !mb.m_OnEnableCalled && mb.m_GameObject.activeInHierarchy && !mb.m_Destroyed) { mb.m_OnEnableCalled = true; Messages.Send(mb, "OnEnable"); }
+        }
+
+        static void Sleep(MonoBehaviour mb)
+        {
+            if (!mb.m_OnEnableCalled) return;
+            mb.m_OnEnableCalled = false;
+            Messages.Send(mb, "OnDisable");
+        }
+
+        internal static void EnabledChanged(Behaviour b)
+        {
+            var mb = b as MonoBehaviour;
+            if (mb == null || !b.m_GameObject.activeInHierarchy || b.m_GameObject.m_Limbo) return;
+            if (b.m_Enabled) Wake(mb); else Sleep(mb);
+        }
+
+        // Called after activeSelf or the parent of g changed; 'was' is g's activeInHierarchy before.
+        internal static void ActivityChanged(GameObject g, bool was)
+        {
+            if (g.m_Limbo || g.activeInHierarchy == was) return;
+            if (was) Deactivate(g); else Activate(g);
+        }
+
+        static void Activate(GameObject g)
+        {
+            foreach (Component c in g.m_Components.ToArray())
+            {
+                if (!g.activeInHierarchy) return;
+                var mb = c as MonoBehaviour;
+                if (mb != null && !mb.m_Destroyed) Wake(mb);
+            }
+            foreach (Transform ch in g.m_Transform.m_Children.ToArray())
+                if (ch.m_GameObject.activeInHierarchy) Activate(ch.m_GameObject);
+        }
+
+        static void Deactivate(GameObject g)
+        {
+            foreach (Component c in g.m_Components.ToArray())
+            {
+                var mb = c as MonoBehaviour;
+                if (mb == null) continue;
+                Sleep(mb);
+                Coroutines.StopAll(mb);
+            }
+            foreach (Transform ch in g.m_Transform.m_Children.ToArray())
+                if (ch.m_GameObject.m_ActiveSelf) Deactivate(ch.m_GameObject);
+        }
+
+        internal static void ScheduleDestroy(Object o, float t) { s_Doomed.Add(new KeyValuePair<Object, double>(o, Time.s_Time + t)); }
+
+        internal static void DestroyNow(Object o)
+        {
+            if (!o) return;
+            var g = o as GameObject;
+            var c = o as Component;
+            if (g != null)
+            {
+                if (g.activeInHierarchy) Deactivate(g);
+                Kill(g);
+                if (g.m_Transform.m_Parent != null) g.m_Transform.m_Parent.m_Children.Remove(g.m_Transform);
+                g.m_Transform.m_Parent = null;
+            }
+            else if (c != null)
+            {
+                if (c is Transform) { Debug.LogError("Destroying the transform component is not permitted."); return; }
+                var mb = c as MonoBehaviour;
+                if (mb != null) { Sleep(mb); if (mb.m_Awoken) Messages.Send(mb, "OnDestroy"); Remove(mb); }
+                c.m_GameObject.m_Components.Remove(c);
+                if (!c.m_GameObject.m_Limbo) c.OnSceneLeave();
+                c.m_Destroyed = true;
+            }
+            else o.m_Destroyed = true;
+        }
+
+        static void Kill(GameObject g)
+        {
+            foreach (Transform ch in g.m_Transform.m_Children.ToArray()) Kill(ch.m_GameObject);
+            foreach (Component c in g.m_Components.ToArray())
+            {
+                var mb = c as MonoBehaviour;
+                if (mb != null && mb.m_Awoken && !g.m_Limbo) Messages.Send(mb, "OnDestroy");
+                if (mb != null) Remove(mb);
+                if (!g.m_Limbo) c.OnSceneLeave();
+                c.m_Destroyed = true;
+            }
+            g.m_Destroyed = true;
+            s_Objects.Remove(g);
+        }
+
+        static void Remove(MonoBehaviour mb) { Coroutines.StopAll(mb); s_Behaviours.Remove(mb); }
+
+        // Brings a tree built in limbo (a clone) into the running scene.
+        internal static void Enter(GameObject g)
+        {
+            g.m_Limbo = false;
+            s_Objects.Add(g);
+            foreach (Component c in g.m_Components.ToArray())
+            {
+                c.OnSceneEnter();
+                var mb = c as MonoBehaviour;
+                if (mb != null) s_Behaviours.Add(mb);
+            }
+            foreach (Transform ch in g.m_Transform.m_Children) Enter(ch.m_GameObject);
+        }
+        internal static void Wake(GameObject g) { if (g.activeInHierarchy) Activate(g); }
+
+        static void Each(List<MonoBehaviour> list, Action<MonoBehaviour> f)
+        {
+            foreach (MonoBehaviour mb in list)
+                if (!mb.m_Destroyed && mb.m_Enabled && mb.m_GameObject.activeInHierarchy) f(mb);
+        }
+
+        /// One frame of the player: input edges, time, physics, Start, Update, coroutines, LateUpdate, end of frame, destroys.
+        public static void RunFrame(float deltaTime)
+        {
+            Input.NextFrame();
+            Time.Advance(deltaTime);
+            Physics2D.Step();
+            var list = s_Behaviours.ToList();
+            Each(list, mb => { if (!mb.m_Started) { mb.m_Started = true; Messages.Send(mb, "Start"); } });
+            Each(list, mb => { if (mb.m_Started) Messages.Send(mb, "Update"); });
+            Coroutines.Run(false);
+            Each(list, mb => { if (mb.m_Started) Messages.Send(mb, "LateUpdate"); });
+            Coroutines.Run(true);
+            Flush();
+        }
+
+        static void Flush()
+        {
+            for (int i = 0; i < s_Doomed.Count; i++)
+                if (s_Doomed[i].Value <= Time.s_Time) { Object o = s_Doomed[i].Key; s_Doomed.RemoveAt(i--); DestroyNow(o); }
+        }
+
+        public static void ApplicationPause(bool paused)
+        {
+            foreach (MonoBehaviour mb in s_Behaviours.ToList())
+                if (!mb.m_Destroyed && mb.m_GameObject.activeInHierarchy) Messages.Send(mb, "OnApplicationPause", paused);
+        }
+
+        public static void ApplicationQuit()
+        {
+            foreach (MonoBehaviour mb in s_Behaviours.ToList())
+                if (!mb.m_Destroyed && mb.m_GameObject.activeInHierarchy) Messages.Send(mb, "OnApplicationQuit");
+        }
+
+        /// Destroys every object and clears time, input, coroutines and registries, for a fresh scene in the same process.
+        public static void Reset()
+        {
+            foreach (GameObject g in s_Objects.ToArray()) if (g && g.m_Transform.m_Parent == null) DestroyNow(g);
+            s_Objects.Clear(); s_Behaviours.Clear(); s_Doomed.Clear(); s_Limbo = s_Cloning = 0;
+            Coroutines.Clear();
+            Time.Reset();
+            Input.Reset();
+            Physics2D.Reset();
+            Camera.Reset();
+            Resources.Reset();
+        }
+    }
+}
