@@ -58,7 +58,7 @@ namespace UnityEngine
         public virtual float progress { get { return isDone ? 1 : 0; } }
     }
 
-    static class Coroutines
+    static class EngineCoroutines
     {
         static readonly List<Coroutine> s_All = new List<Coroutine>();
 

@@ -7,7 +7,7 @@ using System.Reflection;
 namespace UnityEngine
 {
     // Messages found by name on the object's type (private or public, inherited), cached per type.
-    static class Messages
+    static class EngineMessages
     {
         static readonly Dictionary<Type, Dictionary<string, MethodInfo>> s_Cache = new Dictionary<Type, Dictionary<string, MethodInfo>>();
         const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
@@ -56,22 +56,22 @@ namespace UnityEngine
             c.OnSceneEnter();
             var mb = c as MonoBehaviour;
             if (mb == null) return;
-            if (fillFields) Serialization.FillDefaults(mb);
+            if (fillFields) EngineSerialization.FillDefaults(mb);
             s_Behaviours.Add(mb);
             if (c.m_GameObject.activeInHierarchy) Wake(mb);
         }
 
         static void Wake(MonoBehaviour mb)
         {
-            if (!mb.m_Awoken) { mb.m_Awoken = true; Messages.Send(mb, "Awake"); }
-            if (mb.m_Enabled && !mb.m_OnEnableCalled && mb.m_GameObject.activeInHierarchy && !mb.m_Destroyed) { mb.m_OnEnableCalled = true; Messages.Send(mb, "OnEnable"); }
+            if (!mb.m_Awoken) { mb.m_Awoken = true; EngineMessages.Send(mb, "Awake"); }
+            if (mb.m_Enabled && !mb.m_OnEnableCalled && mb.m_GameObject.activeInHierarchy && !mb.m_Destroyed) { mb.m_OnEnableCalled = true; EngineMessages.Send(mb, "OnEnable"); }
         }
 
         static void Sleep(MonoBehaviour mb)
         {
             if (!mb.m_OnEnableCalled) return;
             mb.m_OnEnableCalled = false;
-            Messages.Send(mb, "OnDisable");
+            EngineMessages.Send(mb, "OnDisable");
         }
 
         internal static void EnabledChanged(Behaviour b)
@@ -107,7 +107,7 @@ namespace UnityEngine
                 var mb = c as MonoBehaviour;
                 if (mb == null) continue;
                 Sleep(mb);
-                Coroutines.StopAll(mb);
+                EngineCoroutines.StopAll(mb);
             }
             foreach (Transform ch in g.m_Transform.m_Children.ToArray())
                 if (ch.m_GameObject.m_ActiveSelf) Deactivate(ch.m_GameObject);
@@ -131,7 +131,7 @@ namespace UnityEngine
             {
                 if (c is Transform) { Debug.LogError("Destroying the transform component is not permitted."); return; }
                 var mb = c as MonoBehaviour;
-                if (mb != null) { Sleep(mb); if (mb.m_Awoken) Messages.Send(mb, "OnDestroy"); Remove(mb); }
+                if (mb != null) { Sleep(mb); if (mb.m_Awoken) EngineMessages.Send(mb, "OnDestroy"); Remove(mb); }
                 c.m_GameObject.m_Components.Remove(c);
                 if (!c.m_GameObject.m_Limbo) c.OnSceneLeave();
                 c.m_Destroyed = true;
@@ -145,7 +145,7 @@ namespace UnityEngine
             foreach (Component c in g.m_Components.ToArray())
             {
                 var mb = c as MonoBehaviour;
-                if (mb != null && mb.m_Awoken && !g.m_Limbo) Messages.Send(mb, "OnDestroy");
+                if (mb != null && mb.m_Awoken && !g.m_Limbo) EngineMessages.Send(mb, "OnDestroy");
                 if (mb != null) Remove(mb);
                 if (!g.m_Limbo) c.OnSceneLeave();
                 c.m_Destroyed = true;
@@ -154,7 +154,7 @@ namespace UnityEngine
             s_Objects.Remove(g);
         }
 
-        static void Remove(MonoBehaviour mb) { Coroutines.StopAll(mb); s_Behaviours.Remove(mb); }
+        static void Remove(MonoBehaviour mb) { EngineCoroutines.StopAll(mb); s_Behaviours.Remove(mb); }
 
         // Brings a tree built in limbo (a clone) into the running scene.
         internal static void Enter(GameObject g)
@@ -184,11 +184,11 @@ namespace UnityEngine
             Time.Advance(deltaTime);
             Physics2D.Step();
             var list = s_Behaviours.ToList();
-            Each(list, mb => { if (!mb.m_Started) { mb.m_Started = true; Messages.Send(mb, "Start"); } });
-            Each(list, mb => { if (mb.m_Started) Messages.Send(mb, "Update"); });
-            Coroutines.Run(false);
-            Each(list, mb => { if (mb.m_Started) Messages.Send(mb, "LateUpdate"); });
-            Coroutines.Run(true);
+            Each(list, mb => { if (!mb.m_Started) { mb.m_Started = true; EngineMessages.Send(mb, "Start"); } });
+            Each(list, mb => { if (mb.m_Started) EngineMessages.Send(mb, "Update"); });
+            EngineCoroutines.Run(false);
+            Each(list, mb => { if (mb.m_Started) EngineMessages.Send(mb, "LateUpdate"); });
+            EngineCoroutines.Run(true);
             Flush();
         }
 
@@ -201,13 +201,13 @@ namespace UnityEngine
         public static void ApplicationPause(bool paused)
         {
             foreach (MonoBehaviour mb in s_Behaviours.ToList())
-                if (!mb.m_Destroyed && mb.m_GameObject.activeInHierarchy) Messages.Send(mb, "OnApplicationPause", paused);
+                if (!mb.m_Destroyed && mb.m_GameObject.activeInHierarchy) EngineMessages.Send(mb, "OnApplicationPause", paused);
         }
 
         public static void ApplicationQuit()
         {
             foreach (MonoBehaviour mb in s_Behaviours.ToList())
-                if (!mb.m_Destroyed && mb.m_GameObject.activeInHierarchy) Messages.Send(mb, "OnApplicationQuit");
+                if (!mb.m_Destroyed && mb.m_GameObject.activeInHierarchy) EngineMessages.Send(mb, "OnApplicationQuit");
         }
 
         /// Destroys every object and clears time, input, coroutines and registries, for a fresh scene in the same process.
@@ -215,7 +215,7 @@ namespace UnityEngine
         {
             foreach (GameObject g in s_Objects.ToArray()) if (g && g.m_Transform.m_Parent == null) DestroyNow(g);
             s_Objects.Clear(); s_Behaviours.Clear(); s_Doomed.Clear(); s_Limbo = s_Cloning = 0;
-            Coroutines.Clear();
+            EngineCoroutines.Clear();
             Time.Reset();
             Input.Reset();
             Physics2D.Reset();

@@ -31,11 +31,11 @@ namespace UnityEngine
         public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { DestroyImmediate(obj); }
         public static void DontDestroyOnLoad(Object target) { }
 
-        public static Object Instantiate(Object original) { return Cloner.Instantiate(original, null, false, null, Quaternion.identity); }
-        public static Object Instantiate(Object original, Transform parent) { return Cloner.Instantiate(original, parent, false, null, Quaternion.identity); }
-        public static Object Instantiate(Object original, Transform parent, bool worldPositionStays) { return Cloner.Instantiate(original, parent, worldPositionStays, null, Quaternion.identity); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Instantiate(original, null, true, position, rotation); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Cloner.Instantiate(original, parent, true, position, rotation); }
+        public static Object Instantiate(Object original) { return EngineCloner.Instantiate(original, null, false, null, Quaternion.identity); }
+        public static Object Instantiate(Object original, Transform parent) { return EngineCloner.Instantiate(original, parent, false, null, Quaternion.identity); }
+        public static Object Instantiate(Object original, Transform parent, bool worldPositionStays) { return EngineCloner.Instantiate(original, parent, worldPositionStays, null, Quaternion.identity); }
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return EngineCloner.Instantiate(original, null, true, position, rotation); }
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return EngineCloner.Instantiate(original, parent, true, position, rotation); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Instantiate((Object)original, parent, worldPositionStays); }
@@ -179,18 +179,25 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         internal bool m_Awoken, m_Started, m_OnEnableCalled;
-        public Coroutine StartCoroutine(IEnumerator routine) { return Coroutines.Start(this, routine); }
-        public Coroutine StartCoroutine(string methodName) { return StartCoroutine((IEnumerator)Messages.Find(GetType(), methodName, 0).Invoke(this, null)); }
-        public Coroutine StartCoroutine(string methodName, object value) { return StartCoroutine((IEnumerator)Messages.Find(GetType(), methodName, 1).Invoke(this, new[] { value })); }
-        public void StopCoroutine(Coroutine routine) { Coroutines.Stop(this, routine); }
-        public void StopCoroutine(IEnumerator routine) { Coroutines.Stop(this, routine); }
-        public void StopAllCoroutines() { Coroutines.StopAll(this); }
+        public Coroutine StartCoroutine(IEnumerator routine) { return EngineCoroutines.Start(this, routine); }
+        public Coroutine StartCoroutine(string methodName) { return StartCoroutine((IEnumerator)EngineMessages.Find(GetType(), methodName, 0).Invoke(this, null)); }
+        public Coroutine StartCoroutine(string methodName, object value) { return StartCoroutine((IEnumerator)EngineMessages.Find(GetType(), methodName, 1).Invoke(this, new[] { value })); }
+        public void StopCoroutine(Coroutine routine) { EngineCoroutines.Stop(this, routine); }
+        public void StopCoroutine(IEnumerator routine) { EngineCoroutines.Stop(this, routine); }
+        public void StopAllCoroutines() { EngineCoroutines.StopAll(this); }
         public static void print(object message) { Debug.Log(message); }
     }
 
     public class ScriptableObject : Object
     {
-        public static ScriptableObject CreateInstance(Type type) { var s = (ScriptableObject)Activator.CreateInstance(type, true); s.name = ""; Messages.Send(s, "Awake"); Messages.Send(s, "OnEnable"); return s; }
+        public static ScriptableObject CreateInstance(Type type)
+        {
+            var s = (ScriptableObject)Activator.CreateInstance(type, true);
+            EngineSerialization.FillDefaults(s);
+            EngineMessages.Send(s, "Awake");
+            EngineMessages.Send(s, "OnEnable");
+            return s;
+        }
         public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
     }
 

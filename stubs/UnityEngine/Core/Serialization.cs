@@ -7,7 +7,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    static class Serialization
+    static class EngineSerialization
     {
         const BindingFlags Declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         static readonly Dictionary<Type, FieldInfo[]> s_Serialized = new Dictionary<Type, FieldInfo[]>(), s_All = new Dictionary<Type, FieldInfo[]>();
@@ -69,15 +69,16 @@ namespace UnityEngine
 
         // Null serialized fields of a new game behaviour: arrays and lists become empty, plain serializable classes new,
         // and pure view types (renderers, texts, sprites...) get a blank placeholder, as a scene always holds them.
-        internal static void FillDefaults(Component owner)
+        internal static void FillDefaults(Object owner)
         {
             if (IsEngineType(owner.GetType())) return;
+            var comp = owner as Component;
             foreach (FieldInfo f in SerializedFields(owner.GetType()))
             {
                 if (f.GetValue(owner) != null) continue;
                 Type t = f.FieldType;
                 object v = null;
-                if (IsEngineType(t) && s_ViewTypes.Contains(t.Name)) v = Placeholder(owner, f.Name, t);
+                if (IsEngineType(t) && s_ViewTypes.Contains(t.Name)) { if (comp != null) v = Placeholder(comp, f.Name, t); }
                 else if (!typeof(Object).IsAssignableFrom(t)) v = NewPlain(t, 0);
                 if (v != null) f.SetValue(owner, v);
             }
@@ -139,7 +140,7 @@ namespace UnityEngine
         }
     }
 
-    static class Cloner
+    static class EngineCloner
     {
         internal static Object Instantiate(Object original, Transform parent, bool worldStays, Vector3? position, Quaternion rotation)
         {
@@ -148,7 +149,7 @@ namespace UnityEngine
             if (src == null)
             {
                 var o = (Object)Activator.CreateInstance(original.GetType(), true);
-                Serialization.CopyFields(original, o, null);
+                EngineSerialization.CopyFields(original, o, null);
                 o.name = original.name + "(Clone)";
                 return o;
             }
@@ -162,7 +163,7 @@ namespace UnityEngine
                 {
                     var b = p.Key as Behaviour;
                     if (b != null) ((Behaviour)p.Value).m_Enabled = b.m_Enabled;
-                    if (p.Key is Component && !(p.Key is Transform)) Serialization.CopyFields(p.Key, p.Value, map);
+                    if (p.Key is Component && !(p.Key is Transform)) EngineSerialization.CopyFields(p.Key, p.Value, map);
                 }
             }
             finally { Engine.s_Limbo--; }
