@@ -90,7 +90,13 @@ namespace UnityEngine
                 if (!more)
                 {
                     co.m_Stack.Pop();
-                    if (co.m_Stack.Count == 0) { Finish(co); return; }
+                    if (co.m_Stack.Count == 0)
+                    {
+                        // Whoever waits on this coroutine goes on at once, as in Unity.
+                        Finish(co);
+                        foreach (Coroutine w in s_All.ToArray()) if (w.m_Wait == co && !w.m_Done) Step(w);
+                        return;
+                    }
                     continue;
                 }
                 object y = e.Current;

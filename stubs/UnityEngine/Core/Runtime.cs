@@ -24,7 +24,6 @@ namespace UnityEngine
         public static void LogWarning(object message, Object context) { Write(LogType.Warning, message); }
         public static void LogError(object message) { Write(LogType.Error, message); }
         public static void LogError(object message, Object context) { Write(LogType.Error, message); }
-        public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args)); }
         public static void LogException(Exception exception)
         {
             Console.WriteLine("Exception: " + exception);
@@ -34,10 +33,8 @@ namespace UnityEngine
         public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed"); }
         public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message); }
         public static void Break() { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
     }
@@ -59,7 +56,6 @@ namespace UnityEngine
         public static float unscaledTime { get { return (float)s_Unscaled; } }
         // The player's real time is the frames' unscaled time, so that runs are reproducible.
         public static float realtimeSinceStartup { get { return (float)s_Unscaled; } }
-        public static float timeSinceLevelLoad { get { return (float)s_Time; } }
         public static int frameCount { get; private set; }
         public static float fixedDeltaTime { get; set; }
         public static float timeScale { get { return s_Scale; } set { if (value < 0) throw new ArgumentException("Time.timeScale can't be negative"); s_Scale = value; } }
@@ -116,12 +112,15 @@ namespace UnityEngine
     public static class PlayerPrefs
     {
         static Dictionary<string, string> s_Prefs;
+        static string s_File;
         static string FilePath { get { return Path.Combine(Application.persistentDataPath, "playerprefs.txt"); } }
+        // Read again whenever the persistent folder changes (another device in the same process).
         static Dictionary<string, string> Prefs
         {
             get
             {
-                if (s_Prefs != null) return s_Prefs;
+                if (s_Prefs != null && s_File == FilePath) return s_Prefs;
+                s_File = FilePath;
                 s_Prefs = new Dictionary<string, string>();
                 if (File.Exists(FilePath))
                     foreach (string line in File.ReadAllLines(FilePath))
@@ -143,8 +142,7 @@ namespace UnityEngine
         public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
         public static void DeleteKey(string key) { if (Prefs.Remove(key)) Save(); }
         public static void DeleteAll() { Prefs.Clear(); Save(); }
-        public static void Save() { File.WriteAllLines(FilePath, Prefs.Select(p => Uri.EscapeDataString(p.Key) + "\t" + Uri.EscapeDataString(p.Value))); }
-        internal static void Reset() { s_Prefs = null; }
+        public static void Save() { var all = Prefs; File.WriteAllLines(s_File, all.Select(p => Uri.EscapeDataString(p.Key) + "\t" + Uri.EscapeDataString(p.Value))); }
     }
 
     public static class SystemInfo
@@ -153,14 +151,12 @@ namespace UnityEngine
         public static DeviceType deviceType { get { return DeviceType.Handheld; } }
         public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
         public static int systemMemorySize { get { return (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes >> 20); } }
-        public static string deviceUniqueIdentifier { get { return Environment.MachineName; } }
     }
 
     public static class Screen
     {
         public static int width { get { return 1080; } }
         public static int height { get { return 1920; } }
-        public static float dpi { get { return 420; } }
     }
 
     public static class Random
@@ -171,6 +167,5 @@ namespace UnityEngine
         public static int Range(int min, int max) { return max <= min ? min : s_Rng.Next(min, max); }
         public static float Range(float min, float max) { return min + (float)s_Rng.NextDouble() * (max - min); }
         public static Vector2 insideUnitCircle { get { double a = s_Rng.NextDouble() * Math.PI * 2, r = Math.Sqrt(s_Rng.NextDouble()); return new Vector2((float)(Math.Cos(a) * r), (float)(Math.Sin(a) * r)); } }
-        public static Vector2 onUnitCircle { get { double a = s_Rng.NextDouble() * Math.PI * 2; return new Vector2((float)Math.Cos(a), (float)Math.Sin(a)); } }
     }
 }

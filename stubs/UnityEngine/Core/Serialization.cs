@@ -35,7 +35,7 @@ namespace UnityEngine
             if (s_Serialized.TryGetValue(type, out r)) return r;
             var l = new List<FieldInfo>();
             for (Type t = type; !IsBase(t); t = t.BaseType)
-                l.InsertRange(0, t.GetFields(Declared).Where(f => (f.IsPublic && !f.IsNotSerialized || f.IsDefined(typeof(SerializeField), false)) && !f.IsInitOnly && IsSerializable(f.FieldType)));
+                l.InsertRange(0, t.GetFields(Declared).Where(f => (f.IsPublic && !f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsDefined(typeof(SerializeField), false)) && !f.IsInitOnly && IsSerializable(f.FieldType)));
             return s_Serialized[type] = l.ToArray();
         }
 

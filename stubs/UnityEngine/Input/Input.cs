@@ -22,7 +22,6 @@ namespace UnityEngine
         public Vector2 deltaPosition { get; set; }
         public float deltaTime { get; set; }
         public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
     }
 
     public static class Input
@@ -37,8 +36,6 @@ namespace UnityEngine
         public static int touchCount { get { return s_Touches.Length; } }
         public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } }
         public static Touch GetTouch(int index) { return s_Touches[index]; }
-        public static bool anyKey { get { return s_Held.Count > 0; } }
-        public static bool anyKeyDown { get { return s_Down.Count > 0; } }
         public static bool GetKey(KeyCode key) { return s_Held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return s_Up.Contains(key); }
@@ -74,7 +71,6 @@ namespace UnityEngine
                 bool had = s_Touches.Any(x => x.fingerId == p.fingerId);
                 t.deltaPosition = had ? p.position - old.position : Vector2.zero;
                 t.deltaTime = Time.unscaledDeltaTime;
-                t.tapCount = 1;
                 now.Add(t);
             }
             s_Touches = now.ToArray();

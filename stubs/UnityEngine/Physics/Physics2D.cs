@@ -22,8 +22,7 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
-        public float angularVelocity, gravityScale = 1, mass = 1;
-        public bool isKinematic, simulated = true;
+        public bool isKinematic;
     }
 
     public class Collision2D
@@ -117,17 +116,6 @@ namespace UnityEngine
             foreach (Vector2 p in points) m_Core.Add(World(p));
             if (m_Core.Count == 0) m_Core.Add(World(Vector2.zero));
             m_Radius = edgeRadius;
-        }
-    }
-
-    public class PolygonCollider2D : Collider2D
-    {
-        public Vector2[] points = { new Vector2(-0.5f, -0.5f), new Vector2(-0.5f, 0.5f), new Vector2(0.5f, 0.5f), new Vector2(0.5f, -0.5f) };
-        internal override void BuildCore()
-        {
-            foreach (Vector2 p in points) m_Core.Add(World(p));
-            if (m_Core.Count == 0) m_Core.Add(World(Vector2.zero));
-            m_Closed = m_Core.Count > 2;
         }
     }
 
@@ -279,10 +267,6 @@ namespace UnityEngine
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
         {
             return CastAll(origin, 0, direction, distance, layerMask, minDepth, maxDepth).FirstOrDefault();
-        }
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
-        {
-            return CastAll(origin, 0, direction, distance, layerMask, minDepth, maxDepth);
         }
         public static int RaycastNonAlloc(Vector2 origin, Vector2 direction, RaycastHit2D[] results, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
         {
