@@ -39,12 +39,6 @@ namespace UnityEngine
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
     }
 
-    // Editor gizmos: nothing is drawn here.
-    public static class Gizmos
-    {
-        public static void DrawIcon(Vector3 center, string name) { }
-    }
-
     public static class Time
     {
         internal static double s_Time, s_Unscaled;
