@@ -150,8 +150,8 @@ namespace UnityEngine
                 if (!g.m_Limbo) c.OnSceneLeave();
                 c.m_Destroyed = true;
             }
-            g.m_Destroyed = true;
             s_Objects.Remove(g);
+            g.m_Destroyed = true;
         }
 
         static void Remove(MonoBehaviour mb) { EngineCoroutines.StopAll(mb); s_Behaviours.Remove(mb); }
@@ -177,14 +177,14 @@ namespace UnityEngine
                 if (!mb.m_Destroyed && mb.m_Enabled && mb.m_GameObject.activeInHierarchy) f(mb);
         }
 
-        /// One frame of the player: input edges, time, physics, Start, Update, coroutines, LateUpdate, end of frame, destroys.
+        /// One frame of the player: input edges, time, Start, physics, Update, coroutines, LateUpdate, end of frame, destroys.
         public static void RunFrame(float deltaTime)
         {
             Input.NextFrame();
             Time.Advance(deltaTime);
-            Physics2D.Step();
             var list = s_Behaviours.ToList();
             Each(list, mb => { if (!mb.m_Started) { mb.m_Started = true; EngineMessages.Send(mb, "Start"); } });
+            Physics2D.Step();
             Each(list, mb => { if (mb.m_Started) EngineMessages.Send(mb, "Update"); });
             EngineCoroutines.Run(false);
             Each(list, mb => { if (mb.m_Started) EngineMessages.Send(mb, "LateUpdate"); });
@@ -221,6 +221,7 @@ namespace UnityEngine
             Physics2D.Reset();
             Camera.Reset();
             Resources.Reset();
+            Application.ClearLogHandlers();
         }
     }
 }

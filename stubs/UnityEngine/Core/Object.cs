@@ -78,7 +78,9 @@ namespace UnityEngine
         public Transform transform { get { return m_Transform; } }
         public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return m_ActiveSelf; } }
-        public bool activeInHierarchy { get { return m_ActiveSelf && !m_Limbo && !m_Destroyed && (m_Transform.m_Parent == null || m_Transform.m_Parent.m_GameObject.activeInHierarchy); } }
+        public bool activeInHierarchy { get { return !m_Limbo && ActiveChain; } }
+        // Active along the parent chain; a prefab's objects count as in a scene of their own.
+        internal bool ActiveChain { get { return m_ActiveSelf && !m_Destroyed && (m_Transform.m_Parent == null || m_Transform.m_Parent.m_GameObject.ActiveChain); } }
         public bool CompareTag(string t) { return tag == t; }
         public void SetActive(bool value)
         {
@@ -113,7 +115,7 @@ namespace UnityEngine
 
         internal void Walk(bool includeInactive, Action<GameObject> f)
         {
-            if (!includeInactive && !activeInHierarchy) return;
+            if (!includeInactive && !ActiveChain) return;
             f(this);
             foreach (Transform ch in m_Transform.m_Children.ToArray()) ch.m_GameObject.Walk(includeInactive, f);
         }
@@ -134,7 +136,7 @@ namespace UnityEngine
         public Component GetComponentInParent(Type type)
         {
             for (Transform t = m_Transform; t != null; t = t.m_Parent)
-                if (t.m_GameObject.activeInHierarchy || t.m_GameObject.m_Limbo) { Component c = t.m_GameObject.GetComponent(type); if (c != null) return c; }
+                if (t.m_GameObject.ActiveChain) { Component c = t.m_GameObject.GetComponent(type); if (c != null) return c; }
             return null;
         }
         public T GetComponentInParent<T>() { object c = GetComponentInParent(typeof(T)); return c == null ? default(T) : (T)c; }

@@ -73,6 +73,7 @@ namespace UnityEngine
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
         public static event LogCallback logMessageReceived;
+        internal static void ClearLogHandlers() { logMessageReceived = null; }
         internal static void Raise(string condition, string stackTrace, LogType type)
         {
             LogCallback h = logMessageReceived;

@@ -320,16 +320,28 @@ namespace UnityEngine
                 foreach (Component c in rb.gameObject.m_Components.ToArray()) if (c is MonoBehaviour && !c.m_Destroyed) EngineMessages.Send(c, msg, arg);
         }
 
+        static readonly string[] s_Contact = { "OnTriggerEnter2D", "OnTriggerStay2D", "OnTriggerExit2D", "OnCollisionEnter2D", "OnCollisionStay2D", "OnCollisionExit2D" };
+        // Whether a script on the collider's object (or its rigidbody's) takes contact messages; pairs nobody hears are skipped.
+        static bool Listens(Collider2D c)
+        {
+            Rigidbody2D rb = c.attachedRigidbody;
+            foreach (GameObject g in new[] { c.gameObject, rb != null ? rb.gameObject : null })
+                if (g != null) foreach (Component m in g.m_Components) if (m is MonoBehaviour && s_Contact.Any(n => EngineMessages.Find(m.GetType(), n, 1) != null)) return true;
+            return false;
+        }
+
         // Once per frame: compares which live colliders overlap now with the last frame and raises Enter, Stay and Exit on both sides.
         internal static void Step()
         {
             var live = s_Colliders.Where(c => c.Live).ToList();
             foreach (Collider2D c in live) c.Build();
+            var ears = new HashSet<Collider2D>(live.Where(Listens));
             var now = new Dictionary<long, Collider2D[]>();
             for (int i = 0; i < live.Count; i++)
                 for (int j = i + 1; j < live.Count; j++)
                 {
                     Collider2D a = live[i], b = live[j];
+                    if (!ears.Contains(a) && !ears.Contains(b)) continue;
                     Rect x = a.m_Box, y = b.m_Box;
                     if (x.xMin > y.xMax || y.xMin > x.xMax || x.yMin > y.yMax || y.yMin > x.yMax || SameBody(a, b)) continue;
                     if (Geometry.Distance(a, b) > a.m_Radius + b.m_Radius) continue;
