@@ -124,7 +124,7 @@ namespace UnityEngine
             {
                 if (g.activeInHierarchy) Deactivate(g);
                 Kill(g);
-                if (g.m_Transform.m_Parent != null) g.m_Transform.m_Parent.m_Children.Remove(g.m_Transform);
+                if (g.m_Transform.m_Parent != null) g.m_Transform.m_Parent.m_Children.RemoveAll(t => (object)t == g.m_Transform);
                 g.m_Transform.m_Parent = null;
             }
             else if (c != null)

@@ -16,7 +16,7 @@ namespace UnityEngine
 
         internal static bool IsEngineType(Type t) { string n = t.Namespace ?? ""; return n.StartsWith("UnityEngine") || n.StartsWith("TMPro"); }
         static bool IsBase(Type t) { return t == null || t == typeof(object) || t == typeof(Object) || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour) || t == typeof(ScriptableObject); }
-        static bool IsPlainClass(Type t) { return t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t) && !(t.Namespace ?? "").StartsWith("System"); }
+        static bool IsPlainClass(Type t) { return t.IsClass && !t.IsAbstract && (t.IsDefined(typeof(SerializableAttribute), false) || t.Namespace == "UnityEngine.Events") && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t) && !(t.Namespace ?? "").StartsWith("System"); }
         static Type ListElement(Type t) { return t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null; }
 
         static bool IsSerializable(Type t, bool element = false)
@@ -50,7 +50,14 @@ namespace UnityEngine
 
         static FieldInfo[] CopiedFields(Type t) { return IsEngineType(t) ? AllFields(t) : SerializedFields(t); }
 
+        static readonly Dictionary<string, Type> s_Types = new Dictionary<string, Type>();
         internal static Type FindType(string name)
+        {
+            Type r;
+            if (!s_Types.TryGetValue(name, out r)) s_Types[name] = r = Search(name);
+            return r;
+        }
+        static Type Search(string name)
         {
             foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
             {
@@ -79,6 +86,7 @@ namespace UnityEngine
                 Type t = f.FieldType;
                 object v = null;
                 if (IsEngineType(t) && s_ViewTypes.Contains(t.Name)) { if (comp != null) v = Placeholder(comp, f.Name, t); }
+                else if (t == typeof(string)) v = "";
                 else if (!typeof(Object).IsAssignableFrom(t)) v = NewPlain(t, 0);
                 if (v != null) f.SetValue(owner, v);
             }
@@ -90,7 +98,7 @@ namespace UnityEngine
             if (ListElement(t) != null || depth > 6 || !IsPlainClass(t) || t.GetConstructor(Type.EmptyTypes) == null) return ListElement(t) != null ? Activator.CreateInstance(t) : null;
             object o = Activator.CreateInstance(t);
             foreach (FieldInfo f in SerializedFields(t))
-                if (f.GetValue(o) == null && !typeof(Object).IsAssignableFrom(f.FieldType)) f.SetValue(o, NewPlain(f.FieldType, depth + 1));
+                if (f.GetValue(o) == null && !typeof(Object).IsAssignableFrom(f.FieldType)) f.SetValue(o, f.FieldType == typeof(string) ? "" : NewPlain(f.FieldType, depth + 1));
             return o;
         }
 
@@ -151,6 +159,7 @@ namespace UnityEngine
                 var o = (Object)Activator.CreateInstance(original.GetType(), true);
                 EngineSerialization.CopyFields(original, o, null);
                 o.name = original.name + "(Clone)";
+                if (o is ScriptableObject) { EngineMessages.Send(o, "Awake"); EngineMessages.Send(o, "OnEnable"); }
                 return o;
             }
             var map = new Dictionary<Object, Object>();
