@@ -101,7 +101,7 @@ namespace UnityEngine
         public static bool runInBackground { get; set; }
         public static void OpenURL(string url) { Console.WriteLine("OpenURL: " + url); }
         public static void CaptureScreenshot(string filename) { }
-        public static void Quit() { Engine.ApplicationQuit(); Console.WriteLine("Application.Quit"); }
+        public static void Quit() { Engine.ApplicationQuit(); }
     }
 
     public static class PlayerPrefs
