@@ -18,10 +18,8 @@ namespace TMPro
 
         // Measured as glyphs half as wide as the font size, lines as high as it; rich-text tags take no room.
         string[] Lines { get { return string.IsNullOrEmpty(text) ? new string[0] : s_Tags.Replace(text, "").Split('\n'); } }
-        public float preferredWidth { get { float w = 0; foreach (string l in Lines) w = Math.Max(w, l.TrimEnd('\r').Length * fontSize * 0.5f); return w; } }
-        public float preferredHeight { get { return Lines.Length * fontSize; } }
-        public float renderedWidth { get { return preferredWidth; } }
-        public float renderedHeight { get { return preferredHeight; } }
+        public float renderedWidth { get { float w = 0; foreach (string l in Lines) w = Math.Max(w, l.TrimEnd('\r').Length * fontSize * 0.5f); return w; } }
+        public float renderedHeight { get { return Lines.Length * fontSize; } }
     }
 
     public class TextMeshProUGUI : TMP_Text { }
