@@ -31,6 +31,8 @@ namespace UnityEngine
         public static bool Send(object target, string name, params object[] args)
         {
             MethodInfo m = Find(target.GetType(), name, args.Length);
+            // As in Unity, a message may be declared without its parameter.
+            if (m == null && args.Length > 0 && (m = Find(target.GetType(), name, 0)) != null) args = new object[0];
             if (m == null) return false;
             try
             {
@@ -49,14 +51,14 @@ namespace UnityEngine
         internal static readonly List<GameObject> s_Objects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
         static readonly List<KeyValuePair<Object, double>> s_Doomed = new List<KeyValuePair<Object, double>>();
-        internal static int s_Limbo, s_Cloning;
+        internal static int s_Limbo;
 
-        internal static void Added(Component c, bool fillFields)
+        internal static void Added(Component c)
         {
             c.OnSceneEnter();
             var mb = c as MonoBehaviour;
             if (mb == null) return;
-            if (fillFields) EngineSerialization.FillDefaults(mb);
+            EngineSerialization.FillDefaults(mb);
             s_Behaviours.Add(mb);
             if (c.m_GameObject.activeInHierarchy) Wake(mb);
         }
@@ -214,7 +216,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (GameObject g in s_Objects.ToArray()) if (g && g.m_Transform.m_Parent == null) DestroyNow(g);
-            s_Objects.Clear(); s_Behaviours.Clear(); s_Doomed.Clear(); s_Limbo = s_Cloning = 0;
+            s_Objects.Clear(); s_Behaviours.Clear(); s_Doomed.Clear(); s_Limbo = 0;
             EngineCoroutines.Clear();
             Time.Reset();
             Input.Reset();

@@ -103,7 +103,7 @@ namespace UnityEngine
             var c = (Component)Activator.CreateInstance(type, true);
             c.m_GameObject = this;
             m_Components.Add(c);
-            if (!m_Limbo) Engine.Added(c, Engine.s_Cloning == 0);
+            if (!m_Limbo) Engine.Added(c);
             return c;
         }
 

@@ -59,12 +59,14 @@ namespace UnityEngine
         }
         static Type Search(string name)
         {
-            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            // The game's own assembly first.
+            Assembly[] all = new[] { typeof(Object).Assembly }.Concat(AppDomain.CurrentDomain.GetAssemblies()).Distinct().ToArray();
+            foreach (Assembly a in all)
             {
                 Type t = a.GetType(name, false);
                 if (t != null) return t;
             }
-            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            foreach (Assembly a in all)
             {
                 Type[] types;
                 try { types = a.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types.Where(x => x != null).ToArray(); }
@@ -137,7 +139,7 @@ namespace UnityEngine
                 return r;
             }
             if (depth > 8 || !IsPlainClass(t)) return v;
-            object n = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
+            object n = t.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(t) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
             foreach (FieldInfo f in AllFields(t)) f.SetValue(n, CloneValue(f.GetValue(v), map, depth + 1));
             return n;
         }

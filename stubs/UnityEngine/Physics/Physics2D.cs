@@ -326,7 +326,7 @@ namespace UnityEngine
         {
             Rigidbody2D rb = c.attachedRigidbody;
             foreach (GameObject g in new[] { c.gameObject, rb != null ? rb.gameObject : null })
-                if (g != null) foreach (Component m in g.m_Components) if (m is MonoBehaviour && s_Contact.Any(n => EngineMessages.Find(m.GetType(), n, 1) != null)) return true;
+                if (g != null) foreach (Component m in g.m_Components) if (m is MonoBehaviour && s_Contact.Any(n => EngineMessages.Find(m.GetType(), n, 1) != null || EngineMessages.Find(m.GetType(), n, 0) != null)) return true;
             return false;
         }
 
