@@ -8,6 +8,7 @@ using IXVELIX.Debugging;
 
 namespace IXVELIX.Twitch
 {
+	[InitializeClass]
 	public static class TwitchChat
 	{
 		public static float MessageUpdateDelay = 0.1f; 
@@ -16,8 +17,8 @@ namespace IXVELIX.Twitch
 		public static string nickName = string.Empty;
 		public static string channelName = string.Empty; 
 
-		private static string server = "irc.twitch.tv";
-		private static int port = 6667;
+		public static string server = "irc.twitch.tv";
+		public static int port = 6667;
 
 		static string buffer = string.Empty;
 		static bool stopThreads = false;
@@ -42,6 +43,7 @@ namespace IXVELIX.Twitch
 			}
 		}
 
+		[InitializeMethod]
 		public static void RegisterConsoleCommands()
 		{
 			DeveloperConsole.Instance.RegisterCommand("tw", new ConsoleCommand((x) =>{
