@@ -10,7 +10,6 @@ namespace UTNotifications
         public int id, intervalSeconds;
         public DateTime triggerDateTime;
         public string title, text, profile;
-        public IDictionary<string, string> userData;
     }
 
     public class Manager
@@ -30,7 +29,7 @@ namespace UTNotifications
 
         public void ScheduleNotificationRepeating(DateTime firstTriggerDateTime, int intervalSeconds, string title, string text, int id, IDictionary<string, string> userData = null, string notificationProfile = null)
         {
-            Scheduled[id] = new ScheduledNotification { id = id, intervalSeconds = intervalSeconds, triggerDateTime = firstTriggerDateTime, title = title, text = text, profile = notificationProfile, userData = userData };
+            Scheduled[id] = new ScheduledNotification { id = id, intervalSeconds = intervalSeconds, triggerDateTime = firstTriggerDateTime, title = title, text = text, profile = notificationProfile };
             Debug.Log("[Notification " + id + "] " + firstTriggerDateTime.ToString("s") + (intervalSeconds > 0 ? " every " + intervalSeconds + " s" : "") + " (" + notificationProfile + ") " + title + ": " + text);
         }
 

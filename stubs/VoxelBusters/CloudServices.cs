@@ -9,7 +9,7 @@ using UnityEngine;
 
 namespace VoxelBusters.NativePlugins
 {
-    public enum eCloudDataStoreValueChangeReason { SERVER, INITIAL_SYNC, QUOTA_VIOLATION, STORE_ACCOUNT }
+    public enum eCloudDataStoreValueChangeReason { SERVER, INITIAL_SYNC }
 
     // The shared file (CLOUD_DATA_PATH, else ./cloud) holds each key's value, the device that wrote it and a version;
     // each device keeps in its persistentDataPath the values it has seen and the keys it changed since it last synchronised.

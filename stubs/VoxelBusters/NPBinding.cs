@@ -61,8 +61,6 @@ namespace VoxelBusters.NativePlugins
 
         public double PercentageCompleted { get; internal set; }
 
-        public bool Completed { get { return PercentageCompleted >= 100; } }
-
         public override string ToString()
         {
             return GlobalIdentifier + ": " + PercentageCompleted + "%";
