@@ -1,7 +1,6 @@
 // Stand-in for the Facebook SDK for Unity (sign-in): a local user logs in with the permissions asked for; Graph calls are answered by BackendServer.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -33,7 +32,7 @@ namespace Facebook.Unity
         {
             // The local user of this device: a Facebook-like numeric id made from its persistentDataPath.
             ulong h = 14695981039346656037;
-            foreach (char c in Path.GetFullPath(Application.persistentDataPath)) h = (h ^ c) * 1099511628211;
+            foreach (char c in Application.persistentDataPath) h = (h ^ c) * 1099511628211;
             string userId = (100000000000000 + h % 900000000000000).ToString();
             var perms = permissions.ToList();
             DateTime expires;

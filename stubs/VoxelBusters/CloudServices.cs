@@ -38,7 +38,7 @@ namespace VoxelBusters.NativePlugins
         {
             get
             {
-                string d = Path.GetFullPath(Application.persistentDataPath);
+                string d = Application.persistentDataPath;
                 if (d != device)
                 {
                     device = d;
@@ -76,7 +76,6 @@ namespace VoxelBusters.NativePlugins
 
         void Save()
         {
-            Directory.CreateDirectory(device);
             File.WriteAllText(LocalFile, JsonConvert.SerializeObject(local));
         }
 
