@@ -5,7 +5,6 @@ using System.Text.RegularExpressions;
 using UnityEngine.UI;
 using System.IO;
 using System;
-using MSGS = IXVELIX.Messages.SUR.MSGS;
 using IXVELIX.Messages;
 
 public class GUIChooseSave : MonoBehaviour, GUIInitialize

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using MSGS = IXVELIX.Messages.SUR.MSGS;
 using IXVELIX.Messages;
 using IXVELIX.Extensions;
 

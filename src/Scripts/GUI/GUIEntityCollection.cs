@@ -4,7 +4,6 @@ using UnityEngine;
 
 using IXVELIX.ObjectPooling;
 
-using MSGS = IXVELIX.Messages.SUR.MSGS;
 using IXVELIX.Messages;
 
 

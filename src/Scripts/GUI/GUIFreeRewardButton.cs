@@ -3,7 +3,6 @@ using IXVELIX;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using MSGS = IXVELIX.Messages.SUR.MSGS;
 using IXVELIX.Messages;
 
 public class GUIFreeRewardButton : MonoBehaviour, GUIInitialize

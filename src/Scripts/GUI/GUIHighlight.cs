@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using IXVELIX;
-using MSGS = IXVELIX.Messages.SUR.MSGS;
 using IXVELIX.Messages;
 
 public class GUIHighlight : MonoBehaviour, GUIInitialize

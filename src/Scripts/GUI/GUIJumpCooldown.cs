@@ -5,7 +5,6 @@ using System.Linq;
 
 using IXVELIX.ObjectPooling;
 
-using MSGS = IXVELIX.Messages.SUR.MSGS;
 using IXVELIX.Messages;
 
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using IXVELIX.Messages;
 using SimpleJSON;
-using MSGS = MessageDefinitions;
 using EntityFactory.RRItems;
 
 [InitializeClass(-2)]

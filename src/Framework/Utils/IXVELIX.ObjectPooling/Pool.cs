@@ -148,7 +148,7 @@ namespace IXVELIX.ObjectPooling
                 if (difference > 0)
                 {
                     GameObject go = inactivePool.Pop();
-                    Object.Destroy(go);
+                    GameObject.Destroy(go);
                     difference--;
                 }
                 else if (difference < 0)

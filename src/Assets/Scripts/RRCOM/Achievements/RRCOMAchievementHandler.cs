@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using IXVELIX.Messages;
 
 [InitializeClass(-1)]
 public static class RRCOMAchievementHandler

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class BaseGUIWindow : MonoBehaviour, IInitialize
+public class BaseGUIWindow : WindowBase, IInitialize
 {
     public Animator windowAnimator = default;
 

@@ -3,6 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
 using System;
+using IXVELIX.Messages;
 
 public class GUIEarnFreeStuff : GUIWindow
 {
