@@ -113,7 +113,7 @@ public class AudioPlayer
     private IEnumerable PlayRoutine()
     {
         int currentClip = 0;
-        while (currentClip == 0 || (audio.Loop || ((audio.PlayMode != AudioConfig.PlayModes.Random) && ((audio.PlayMode != AudioConfig.PlayModes.NextClipSequential) && (currentClip < audio.Clips.Length)))))
+        while (currentClip == 0 || (audio.Loop || ((audio.PlayMode != AudioConfig.PlayModes.OneRandom) && ((audio.PlayMode != AudioConfig.PlayModes.NextClipSequential) && (currentClip < audio.Clips.Length)))))
         {
             float t = 0;
 
@@ -138,7 +138,7 @@ public class AudioPlayer
 
             source.pitch = Mathf.Max(MINIMUM_PITCH, pitch);
 
-            source.clip = (audio.PlayMode == AudioConfig.PlayModes.Random) ? audio.Clips.Random() : (audio.PlayMode == AudioConfig.PlayModes.NextClipSequential) ? audio.Clips[audio.IndexAt] : audio.Clips[currentClip];
+            source.clip = (audio.PlayMode == AudioConfig.PlayModes.OneRandom) ? audio.Clips.Random() : (audio.PlayMode == AudioConfig.PlayModes.NextClipSequential) ? audio.Clips[audio.IndexAt] : audio.Clips[currentClip];
 
             audio.IndexAt++;
 

@@ -52,7 +52,7 @@ namespace EntityFactory {
             ent.AddComponents(
                 new DustyComponent { refs = gObj },
                 scoreMultiplier,
-                new CurrencyComponent { Multiplier = IXVELIX.Stats.Modifiable<float>.Create(0) },
+                new CurrencyComponent { Multiplier = IXVELIX.Stats.Modifiable<float>.Create(0f) },
                 new SpeedComponent { Speed = 10, Acceleration = 200, Deccelation = 200, SpeedMax = 40, SpeedMin = 10, SpeedMaxResistance = 10,
                 speedMode = SpeedComponent.SpeedModes.Decelerating, SpeedLossOnHitRatio=0.5f,
                 AccelerationCurve = ReferenceGetter.GetReference<AnimationCurves>("AccelerationCurves", false).accelerationCurve,

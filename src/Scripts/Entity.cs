@@ -266,7 +266,7 @@ public class Entity : IEntity
         }
         return this;        
     }
-    public void AddComponent(IComponent component)
+    public void AddComponent<T>(T component) where T : IComponent
     {
         Type type = component.GetType();
         if (components.ContainsKey(type))

@@ -25,7 +25,8 @@ public enum JumpStages {
 }
 
 public enum PopupWindowType {
-	RewardScreen
+	RewardScreen,
+	None
 }
 
 public enum RRItemType {

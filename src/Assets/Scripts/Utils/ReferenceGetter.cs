@@ -8,7 +8,7 @@ public static class ReferenceGetter
     private static Dictionary<System.Type, Dictionary<string, Object[]>> referencesPools = new Dictionary<System.Type, Dictionary<string, Object[]>>();
     private static bool isAtlasLoaded = false;
 
-    public static T GetReference<T>(string pathName, bool createInstance) where T : UnityEngine.Object
+    public static T GetReference<T>(string pathName, bool createInstance = false) where T : UnityEngine.Object
     {
         LoadAtlas();
         var referencePool = GetOrCreatePool();
@@ -67,7 +67,7 @@ public static class ReferenceGetter
         return (Sprite)reference;
     }
 
-    public static T[] GetReferences<T>(string folderPath, bool createInstance) where T : UnityEngine.Object
+    public static T[] GetReferences<T>(string folderPath, bool createInstance = false) where T : UnityEngine.Object
     {
         LoadAtlas();
         Dictionary<string, Object[]> referencePool;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using EnemySquad.Difficulty;
-using EntityFactory.Player;
 using IXVELIX.Messages;
 using UnityEngine;
 

@@ -45,7 +45,7 @@ public class PickupItemBehaviour : EntityBehaviour {
             coinsGained += dustyCurrency.Multiplier.CurrentValue;
 
             if (entCurrency.Multiplier.CurrentValue > 1f) {
-                FloatyText fText = FactoryFloatyText.CreateCurrencyFloatyText((int)coinsGained, CurrencyType.Free, true, viewComponent.View.position);
+                var fText = FactoryFloatyText.CreateCurrencyFloatyText((int)coinsGained, CurrencyType.Free, true, viewComponent.View.position);
                 fText.SizeEnd(0.5f);
             }
 
@@ -62,7 +62,7 @@ public class PickupItemBehaviour : EntityBehaviour {
             float multGained = scoreMult.scoreMultiplier - currentMult;
 
             IXVELIX.Messages.MSGer.Post((MSGS.SCORE_MULTIPLIER_UPDATED msg) => { msg.newMultiplier = scoreMult.scoreMultiplier; });
-            FloatyText score = FloatyText.Create(string.Format("+{0}", GUI_MULTIPLIER_TEXT.MultiplierFormat(multGained)), viewComponent.View.position);
+            var score = FloatyText.Create(string.Format("+{0}", GUI_MULTIPLIER_TEXT.MultiplierFormat(multGained)), viewComponent.View.position);
             score.SizeStart(1f).SizeEnd(1f).ColorStart(Color.white);
         } else if (ent.HasComponent<SuperFistComponent>()) {
             AttachedEntity.Messager.PostMessage((MSGS.DUSTY_ENABLE_SUPER_FIST msg) => { });

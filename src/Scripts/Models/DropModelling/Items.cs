@@ -93,7 +93,7 @@ namespace EntityFactory
 
             ic.GameID = GameDatabase.GetGame(ic.NormalTotalEffectScore).Key;
 
-            cartridge.AddBehaviours(new EntityBehaviours.ItemBehaviour() { StartOnAdd = true });
+            cartridge.AddBehaviours(new ItemBehaviour() { StartOnAdd = true });
 
             cartridge.Messager.PostMessage<ITEM_REFRESH_LEVEL>(msg => { });
 
@@ -106,7 +106,7 @@ namespace EntityFactory
             Entity cartridge = new Entity("deserialized item");
 
             cartridge.AddComponent(ic);
-            cartridge.AddBehaviours(new EntityBehaviours.ItemBehaviour());
+            cartridge.AddBehaviours(new ItemBehaviour());
 
             cartridge.Messager.PostMessage<ITEM_REFRESH_LEVEL>(msg => { });
 

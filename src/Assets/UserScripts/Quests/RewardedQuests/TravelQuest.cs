@@ -35,6 +35,7 @@ namespace Quests
 		public override float ToValue => 	_ToValues[Condition];
 
 		public override string Format => "0";
+		public static class Conditions { public const int Walking = 0, Flying = 1; }
 	}
 
 	

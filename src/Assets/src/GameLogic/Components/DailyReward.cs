@@ -1,9 +1,5 @@
 using UnityEngine;
 using IXVELIX;
-public enum RewardTiers
-{
-	Study,
-}
 
 [InitializeClass(0)]
 public static class DailyReward

@@ -4,12 +4,12 @@ public static class CurrencyTypeHelper
 {
     private static Dictionary<CurrencyType, CurrencyObject> currencyInfo = new Dictionary<CurrencyType, CurrencyObject>
     {
-        { CurrencyType.Coins , new CurrencyObject()
+        { CurrencyType.Free , new CurrencyObject()
             {
                 id = TmproID.Coin,
             }
         },
-        { CurrencyType.Gems , new CurrencyObject()
+        { CurrencyType.Premium , new CurrencyObject()
             {
                 id = TmproID.Gem,
             }

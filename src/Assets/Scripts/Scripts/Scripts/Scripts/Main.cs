@@ -119,7 +119,7 @@ public class Main : Singleton<Main>
     void OnApplicationPause()
     {
         if (dusty != null && !dusty.Destroyed && (!dusty.GetComponent<LivingEnityComponent>().isDead) &&
-            dusty.GetComponent<EntityLocationComponent>().DustyLocation != EntityLocationComponent.DustyLocations.None)
+            dusty.GetComponent<EntityLocationComponent>().DustyLocation != EntityLocationComponent.Location.InPocket)
         {
             Pause.PAUSE();
             MSGer.Post<GUI_OPEN>(msg => msg.windowTypeToOpen = WindowType.CountDown);

@@ -40,7 +40,7 @@ public class InputAccelerateBehaviour : EntityBehaviour
 	
 	protected override void Update ()
 	{
-		if(SpeedComponent.speedMode != SpeedComponent.SpeedModes.Static)
+		if(SpeedComponent.speedMode != SpeedComponent.SpeedModes.Constant)
 		{
 			if (InputHandler.Accelerate)
 			{

@@ -45,7 +45,7 @@ public class InputJumpBehaviour : EntityBehaviour
 	
 	void OnAttached(MSG unused)
 	{
-		if(loc.DustyLocation != EntityLocationComponent.Location.Ground)
+		if(loc.DustyLocation != EntityLocationComponent.Location.InPocket)
 		{
 			loc.DustyLocation = EntityLocationComponent.Location.AttachedLine;
 		}
@@ -60,7 +60,7 @@ public class InputJumpBehaviour : EntityBehaviour
 	
 	void Jump(MSGS.INPUT_JUMP incmsg)
 	{
-		if(loc.DustyLocation == EntityLocationComponent.Location.Ground || Pause.PAUSED)
+		if(loc.DustyLocation == EntityLocationComponent.Location.InPocket || Pause.PAUSED)
 			return;
 		
 		var checkErrorString = CheckJumpAvailable();

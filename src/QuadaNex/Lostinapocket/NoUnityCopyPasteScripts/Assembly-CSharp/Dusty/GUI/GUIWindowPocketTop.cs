@@ -51,7 +51,7 @@ public class GUIWindowPocketTop : GUIWindow
 
     public void OnCurrencyClicked()
     {
-        OpenGUI((int) WindowType.Currency);
+        OpenGUI((int) WindowType.Shop);
     }
 
     public void OnAchievementsClicked()

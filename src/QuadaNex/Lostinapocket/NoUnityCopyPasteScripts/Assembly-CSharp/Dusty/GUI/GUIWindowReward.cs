@@ -196,7 +196,7 @@ public class GUIWindowReward : GUIPopup
         }
         else
             {
-            TouchHandler.Instance.UnSubscribe(TouchPatterns.LetGo, OnTap);
+            TouchHandler.Instance.UnSubscribe(TouchPatterns.OnTapDown, OnTap);
             OpenWindow(false);
             MSGer.Post<MSGS.GUI_REWARD_SCREEN_CLOSED>(msg =>
             {
