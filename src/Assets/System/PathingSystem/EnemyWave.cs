@@ -57,6 +57,23 @@ public class ChaserSpawnData : ChunkEnemy
 }
 
 [Serializable]
+public class SwingerSpawnData : ChunkEnemy
+{
+    public Vector3 position;
+    public float radius;
+    public bool rotateClockwise;
+    public float speed;
+
+    public override float Cost
+    {
+        get
+        {
+            return 2;
+        }
+    }
+}
+
+[Serializable]
 public class CloudSpawnData : ChunkPickup
 {
     public enum CoinValue { x1, x5, x10}
