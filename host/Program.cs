@@ -1,0 +1,123 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+namespace Surfatron.Host
+{
+    // Plays the Unity player's part: builds the scene, runs frames at 60 per second of game time
+    // and reads one command a line from standard input (see README).
+    public static class Program
+    {
+        const float FrameTime = 1f / 60f;
+
+        public static void Main(string[] args)
+        {
+            SceneBuilder.Build();
+            string line;
+            while ((line = Console.ReadLine()) != null)
+            {
+                line = line.Trim();
+                if (line.Length == 0 || line.StartsWith("#"))
+                    continue;
+                if (line == "quit")
+                    break;
+                try
+                {
+                    Run(line);
+                }
+                catch (Exception e)
+                {
+                    Console.WriteLine("! " + e.Message);
+                }
+            }
+            Engine.ApplicationQuit();
+        }
+
+        public static void Run(string line)
+        {
+            string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            switch (words[0])
+            {
+                case "frames":
+                    Frames(int.Parse(words[1]));
+                    break;
+                case "seconds":
+                    Frames((int)Math.Round(float.Parse(words[1], CultureInfo.InvariantCulture) / FrameTime));
+                    break;
+                case "touch":
+                    var phase = words[1] == "down" ? TouchPhase.Began : words[1] == "move" ? TouchPhase.Moved : TouchPhase.Ended;
+                    Input.SetTouch(0, phase, new Vector2(float.Parse(words[2], CultureInfo.InvariantCulture), float.Parse(words[3], CultureInfo.InvariantCulture)));
+                    break;
+                case "key":
+                    Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), words[2], true), words[1] == "down");
+                    break;
+                case "call":
+                    Call(words[1], words.Skip(2).ToArray());
+                    break;
+                case "text":
+                    PrintTexts();
+                    break;
+                case "console":
+                    Console.WriteLine(IXVELIX.Debugging.DeveloperConsole.Instance.Execute(line.Substring("console".Length).Trim()));
+                    break;
+                case "pause":
+                    Engine.ApplicationPause(true);
+                    break;
+                case "resume":
+                    Engine.ApplicationPause(false);
+                    break;
+                default:
+                    Console.WriteLine("! unknown command: " + words[0]);
+                    break;
+            }
+        }
+
+        public static void Frames(int count)
+        {
+            for (int i = 0; i < count; i++)
+                Engine.RunFrame(FrameTime);
+        }
+
+        // What a button wired in the scene does: a public method of the active component of that type.
+        public static object Call(string target, params string[] args)
+        {
+            int dot = target.LastIndexOf('.');
+            string typeName = target.Substring(0, dot), methodName = target.Substring(dot + 1);
+            Type type = typeof(Main).Assembly.GetTypes().FirstOrDefault(t => t.Name == typeName);
+            if (type == null)
+                throw new ArgumentException("no type " + typeName);
+            Component component = UnityEngine.Object.FindObjectsOfType(type).Cast<Component>()
+                .FirstOrDefault(c => c.gameObject.activeInHierarchy && (!(c is Behaviour) || ((Behaviour)c).enabled));
+            if (component == null)
+                throw new ArgumentException("no active " + typeName);
+            MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance)
+                .First(m => m.Name == methodName && m.GetParameters().Length == args.Length);
+            object[] values = method.GetParameters().Select((p, i) => Parse(args[i], p.ParameterType)).ToArray();
+            return method.Invoke(component, values);
+        }
+
+        static object Parse(string text, Type type)
+        {
+            if (type.IsEnum)
+                return Enum.Parse(type, text, true);
+            return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+        }
+
+        static void PrintTexts()
+        {
+            foreach (Component text in UnityEngine.Object.FindObjectsOfType<Component>())
+            {
+                string value = text is TMPro.TMP_Text ? ((TMPro.TMP_Text)text).text : text is UnityEngine.UI.Text ? ((UnityEngine.UI.Text)text).text : null;
+                if (!string.IsNullOrEmpty(value) && text.gameObject.activeInHierarchy && ((Behaviour)text).enabled)
+                    Console.WriteLine(Path(text.transform) + ": " + value);
+            }
+        }
+
+        static string Path(Transform t)
+        {
+            return t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
+        }
+    }
+}
