@@ -181,8 +181,6 @@ namespace UnityEngine
     {
         internal bool m_Awoken, m_Started, m_OnEnableCalled;
         public Coroutine StartCoroutine(IEnumerator routine) { return EngineCoroutines.Start(this, routine); }
-        public Coroutine StartCoroutine(string methodName) { return StartCoroutine((IEnumerator)EngineMessages.Find(GetType(), methodName, 0).Invoke(this, null)); }
-        public Coroutine StartCoroutine(string methodName, object value) { return StartCoroutine((IEnumerator)EngineMessages.Find(GetType(), methodName, 1).Invoke(this, new[] { value })); }
         public void StopCoroutine(Coroutine routine) { EngineCoroutines.Stop(this, routine); }
         public void StopCoroutine(IEnumerator routine) { EngineCoroutines.Stop(this, routine); }
         public void StopAllCoroutines() { EngineCoroutines.StopAll(this); }

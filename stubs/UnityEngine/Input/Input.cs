@@ -31,6 +31,8 @@ namespace UnityEngine
         static readonly List<Touch> s_Pending = new List<Touch>();
         static Touch[] s_Touches = new Touch[0];
         static Vector3 s_SetMouse;
+        static string s_Typed = "";
+        public static string inputString { get; private set; } = "";
         public static Vector3 mousePosition { get; private set; }
         public static bool multiTouchEnabled { get; set; }
         public static int touchCount { get { return s_Touches.Length; } }
@@ -45,6 +47,8 @@ namespace UnityEngine
 
         /// Host: a key (or KeyCode.Mouse0..2) is down or up from the next frame on.
         public static void SetKey(KeyCode key, bool down) { if (down) s_Set.Add(key); else s_Set.Remove(key); }
+        /// Host: text typed during the next frame.
+        public static void Type(string text) { s_Typed += text; }
         /// Host: the mouse is at this screen pixel from the next frame on.
         public static void SetMouse(Vector2 position) { s_SetMouse = position; }
         /// Host: a finger's phase and screen position for the next frame; it also drives mouse button 0, as Unity's touch simulation does.
@@ -63,6 +67,7 @@ namespace UnityEngine
             foreach (KeyCode k in s_Held) if (!s_Set.Contains(k)) s_Up.Add(k);
             s_Held.Clear(); s_Held.UnionWith(s_Set);
             mousePosition = s_SetMouse;
+            inputString = s_Typed; s_Typed = "";
             var now = new List<Touch>();
             foreach (Touch p in s_Pending)
             {
@@ -82,7 +87,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             s_Set.Clear(); s_Held.Clear(); s_Down.Clear(); s_Up.Clear(); s_Pending.Clear();
-            s_Touches = new Touch[0]; s_SetMouse = mousePosition = Vector3.zero;
+            s_Touches = new Touch[0]; s_SetMouse = mousePosition = Vector3.zero; inputString = s_Typed = "";
         }
     }
 }
