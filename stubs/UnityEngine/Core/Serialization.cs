@@ -78,13 +78,13 @@ namespace UnityEngine
 
         // Null serialized fields of a new game behaviour: arrays and lists become empty, plain serializable classes new,
         // and pure view types (renderers, texts, sprites...) get a blank placeholder, as a scene always holds them.
-        internal static void FillDefaults(Object owner)
+        internal static void FillDefaults(Object owner, Newtonsoft.Json.Linq.JObject given = null)
         {
             if (IsEngineType(owner.GetType())) return;
             var comp = owner as Component;
             foreach (FieldInfo f in SerializedFields(owner.GetType()))
             {
-                if (f.GetValue(owner) != null) continue;
+                if (f.GetValue(owner) != null || given != null && given[f.Name] != null) continue;
                 Type t = f.FieldType;
                 object v = null;
                 if (IsEngineType(t) && s_ViewTypes.Contains(t.Name)) { if (comp != null) v = Placeholder(comp, f.Name, t); }

@@ -133,8 +133,9 @@ namespace UnityEngine
         {
             var so = (ScriptableObject)Activator.CreateInstance(ComponentType((string)j["type"]), true);
             so.name = name;
-            if (j["fields"] is JObject) Fill(so, (JObject)j["fields"], null);
-            EngineSerialization.FillDefaults(so);
+            var fields = j["fields"] as JObject;
+            if (fields != null) Fill(so, fields, null);
+            EngineSerialization.FillDefaults(so, fields);
             EngineMessages.Send(so, "Awake");
             EngineMessages.Send(so, "OnEnable");
             return so;
@@ -143,14 +144,16 @@ namespace UnityEngine
         static GameObject LoadPrefab(JObject j, string name)
         {
             var paths = new Dictionary<string, GameObject>();
-            var fills = new List<Action>();
+            var given = new Dictionary<Component, JObject>();
             Engine.s_Limbo++;
             try
             {
-                GameObject root = Build(j, null, "", paths, fills);
+                GameObject root = Build(j, null, "", paths, given);
                 root.name = name;
-                foreach (Action a in fills) a();
-                foreach (GameObject g in paths.Values) foreach (Component c in g.m_Components.ToArray()) EngineSerialization.FillDefaults(c);
+                foreach (KeyValuePair<Component, JObject> p in given) Fill(p.Key, p.Value, paths);
+                // Fields the file names (even as null) are kept as given; the others get the serializer's defaults.
+                foreach (GameObject g in paths.Values)
+                    foreach (Component c in g.m_Components.ToArray()) { JObject f; given.TryGetValue(c, out f); EngineSerialization.FillDefaults(c, f); }
                 return root;
             }
             finally { Engine.s_Limbo--; }
@@ -158,7 +161,7 @@ namespace UnityEngine
 
         static Vector3 V3(JToken t, Vector3 d) { return t == null ? d : t.ToObject<Vector3>(Serializer(null)); }
 
-        static GameObject Build(JObject j, Transform parent, string path, Dictionary<string, GameObject> paths, List<Action> fills)
+        static GameObject Build(JObject j, Transform parent, string path, Dictionary<string, GameObject> paths, Dictionary<Component, JObject> given)
         {
             var comps = (j["components"] as JArray ?? new JArray()).OfType<JObject>().ToList();
             bool rect = comps.Any(c => (string)c["type"] == "RectTransform");
@@ -180,10 +183,10 @@ namespace UnityEngine
                 var fields = c["fields"] as JObject;
                 var b = comp as Behaviour;
                 if (b != null && c["enabled"] != null) b.m_Enabled = (bool)c["enabled"];
-                if (fields != null) fills.Add(() => Fill(comp, fields, paths));
+                if (fields != null) given[comp] = fields;
             }
             foreach (JObject ch in (j["children"] as JArray ?? new JArray()).OfType<JObject>())
-                Build(ch, t, (path == "" ? "" : path + "/") + ((string)ch["name"] ?? "GameObject"), paths, fills);
+                Build(ch, g.transform, (path == "" ? "" : path + "/") + ((string)ch["name"] ?? "GameObject"), paths, given);
             return g;
         }
 
@@ -245,7 +248,8 @@ namespace UnityEngine
             }
         }
 
-        // An engine object field: "res:<path>" loads that resource; any other string is the path of an object in the same prefab.
+        // An engine object field: "res:<path>" loads that resource; any other string is the path of an object in the same prefab
+        // (or, for a ScriptableObject field, the name of its type).
         sealed class RefConverter : JsonConverter
         {
             internal Dictionary<string, GameObject> m_Paths;
@@ -259,7 +263,13 @@ namespace UnityEngine
                 string v = (string)j;
                 if (v.StartsWith("res:")) return Load(v.Substring(4), t);
                 GameObject g;
-                if (m_Paths == null || !m_Paths.TryGetValue(v, out g)) throw new Exception("no object at path '" + v + "'");
+                if (m_Paths == null || !m_Paths.TryGetValue(v, out g))
+                {
+                    // A ScriptableObject field may instead name a ScriptableObject type: a new instance of it.
+                    Type st = typeof(ScriptableObject).IsAssignableFrom(t) ? EngineSerialization.FindType(v) : null;
+                    if (st != null && t.IsAssignableFrom(st)) return ScriptableObject.CreateInstance(st);
+                    throw new Exception("no object at path '" + v + "'");
+                }
                 if (t == typeof(GameObject) || t == typeof(Object)) return g;
                 Component c = g.GetComponent(t);
                 if (c == null) throw new Exception("'" + v + "' has no " + t.Name);
