@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// Swings the swinger around its swing point, clockwise or not, at its (difficulty) speed.
+// Swings the swinger around its swing point, clockwise or not, at its (difficulty) speed in degrees a second.
 public class SwingerRotationBehaviour : EntityBehaviour {
     [FillComponent] SpeedComponent speed { get; set; }
     [FillComponent] RotateViewComponent rotateView { get; set; }
@@ -10,7 +10,7 @@ public class SwingerRotationBehaviour : EntityBehaviour {
     }
 
     protected override void Update() {
-        float degrees = speed.SpeedMax * 100f * Pause.DeltaTime;
+        float degrees = speed.SpeedMax * Pause.DeltaTime;
         rotateView.rotationTransform.Rotate(new Vector3(0, 0, rotateView.rotateClockwise ? -degrees : degrees));
     }
 }
