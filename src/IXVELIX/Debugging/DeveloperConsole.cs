@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UnityEngine;
 
 namespace IXVELIX.Debugging
 {
@@ -36,15 +35,11 @@ namespace IXVELIX.Debugging
         {
             string[] words = (line ?? string.Empty).Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
             ConsoleCommand command;
-            string answer;
             if (words.Length == 0 || words[0].Equals("help", StringComparison.OrdinalIgnoreCase))
-                answer = string.Join("\n", commands.Select(c => c.Key + ": " + c.Value.help));
-            else if (commands.TryGetValue(words[0], out command))
-                answer = command.run(words.Skip(1).ToArray());
-            else
-                answer = "Unknown command: " + words[0];
-            Debug.Log(answer);
-            return answer;
+                return string.Join("\n", commands.Select(c => c.Key + ": " + c.Value.help));
+            if (commands.TryGetValue(words[0], out command))
+                return command.run(words.Skip(1).ToArray());
+            return "Unknown command: " + words[0];
         }
     }
 }
