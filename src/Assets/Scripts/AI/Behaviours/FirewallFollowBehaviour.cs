@@ -27,6 +27,7 @@ public class FirewallFollowBehaviour : EntityBehaviour {
             firewall.currentTimeBeforeReposition -= Pause.DeltaTime;
             if (firewall.currentTimeBeforeReposition <= 0) {
                 position.y = to.y - firewall.spawnOffset;
+                firewall.currentTimeBeforeReposition = firewall.timeBeforeReposition;
             }
         }
         else {
