@@ -200,16 +200,12 @@ namespace UnityEngine
                 if (s_Doomed[i].Value <= Time.s_Time) { Object o = s_Doomed[i].Key; s_Doomed.RemoveAt(i--); DestroyNow(o); }
         }
 
-        public static void ApplicationPause(bool paused)
+        public static void ApplicationPause(bool paused) { Broadcast("OnApplicationPause", paused); }
+        internal static void ApplicationQuit() { Broadcast("OnApplicationQuit"); }
+        static void Broadcast(string message, params object[] args)
         {
             foreach (MonoBehaviour mb in s_Behaviours.ToList())
-                if (!mb.m_Destroyed && mb.m_GameObject.activeInHierarchy) EngineMessages.Send(mb, "OnApplicationPause", paused);
-        }
-
-        public static void ApplicationQuit()
-        {
-            foreach (MonoBehaviour mb in s_Behaviours.ToList())
-                if (!mb.m_Destroyed && mb.m_GameObject.activeInHierarchy) EngineMessages.Send(mb, "OnApplicationQuit");
+                if (!mb.m_Destroyed && mb.m_GameObject.activeInHierarchy) EngineMessages.Send(mb, message, args);
         }
 
         /// Destroys every object and clears time, input, coroutines and registries, for a fresh scene in the same process.
