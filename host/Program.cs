@@ -32,7 +32,6 @@ namespace Surfatron.Host
                     Console.WriteLine("! " + e.Message);
                 }
             }
-            Engine.ApplicationQuit();
         }
 
         public static void Run(string line)
