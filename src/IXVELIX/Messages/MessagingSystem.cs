@@ -25,8 +25,11 @@ namespace IXVELIX.Messages
 
             List<Listener> list;
             if (!listeners.TryGetValue(typeof(T), out list)) return;
-            foreach (Listener listener in list.ToArray())
+            // Newest listener first: the entities of a run, which listen after the world, go before it is set up anew.
+            Listener[] current = list.ToArray();
+            for (int i = current.Length - 1; i >= 0; i--)
             {
+                Listener listener = current[i];
                 if (listener.removed) continue;
                 if (listener.oneShot) Remove(list, listener);
                 ((Action<T>)listener.callback)(msg);

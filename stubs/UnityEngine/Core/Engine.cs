@@ -78,6 +78,7 @@ namespace UnityEngine
 
         internal static void EnabledChanged(Behaviour b)
         {
+            if (!b.m_Enabled && b is Collider2D) Physics2D.Forget((Collider2D)b);
             var mb = b as MonoBehaviour;
             if (mb == null || !b.m_GameObject.activeInHierarchy || b.m_GameObject.m_Limbo) return;
             if (b.m_Enabled) Wake(mb); else Sleep(mb);
@@ -106,6 +107,7 @@ namespace UnityEngine
         {
             foreach (Component c in g.m_Components.ToArray())
             {
+                if (c is Collider2D) Physics2D.Forget((Collider2D)c);
                 var mb = c as MonoBehaviour;
                 if (mb == null) continue;
                 Sleep(mb);

@@ -364,6 +364,11 @@ namespace UnityEngine
         }
 
         internal static void Reset() { s_Colliders.Clear(); s_Contacts.Clear(); }
+        // A collider that leaves the simulation (disabled or deactivated) starts anew: it enters again when it comes back.
+        internal static void Forget(Collider2D c)
+        {
+            foreach (long key in s_Contacts.Where(p => p.Value[0] == c || p.Value[1] == c).Select(p => p.Key).ToList()) s_Contacts.Remove(key);
+        }
     }
 
     public class Collider : Component { }
