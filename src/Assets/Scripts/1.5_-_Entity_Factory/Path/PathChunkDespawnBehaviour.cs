@@ -24,8 +24,6 @@ public class PathChunkDespawnBehaviour : EntityBehaviour {
         for (int i = 0; i < pathData.pathLines.Count; i++) {
             pathData.pathLines[i].RemoveLines(pathData.vectorLinesAddedToPathLine[i]);
         }
-        pathData.pathLines.Clear();
-        pathData.vectorLinesAddedToPathLine.Clear();
 
         foreach (InternalChunkPath path in chunkData.chunkInstance.pathLines) {
             path.internalChunkPathLength = 0;

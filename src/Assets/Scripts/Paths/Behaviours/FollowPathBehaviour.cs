@@ -37,11 +37,6 @@ public class FollowPathBehaviour : EntityBehaviour
 		FollowShrinking(null);
 	}
 
-	protected override void OnEntityDestroyed()
-	{
-		FollowShrinking(null);
-	}
-
 	// lines removed from the front of the path move the entity back by their length
 	private void FollowShrinking(PathLine path)
 	{
