@@ -31,6 +31,8 @@ namespace UnityEngine
         public static bool Send(object target, string name, params object[] args)
         {
             MethodInfo m = Find(target.GetType(), name, args.Length);
+            // As in Unity, a message may be declared without its parameter.
+            if (m == null && args.Length > 0 && (m = Find(target.GetType(), name, 0)) != null) args = new object[0];
             if (m == null) return false;
             try
             {
@@ -49,14 +51,14 @@ namespace UnityEngine
         internal static readonly List<GameObject> s_Objects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
         static readonly List<KeyValuePair<Object, double>> s_Doomed = new List<KeyValuePair<Object, double>>();
-        internal static int s_Limbo, s_Cloning;
+        internal static int s_Limbo;
 
-        internal static void Added(Component c, bool fillFields)
+        internal static void Added(Component c)
         {
             c.OnSceneEnter();
             var mb = c as MonoBehaviour;
             if (mb == null) return;
-            if (fillFields) EngineSerialization.FillDefaults(mb);
+            EngineSerialization.FillDefaults(mb);
             s_Behaviours.Add(mb);
             if (c.m_GameObject.activeInHierarchy) Wake(mb);
         }
@@ -124,7 +126,7 @@ namespace UnityEngine
             {
                 if (g.activeInHierarchy) Deactivate(g);
                 Kill(g);
-                if (g.m_Transform.m_Parent != null) g.m_Transform.m_Parent.m_Children.Remove(g.m_Transform);
+                if (g.m_Transform.m_Parent != null) g.m_Transform.m_Parent.m_Children.RemoveAll(t => (object)t == g.m_Transform);
                 g.m_Transform.m_Parent = null;
             }
             else if (c != null)
@@ -198,23 +200,19 @@ namespace UnityEngine
                 if (s_Doomed[i].Value <= Time.s_Time) { Object o = s_Doomed[i].Key; s_Doomed.RemoveAt(i--); DestroyNow(o); }
         }
 
-        public static void ApplicationPause(bool paused)
+        public static void ApplicationPause(bool paused) { Broadcast("OnApplicationPause", paused); }
+        internal static void ApplicationQuit() { Broadcast("OnApplicationQuit"); }
+        static void Broadcast(string message, params object[] args)
         {
             foreach (MonoBehaviour mb in s_Behaviours.ToList())
-                if (!mb.m_Destroyed && mb.m_GameObject.activeInHierarchy) EngineMessages.Send(mb, "OnApplicationPause", paused);
-        }
-
-        public static void ApplicationQuit()
-        {
-            foreach (MonoBehaviour mb in s_Behaviours.ToList())
-                if (!mb.m_Destroyed && mb.m_GameObject.activeInHierarchy) EngineMessages.Send(mb, "OnApplicationQuit");
+                if (!mb.m_Destroyed && mb.m_GameObject.activeInHierarchy) EngineMessages.Send(mb, message, args);
         }
 
         /// Destroys every object and clears time, input, coroutines and registries, for a fresh scene in the same process.
         public static void Reset()
         {
             foreach (GameObject g in s_Objects.ToArray()) if (g && g.m_Transform.m_Parent == null) DestroyNow(g);
-            s_Objects.Clear(); s_Behaviours.Clear(); s_Doomed.Clear(); s_Limbo = s_Cloning = 0;
+            s_Objects.Clear(); s_Behaviours.Clear(); s_Doomed.Clear(); s_Limbo = 0;
             EngineCoroutines.Clear();
             Time.Reset();
             Input.Reset();

@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
+    public enum HideFlags { None = 0, HideInHierarchy = 1 }
 
     public class Object
     {
@@ -103,11 +103,12 @@ namespace UnityEngine
             var c = (Component)Activator.CreateInstance(type, true);
             c.m_GameObject = this;
             m_Components.Add(c);
-            if (!m_Limbo) Engine.Added(c, Engine.s_Cloning == 0);
+            if (!m_Limbo) Engine.Added(c);
             return c;
         }
 
         public Component GetComponent(Type type) { foreach (Component c in m_Components) if (type.IsInstanceOfType(c) && !c.m_Destroyed) return c; return null; }
+        public Component GetComponent(string type) { Type t = EngineSerialization.FindType(type); return t == null ? null : GetComponent(t); }
         public T GetComponent<T>() { object c = GetComponent(typeof(T)); return c == null ? default(T) : (T)c; }
         public Component[] GetComponents(Type type) { return m_Components.Where(c => type.IsInstanceOfType(c) && !c.m_Destroyed).ToArray(); }
         public T[] GetComponents<T>() { return GetComponents(typeof(T)).Cast<T>().ToArray(); }
@@ -181,8 +182,6 @@ namespace UnityEngine
     {
         internal bool m_Awoken, m_Started, m_OnEnableCalled;
         public Coroutine StartCoroutine(IEnumerator routine) { return EngineCoroutines.Start(this, routine); }
-        public Coroutine StartCoroutine(string methodName) { return StartCoroutine((IEnumerator)EngineMessages.Find(GetType(), methodName, 0).Invoke(this, null)); }
-        public Coroutine StartCoroutine(string methodName, object value) { return StartCoroutine((IEnumerator)EngineMessages.Find(GetType(), methodName, 1).Invoke(this, new[] { value })); }
         public void StopCoroutine(Coroutine routine) { EngineCoroutines.Stop(this, routine); }
         public void StopCoroutine(IEnumerator routine) { EngineCoroutines.Stop(this, routine); }
         public void StopAllCoroutines() { EngineCoroutines.StopAll(this); }

@@ -34,9 +34,6 @@ namespace UnityEngine
         public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message); }
         public static void Break() { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
     }
 
     public static class Time
@@ -101,7 +98,7 @@ namespace UnityEngine
         public static bool runInBackground { get; set; }
         public static void OpenURL(string url) { Console.WriteLine("OpenURL: " + url); }
         public static void CaptureScreenshot(string filename) { }
-        public static void Quit() { Engine.ApplicationQuit(); Console.WriteLine("Application.Quit"); }
+        public static void Quit() { Engine.ApplicationQuit(); }
     }
 
     public static class PlayerPrefs

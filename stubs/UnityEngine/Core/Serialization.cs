@@ -16,7 +16,7 @@ namespace UnityEngine
 
         internal static bool IsEngineType(Type t) { string n = t.Namespace ?? ""; return n.StartsWith("UnityEngine") || n.StartsWith("TMPro"); }
         static bool IsBase(Type t) { return t == null || t == typeof(object) || t == typeof(Object) || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour) || t == typeof(ScriptableObject); }
-        static bool IsPlainClass(Type t) { return t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t) && !(t.Namespace ?? "").StartsWith("System"); }
+        static bool IsPlainClass(Type t) { return t.IsClass && !t.IsAbstract && (t.IsDefined(typeof(SerializableAttribute), false) || t.Namespace == "UnityEngine.Events") && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t) && !(t.Namespace ?? "").StartsWith("System"); }
         static Type ListElement(Type t) { return t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null; }
 
         static bool IsSerializable(Type t, bool element = false)
@@ -50,14 +50,23 @@ namespace UnityEngine
 
         static FieldInfo[] CopiedFields(Type t) { return IsEngineType(t) ? AllFields(t) : SerializedFields(t); }
 
+        static readonly Dictionary<string, Type> s_Types = new Dictionary<string, Type>();
         internal static Type FindType(string name)
         {
-            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            Type r;
+            if (!s_Types.TryGetValue(name, out r)) s_Types[name] = r = Search(name);
+            return r;
+        }
+        static Type Search(string name)
+        {
+            // The game's own assembly first.
+            Assembly[] all = new[] { typeof(Object).Assembly }.Concat(AppDomain.CurrentDomain.GetAssemblies()).Distinct().ToArray();
+            foreach (Assembly a in all)
             {
                 Type t = a.GetType(name, false);
                 if (t != null) return t;
             }
-            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            foreach (Assembly a in all)
             {
                 Type[] types;
                 try { types = a.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types.Where(x => x != null).ToArray(); }
@@ -69,16 +78,17 @@ namespace UnityEngine
 
         // Null serialized fields of a new game behaviour: arrays and lists become empty, plain serializable classes new,
         // and pure view types (renderers, texts, sprites...) get a blank placeholder, as a scene always holds them.
-        internal static void FillDefaults(Object owner)
+        internal static void FillDefaults(Object owner, Newtonsoft.Json.Linq.JObject given = null)
         {
             if (IsEngineType(owner.GetType())) return;
             var comp = owner as Component;
             foreach (FieldInfo f in SerializedFields(owner.GetType()))
             {
-                if (f.GetValue(owner) != null) continue;
+                if (f.GetValue(owner) != null || given != null && given[f.Name] != null) continue;
                 Type t = f.FieldType;
                 object v = null;
                 if (IsEngineType(t) && s_ViewTypes.Contains(t.Name)) { if (comp != null) v = Placeholder(comp, f.Name, t); }
+                else if (t == typeof(string)) v = "";
                 else if (!typeof(Object).IsAssignableFrom(t)) v = NewPlain(t, 0);
                 if (v != null) f.SetValue(owner, v);
             }
@@ -90,7 +100,7 @@ namespace UnityEngine
             if (ListElement(t) != null || depth > 6 || !IsPlainClass(t) || t.GetConstructor(Type.EmptyTypes) == null) return ListElement(t) != null ? Activator.CreateInstance(t) : null;
             object o = Activator.CreateInstance(t);
             foreach (FieldInfo f in SerializedFields(t))
-                if (f.GetValue(o) == null && !typeof(Object).IsAssignableFrom(f.FieldType)) f.SetValue(o, NewPlain(f.FieldType, depth + 1));
+                if (f.GetValue(o) == null && !typeof(Object).IsAssignableFrom(f.FieldType)) f.SetValue(o, f.FieldType == typeof(string) ? "" : NewPlain(f.FieldType, depth + 1));
             return o;
         }
 
@@ -129,7 +139,7 @@ namespace UnityEngine
                 return r;
             }
             if (depth > 8 || !IsPlainClass(t)) return v;
-            object n = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
+            object n = t.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(t) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
             foreach (FieldInfo f in AllFields(t)) f.SetValue(n, CloneValue(f.GetValue(v), map, depth + 1));
             return n;
         }
@@ -151,6 +161,7 @@ namespace UnityEngine
                 var o = (Object)Activator.CreateInstance(original.GetType(), true);
                 EngineSerialization.CopyFields(original, o, null);
                 o.name = original.name + "(Clone)";
+                if (o is ScriptableObject) { EngineMessages.Send(o, "Awake"); EngineMessages.Send(o, "OnEnable"); }
                 return o;
             }
             var map = new Dictionary<Object, Object>();

@@ -326,7 +326,7 @@ namespace UnityEngine
         {
             Rigidbody2D rb = c.attachedRigidbody;
             foreach (GameObject g in new[] { c.gameObject, rb != null ? rb.gameObject : null })
-                if (g != null) foreach (Component m in g.m_Components) if (m is MonoBehaviour && s_Contact.Any(n => EngineMessages.Find(m.GetType(), n, 1) != null)) return true;
+                if (g != null) foreach (Component m in g.m_Components) if (m is MonoBehaviour && s_Contact.Any(n => EngineMessages.Find(m.GetType(), n, 1) != null || EngineMessages.Find(m.GetType(), n, 0) != null)) return true;
             return false;
         }
 
@@ -380,5 +380,6 @@ namespace UnityEngine
     public static class Physics
     {
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = -5) { hitInfo = default(RaycastHit); return false; }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = -5) { return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask); }
     }
 }
