@@ -8,7 +8,7 @@ namespace UnityEngine
     public struct LayerMask
     {
         static readonly string[] s_Names = new string[32];
-        static LayerMask() { s_Names[0] = "Default"; s_Names[1] = "TransparentFX"; s_Names[2] = "Ignore Raycast"; s_Names[4] = "Water"; s_Names[5] = "UI"; s_Names[8] = "Path"; s_Names[9] = "Enemies"; }
+        static LayerMask() { s_Names[0] = "Default"; s_Names[1] = "TransparentFX"; s_Names[2] = "Ignore Raycast"; s_Names[4] = "Water"; s_Names[5] = "UI"; s_Names[8] = "Path"; s_Names[9] = "Enemies"; s_Names[10] = "Pickups"; s_Names[11] = "Sensors"; }
         int m_Mask;
         public int value { get { return m_Mask; } set { m_Mask = value; } }
         public static implicit operator int(LayerMask m) { return m.m_Mask; }
@@ -215,6 +215,14 @@ namespace UnityEngine
         internal static readonly List<Collider2D> s_Colliders = new List<Collider2D>();
         static Dictionary<long, Collider2D[]> s_Contacts = new Dictionary<long, Collider2D[]>();
         public static bool queriesHitTriggers = true;
+        // The layer collision matrix: bit b of s_Ignore[a] set = layers a and b never touch.
+        static readonly int[] s_Ignore = new int[32];
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            if (ignore) { s_Ignore[layer1] |= 1 << layer2; s_Ignore[layer2] |= 1 << layer1; }
+            else { s_Ignore[layer1] &= ~(1 << layer2); s_Ignore[layer2] &= ~(1 << layer1); }
+        }
+        public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return (s_Ignore[layer1] & 1 << layer2) != 0; }
         public const int DefaultRaycastLayers = -5, AllLayers = -1;
 
         static List<Collider2D> Live(int layerMask, float minDepth, float maxDepth)
@@ -341,7 +349,7 @@ namespace UnityEngine
                 for (int j = i + 1; j < live.Count; j++)
                 {
                     Collider2D a = live[i], b = live[j];
-                    if (!ears.Contains(a) && !ears.Contains(b)) continue;
+                    if (!ears.Contains(a) && !ears.Contains(b) || GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer)) continue;
                     Rect x = a.m_Box, y = b.m_Box;
                     if (x.xMin > y.xMax || y.xMin > x.xMax || x.yMin > y.yMax || y.yMin > x.yMax || SameBody(a, b)) continue;
                     if (Geometry.Distance(a, b) > a.m_Radius + b.m_Radius) continue;
@@ -363,7 +371,7 @@ namespace UnityEngine
             Tell(p[1], p[0], what, trigger);
         }
 
-        internal static void Reset() { s_Colliders.Clear(); s_Contacts.Clear(); }
+        internal static void Reset() { s_Colliders.Clear(); s_Contacts.Clear(); Array.Clear(s_Ignore, 0, 32); }
     }
 
     public class Collider : Component { }

@@ -183,7 +183,7 @@ namespace UnityEngine
                 if (fields != null) fills.Add(() => Fill(comp, fields, paths));
             }
             foreach (JObject ch in (j["children"] as JArray ?? new JArray()).OfType<JObject>())
-                Build(ch, t, (path == "" ? "" : path + "/") + ((string)ch["name"] ?? "GameObject"), paths, fills);
+                Build(ch, g.transform, (path == "" ? "" : path + "/") + ((string)ch["name"] ?? "GameObject"), paths, fills);
             return g;
         }
 
