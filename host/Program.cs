@@ -29,7 +29,7 @@ namespace Surfatron.Host
                 }
                 catch (Exception e)
                 {
-                    Console.WriteLine("! " + e.Message);
+                    Console.WriteLine("! " + (e.InnerException ?? e));
                 }
             }
         }
@@ -54,6 +54,9 @@ namespace Surfatron.Host
                     break;
                 case "call":
                     Call(words[1], words.Skip(2).ToArray());
+                    break;
+                case "click":
+                    Click(line.Substring("click".Length).Trim());
                     break;
                 case "text":
                     PrintTexts();
@@ -95,6 +98,16 @@ namespace Surfatron.Host
                 .First(m => m.Name == methodName && m.GetParameters().Length == args.Length);
             object[] values = method.GetParameters().Select((p, i) => Parse(args[i], p.ParameterType)).ToArray();
             return method.Invoke(component, values);
+        }
+
+        // A tap on the button at that path (as `text` prints it).
+        static void Click(string path)
+        {
+            UnityEngine.UI.Button button = UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Button>()
+                .FirstOrDefault(b => b.gameObject.activeInHierarchy && Path(b.transform) == path);
+            if (button == null)
+                throw new ArgumentException("no active button " + path);
+            button.OnPointerClick(null);
         }
 
         static object Parse(string text, Type type)

@@ -1,4 +1,4 @@
-// Stand-in for UTNotifications (device local notifications): Manager keeps and prints what is scheduled.
+// Stand-in for UTNotifications (device local notifications): Manager keeps and prints what is scheduled and cancelled.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -35,7 +35,8 @@ namespace UTNotifications
 
         public void CancelNotification(int id)
         {
-            Scheduled.Remove(id);
+            if (Scheduled.Remove(id))
+                Debug.Log("[Notification " + id + "] cancelled");
         }
     }
 }
