@@ -1,0 +1,55 @@
+using System.IO;
+using System.Linq;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class ServicesTests
+    {
+        const string Settings = "Main/GUI/GUIWindowSettings/";
+        static readonly string[] SkipTutorial = { "frames 60", "key down Alpha5", "frames 2", "key up Alpha5", "frames 2" };
+
+        static string[] Swipes(int count)
+        {
+            return Enumerable.Repeat(new[] { "touch down 540 900", "frames 2", "touch move 540 500", "frames 2", "touch up 540 500", "seconds 1.5" }, count)
+                .SelectMany(s => s).ToArray();
+        }
+
+        static string[] Concat(params object[] parts)
+        {
+            return parts.SelectMany(p => p as string[] ?? new[] { (string)p }).ToArray();
+        }
+
+        // J34: a new profile plays the in-run tutorial step by step to the end, which is saved.
+        [Fact]
+        public void InRunTutorialTeachesThenPlays()
+        {
+            var run = new HostRun();
+            string log = run.Play(Concat("frames 60", "call GUIWindowPocket.OnPlay", "frames 200", "text",
+                "touch down 540 900", "seconds 3", "touch up 540 900", "seconds 2", Swipes(5), "text", "seconds 3", "text", "seconds 6", "text", "seconds 16", "text"));
+            foreach (string step in new[] { "Tap and hold to accelerate", "Jumps (5/5)", "Enemies are dangerous", "Shields (", "You are now ready to play!" })
+                Assert.Contains(step, log);
+            Assert.Contains("\"tutorialStage\":-1", File.ReadAllText(Path.Combine(run.DataPath, "playerdata.json")));
+        }
+
+        // J36 + J42: the settings buttons change the settings, the daily notification follows the push toggles,
+        // and the next start reads settings.json back.
+        [Fact]
+        public void SettingsAreChangedSavedAndReadBack()
+        {
+            var run = new HostRun();
+            string log = run.Play(Concat(SkipTutorial, "call GUIWindowPocket.OpenGUI 7", "frames 10", "text",
+                new[] { "musicButton", "soundButton", "voiceButton", "controlsSettingsButton", "privacyPolicyButton", "noteDailyQuest" }.Select(b => "click " + Settings + b).ToArray(),
+                "call Slider.set_value 0.25", "frames 2", "click " + Settings + "noteFreeChest"));
+            Assert.Contains("Version [1.0.0]", log);
+            Assert.Contains("OpenURL: http://games.example/surfatron-privacy-policy/", log);
+            Assert.Contains("(chest_ready) Surfatron!: There's a free chest waiting for ya.", log);
+            Assert.EndsWith("[Notification 2] cancelled", log.Replace("\r", "").Split('\n').Last(l => l.StartsWith("[Notification")));
+            string settings = File.ReadAllText(Path.Combine(run.DataPath, "settings.json"));
+            Assert.Contains("\"MusicVolume\":0.0,\"SFXVolume\":0.0,\"VoiceVolume\":0.0,\"PushItemUpgrade\":true,\"PushChestReady\":false,\"PushDailyQuest\":false,\"SwipeControls\":false,\"LaunchSensitivity\":0.75", settings);
+            log = run.Play("frames 60", "call GUIWindowPocket.OpenGUI 7", "frames 10", "click " + Settings + "resetTutorialButton", "frames 30");
+            Assert.DoesNotContain("[Notification 2]", log);
+            Assert.Contains("\"tutorialStage\":0", File.ReadAllText(Path.Combine(run.DataPath, "playerdata.json")));
+        }
+    }
+}
