@@ -1,13 +1,24 @@
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Game.Tests
 {
     public class ServicesTests
     {
-        const string Settings = "Main/GUI/GUIWindowSettings/";
-        static readonly string[] SkipTutorial = { "frames 60", "key down Alpha5", "frames 2", "key up Alpha5", "frames 2" };
+        const string Settings = "Main/GUI/GUIWindowSettings/", Social = "Main/GUI/GUIEarnFreeStuff/ScrollField/GUI_FREE_STUFF_COMPANY(Clone)/GUI_FREE_STUFF_SOCIAL_MEDIA(Clone)/button";
+        static readonly string[] SkipTutorial = Concat("frames 60", Key("Alpha5"));
+
+        static string[] Key(string name)
+        {
+            return new[] { "key down " + name, "frames 2", "key up " + name, "frames 2" };
+        }
+
+        static string Save(HostRun run)
+        {
+            return Regex.Replace(File.ReadAllText(Path.Combine(run.DataPath, "playerdata.json")), "\"(FreeRewardTimestamp|SaveTimestapLocal)\":\"[^\"]*\"", "");
+        }
 
         static string[] Swipes(int count)
         {
@@ -18,6 +29,22 @@ namespace Game.Tests
         static string[] Concat(params object[] parts)
         {
             return parts.SelectMany(p => p as string[] ?? new[] { (string)p }).ToArray();
+        }
+
+        // J37: coins and gems of a social reward, quests, an RR item and two pending chests are saved; the next start
+        // with the same folder has them back; a broken save starts a fresh profile and is kept as failedSave.json.
+        [Fact]
+        public void ProfileIsBackOnTheNextStartAndABrokenSaveIsKept()
+        {
+            var run = new HostRun();
+            run.Play(Concat(SkipTutorial, Key("F1"), Key("T"), Key("Alpha7"), "call GUIWindowPocket.OpenGUI 6", "frames 10", "click " + Social, "pause", "resume", "frames 10"));
+            string saved = Save(run);
+            Assert.Contains("\"FreeCurrency\":530,\"PremiumCurrency\":10", saved);
+            Assert.Contains("freeCurrency: <mspace=0.6em>530<", run.Play(Concat("frames 60", Key("Alpha8"), "text")));
+            Assert.Equal(saved, Save(run));
+            File.WriteAllText(Path.Combine(run.DataPath, "playerdata.json"), "{\"FreeCurrency\": 53");
+            Assert.Contains("freeCurrency: <mspace=0.6em>0<", run.Play("frames 60", "text"));
+            Assert.Equal("{\"FreeCurrency\": 53", File.ReadAllText(Path.Combine(run.DataPath, "failedSave.json")));
         }
 
         // J34: a new profile plays the in-run tutorial step by step to the end, which is saved.
