@@ -47,6 +47,16 @@ namespace Game.Tests
             Assert.Equal("{\"FreeCurrency\": 53", File.ReadAllText(Path.Combine(run.DataPath, "failedSave.json")));
         }
 
+        // J41: a completed quest, the 30 s report and the end of a run reach the analytics with their parameters.
+        [Fact]
+        public void AnalyticsEventsAreRecorded()
+        {
+            string log = new HostRun().Play(Concat(SkipTutorial, Key("F1"), "call GUIWindowPocket.OnPlay", "seconds 1", Key("Alpha4"), "seconds 30", Key("Alpha3"), "seconds 2"));
+            Assert.Contains("[DDNA] missionCompleted {\"isTutorial\":false,\"missionName\":", log);
+            Assert.Contains("[DDNA] scheduledDataReport {\"buildVersion\":\"1.0.0\",\"coinsThisAppSession\":0,\"coinsTotal\":0,\"questsCompletedThisSession\":1,", log);
+            Assert.Contains("\"questsCompletedThisRun\":1,\"reasonForRunEnd\":\"Unknown\",\"runDuration\":", log);
+        }
+
         // J34: a new profile plays the in-run tutorial step by step to the end, which is saved.
         [Fact]
         public void InRunTutorialTeachesThenPlays()
