@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using IXVELIX.Twitch;
 using UnityEngine;
 
 namespace Surfatron.Host
@@ -14,6 +15,17 @@ namespace Surfatron.Host
 
         public static void Main(string[] args)
         {
+            // The Twitch chat a run talks to: the chat server stand-in (stubs/Twitch) on this machine at the port that
+            // TWITCH_CHAT_PORT names (the test starts it), with a local account; what the chat says is printed.
+            string twitchPort = Environment.GetEnvironmentVariable("TWITCH_CHAT_PORT");
+            if (twitchPort != null)
+            {
+                TwitchChat.server = "127.0.0.1";
+                TwitchChat.port = int.Parse(twitchPort);
+                TwitchChat.oauth = "oauth:local";
+                TwitchChat.nickName = TwitchChat.channelName = "surfatron";
+                TwitchChat.OnMessageReceived += msg => Console.WriteLine("Twitch " + msg);
+            }
             SceneBuilder.Build();
             string line;
             while ((line = Console.ReadLine()) != null)
@@ -39,6 +51,9 @@ namespace Surfatron.Host
             string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
             switch (words[0])
             {
+                case "wait":
+                    System.Threading.Thread.Sleep((int)(float.Parse(words[1], CultureInfo.InvariantCulture) * 1000));
+                    break;
                 case "frames":
                     Frames(int.Parse(words[1]));
                     break;

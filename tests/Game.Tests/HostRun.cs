@@ -10,6 +10,7 @@ namespace Game.Tests
     {
         public readonly string DataPath = Path.Combine(Path.GetTempPath(), "surfatron-" + Guid.NewGuid().ToString("N"));
         public string CloudPath;
+        public readonly System.Collections.Generic.Dictionary<string, string> Environment = new System.Collections.Generic.Dictionary<string, string>();
 
         public HostRun()
         {
@@ -28,6 +29,8 @@ namespace Game.Tests
             };
             start.Environment["PERSISTENT_DATA_PATH"] = DataPath;
             start.Environment["CLOUD_DATA_PATH"] = CloudPath;
+            foreach (var variable in Environment)
+                start.Environment[variable.Key] = variable.Value;
             using (var process = Process.Start(start))
             {
                 var error = process.StandardError.ReadToEndAsync();

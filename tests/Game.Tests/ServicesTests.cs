@@ -1,4 +1,6 @@
 using System.IO;
+using System.Net.Sockets;
+using System.Threading.Tasks;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -55,6 +57,33 @@ namespace Game.Tests
             Assert.Contains("[DDNA] missionCompleted {\"isTutorial\":false,\"missionName\":", log);
             Assert.Contains("[DDNA] scheduledDataReport {\"buildVersion\":\"1.0.0\",\"coinsThisAppSession\":0,\"coinsTotal\":0,\"questsCompletedThisSession\":1,", log);
             Assert.Contains("\"questsCompletedThisRun\":1,\"reasonForRunEnd\":\"Unknown\",\"runDuration\":", log);
+        }
+
+        // J44: the console connects the chat to the chat server, sends to the channel and hears another viewer.
+        [Fact]
+        public async Task TwitchChatSendsAndReceives()
+        {
+            var server = new TwitchServer(0);
+            server.Start();
+            var viewer = new TcpClient("127.0.0.1", server.Port);
+            var chat = new StreamWriter(viewer.GetStream()) { AutoFlush = true };
+            chat.Write("PASS oauth:viewer\r\nNICK viewer\r\nJOIN #surfatron\r\n");
+            var reader = new StreamReader(viewer.GetStream());
+            Task<string> heard = Task.Run(() =>
+            {
+                string line;
+                while (!(line = reader.ReadLine()).Contains("PRIVMSG")) { }
+                chat.Write("PRIVMSG #surfatron :hi dusty\r\n");
+                return line;
+            });
+            var run = new HostRun();
+            run.Environment["TWITCH_CHAT_PORT"] = server.Port.ToString();
+            string log = run.Play("frames 10", "console tw start", "wait 2.5", "console tw msg hello", "wait 2.5", "frames 10", "console tw end");
+            Assert.Contains("Connected", log);
+            Assert.Contains("Sent: hello", log);
+            Assert.EndsWith("PRIVMSG #surfatron :hello", await heard);
+            Assert.Contains("Twitch viewer: hi dusty", log);
+            server.Stop();
         }
 
         // J34: a new profile plays the in-run tutorial step by step to the end, which is saved.
