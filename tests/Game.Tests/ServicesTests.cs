@@ -86,6 +86,16 @@ namespace Game.Tests
             server.Stop();
         }
 
+        // J47: the support button opens a mail with the device information and the errors logged since the start.
+        [Fact]
+        public void SupportMailCarriesDeviceInfoAndErrors()
+        {
+            string log = new HostRun().Play(Concat(SkipTutorial, "console tw start", "call GUIWindowPocket.OpenGUI 7", "frames 10", "click " + Settings + "supportButton"));
+            string mail = log.Split('\n').Single(l => l.StartsWith("OpenURL: mailto:support@games.example?subject=Surfatron_Support&body="));
+            foreach (string part in new[] { "VERSION%20%3D%201.0.0", "DEVICE%20MODEL%20%3D%20", "GAID%20%3D%20local-user", "Errors%3A%201", "%5BError%5D%20Tried%20to%20connect%20twitch%20chat%20without%20oath" })
+                Assert.Contains(part, mail);
+        }
+
         // J34: a new profile plays the in-run tutorial step by step to the end, which is saved.
         [Fact]
         public void InRunTutorialTeachesThenPlays()
