@@ -96,6 +96,19 @@ namespace Game.Tests
                 Assert.Contains(part, mail);
         }
 
+        // J39: the cloud save button signs in to the game services, enables the cloud and hides itself;
+        // the next start signs in by itself.
+        [Fact]
+        public void GameServicesLoginEnablesTheCloud()
+        {
+            var run = new HostRun();
+            string log = run.Play("frames 60", "call CloudSaveButton.OnClick", "frames 10", "call CloudSaveButton.OnClick");
+            Assert.Contains("game service authentication successful", log);
+            Assert.Contains("Initialise cloud service", log);
+            Assert.Contains("no active CloudSaveButton", log);
+            Assert.Contains("Authenticating User\ngame service authentication successful", run.Play("frames 10").Replace("\r", ""));
+        }
+
         // J34: a new profile plays the in-run tutorial step by step to the end, which is saved.
         [Fact]
         public void InRunTutorialTeachesThenPlays()
