@@ -109,6 +109,27 @@ namespace Game.Tests
             Assert.Contains("Authenticating User\ngame service authentication successful", run.Play("frames 10").Replace("\r", ""));
         }
 
+        // J38: a device saves to the cloud; another device sharing the cloud meets the conflicting-saves dialog
+        // on enabling the cloud and keeps its local save or takes the cloud one.
+        [Fact]
+        public void ConflictingSavesLetThePlayerChoose()
+        {
+            var first = new HostRun();
+            first.Play(Concat(SkipTutorial, "call CloudSaveButton.OnClick", "frames 10", "call GUIWindowPocket.OpenGUI 6", "frames 10", "click " + Social, "pause", "resume", "frames 10"));
+            string[] choose = Concat(SkipTutorial, "call CloudSaveButton.OnClick", "frames 10", "text");
+            string log = new HostRun { CloudPath = first.CloudPath }.Play(Concat(choose, "call GUIChooseSave.OnLocalClicked", "call GUIChooseSave.OnNoClicked",
+                "call GUIChooseSave.OnCloudClicked", "text", "call GUIChooseSave.OnYesClicked", "frames 10", "text"));
+            Assert.Contains("GUIChooseSave/cloudText: <color=FF9900FF>Cloud</color>", log);
+            Assert.Contains("<sprite=23>530\n<sprite=19>10", log.Replace("\r", ""));
+            Assert.Contains("GUIChooseSave/ConfirmText: Keep CLOUD SAVE?", log);
+            Assert.Contains("Replacing local with cloud", log);
+            Assert.Contains("freeCurrency: <mspace=0.6em>530<", log);
+            log = new HostRun { CloudPath = first.CloudPath }.Play(Concat(choose, "call GUIChooseSave.OnLocalClicked", "call GUIChooseSave.OnYesClicked", "frames 10", "text"));
+            Assert.Contains("GUIChooseSave/localText: <color=FF9900FF>Local</color>", log);
+            Assert.DoesNotContain("Replacing local with cloud", log);
+            Assert.DoesNotContain("freeCurrency: <mspace=0.6em>530<", log);
+        }
+
         // J34: a new profile plays the in-run tutorial step by step to the end, which is saved.
         [Fact]
         public void InRunTutorialTeachesThenPlays()
