@@ -115,11 +115,11 @@ namespace Surfatron.Host
             return method.Invoke(component, values);
         }
 
-        // A tap on the button at that path (as `text` prints it).
+        // A tap on the button at that path (as `text` prints it), or the first whose path ends so.
         static void Click(string path)
         {
             UnityEngine.UI.Button button = UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Button>()
-                .FirstOrDefault(b => b.gameObject.activeInHierarchy && Path(b.transform) == path);
+                .FirstOrDefault(b => b.gameObject.activeInHierarchy && (Path(b.transform) + "\n").EndsWith("/" + path + "\n"));
             if (button == null)
                 throw new ArgumentException("no active button " + path);
             button.OnPointerClick(null);

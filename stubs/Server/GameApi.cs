@@ -9,7 +9,7 @@ public static partial class BackendServer
 {
     static readonly Dictionary<string, List<JObject>> connections = new Dictionary<string, List<JObject>>();
     static readonly Dictionary<string, JObject> rows = new Dictionary<string, JObject>();
-    static readonly Random random = new Random();
+    static readonly Random random = new Random(1); // seeded: a run hands out the same connection ids each time
 
     static string Game(string method, string[] path, Dictionary<string, string> form, out int code)
     {

@@ -130,6 +130,23 @@ namespace Game.Tests
             Assert.DoesNotContain("freeCurrency: <mspace=0.6em>530<", log);
         }
 
+        // J43: the companion game opens a connection (key L; the backend's first id is 323801); a short id is refused,
+        // the right one connects and an owned RR item is sent: it fills its uploaded slot and leaves the inventory.
+        [Fact]
+        public void RRItemIsTransferred()
+        {
+            var run = new HostRun();
+            string log = run.Play(Concat(SkipTutorial, Key("T"), Key("L"), "frames 10", "call GUIWindowPocket.OpenGUI 5", "frames 10", "text",
+                "call TMP_InputField.set_text 32380", "click Transfer/connectButton", "call TMP_InputField.set_text 323801", "click Transfer/connectButton", "frames 10",
+                "click GUI_RRITEM(Clone)/button", "frames 10", "text", Key("Alpha8")));
+            Assert.Contains("Item fetch Succese: {\"id\":\"323801\"", log);
+            Assert.Contains("Textfield requires 6 numbers", log);
+            Assert.Contains("Transfer/responseMessage: Connected to: 323801", log);
+            Assert.Single(Regex.Matches(log, "/GUI_RRITEM\\(Clone\\)/quantity: 1"));
+            Assert.Matches("Transfer/(Weapon|Life|Pixel)/itemName: ", log);
+            Assert.Contains("\"RrItems\":{},\"RRid\":\"323801\"", File.ReadAllText(Path.Combine(run.DataPath, "playerdata.json")));
+        }
+
         // J34: a new profile plays the in-run tutorial step by step to the end, which is saved.
         [Fact]
         public void InRunTutorialTeachesThenPlays()

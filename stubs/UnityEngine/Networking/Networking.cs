@@ -52,7 +52,7 @@ namespace UnityEngine.Networking
             long code;
             string body = Web.Call(method, url, m_Headers, uploadHandler != null ? uploadHandler.data : null, out code);
             responseCode = code;
-            error = Web.Error(code);
+            error = code == 0 ? Web.Error(code) : null; // Unity 5.6: only system errors; an HTTP error status is in responseCode
             if (downloadHandler != null) downloadHandler.data = body == null ? new byte[0] : Encoding.UTF8.GetBytes(body);
             isDone = true;
             return new UnityWebRequestAsyncOperation { webRequest = this };
