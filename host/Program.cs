@@ -119,7 +119,7 @@ namespace Surfatron.Host
         static void Click(string path)
         {
             UnityEngine.UI.Button button = UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Button>()
-                .FirstOrDefault(b => b.gameObject.activeInHierarchy && (Path(b.transform) + "\n").EndsWith("/" + path + "\n"));
+                .FirstOrDefault(b => b.gameObject.activeInHierarchy && ("/" + Path(b.transform)).EndsWith("/" + path));
             if (button == null)
                 throw new ArgumentException("no active button " + path);
             button.OnPointerClick(null);
