@@ -78,6 +78,7 @@ namespace UnityEngine
 
         internal static void EnabledChanged(Behaviour b)
         {
+            if (!b.m_Enabled && b is Collider2D) Physics2D.Forget((Collider2D)b);
             var mb = b as MonoBehaviour;
             if (mb == null || !b.m_GameObject.activeInHierarchy || b.m_GameObject.m_Limbo) return;
             if (b.m_Enabled) Wake(mb); else Sleep(mb);
@@ -106,6 +107,7 @@ namespace UnityEngine
         {
             foreach (Component c in g.m_Components.ToArray())
             {
+                if (c is Collider2D) Physics2D.Forget((Collider2D)c);
                 var mb = c as MonoBehaviour;
                 if (mb == null) continue;
                 Sleep(mb);
@@ -200,16 +202,12 @@ namespace UnityEngine
                 if (s_Doomed[i].Value <= Time.s_Time) { Object o = s_Doomed[i].Key; s_Doomed.RemoveAt(i--); DestroyNow(o); }
         }
 
-        public static void ApplicationPause(bool paused)
+        public static void ApplicationPause(bool paused) { Broadcast("OnApplicationPause", paused); }
+        internal static void ApplicationQuit() { Broadcast("OnApplicationQuit"); }
+        static void Broadcast(string message, params object[] args)
         {
             foreach (MonoBehaviour mb in s_Behaviours.ToList())
-                if (!mb.m_Destroyed && mb.m_GameObject.activeInHierarchy) EngineMessages.Send(mb, "OnApplicationPause", paused);
-        }
-
-        public static void ApplicationQuit()
-        {
-            foreach (MonoBehaviour mb in s_Behaviours.ToList())
-                if (!mb.m_Destroyed && mb.m_GameObject.activeInHierarchy) EngineMessages.Send(mb, "OnApplicationQuit");
+                if (!mb.m_Destroyed && mb.m_GameObject.activeInHierarchy) EngineMessages.Send(mb, message, args);
         }
 
         /// Destroys every object and clears time, input, coroutines and registries, for a fresh scene in the same process.
