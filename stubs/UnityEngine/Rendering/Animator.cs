@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine (Unity engine): an Animator without a controller asset. It keeps the parameters it is given;
-// each trigger, changed bool or Play enters a state of that name, which its StateMachineBehaviours see, and which ends after stateLength (else on the next frame).
+// each trigger, changed bool or Play enters a state of that name, which its StateMachineBehaviours see, and which ends on the next frame.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.Experimental.Director;
@@ -35,9 +35,6 @@ namespace UnityEngine
         readonly List<StateMachineBehaviour> m_Live = new List<StateMachineBehaviour>();
         // The StateMachineBehaviours as the view gives them; each Animator runs its own copies.
         public List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
-        // Stand-in only: the seconds a state plays, as the view gives it; 0 ends it on the next frame.
-        public float stateLength;
-        float m_EnteredAt;
         string m_State, m_Last;
         bool m_ByTrigger;
         int m_Entered;
@@ -93,7 +90,6 @@ namespace UnityEngine
             m_State = m_Last = state;
             m_ByTrigger = byTrigger;
             m_Entered = Time.frameCount;
-            m_EnteredAt = Time.time;
             var info = new AnimatorStateInfo { m_Name = state };
             foreach (StateMachineBehaviour b in Live.ToArray()) if (b != null) { b.OnStateEnter(this, info, 0); b.OnStateEnter(this, info, 0, default(AnimatorControllerPlayable)); }
         }
@@ -106,14 +102,13 @@ namespace UnityEngine
             foreach (StateMachineBehaviour b in Live.ToArray()) if (b != null) { b.OnStateExit(this, info, 0); b.OnStateExit(this, info, 0, default(AnimatorControllerPlayable)); }
         }
 
-        // A state plays to its end after stateLength, at the earliest on the frame after it was entered.
+        // A state plays to its end on the frame after it was entered.
         void Update()
         {
             if (m_State == null || Time.frameCount <= m_Entered) return;
-            float t = stateLength > 0 ? Mathf.Min(1, (Time.time - m_EnteredAt) / stateLength) : 1;
-            var info = new AnimatorStateInfo { m_Name = m_State, normalizedTime = t };
+            var info = new AnimatorStateInfo { m_Name = m_State, normalizedTime = 1 };
             foreach (StateMachineBehaviour b in Live.ToArray()) if (b != null) { b.OnStateUpdate(this, info, 0); b.OnStateUpdate(this, info, 0, default(AnimatorControllerPlayable)); }
-            if (t >= 1 && m_State == info.m_Name) Exit(1);
+            if (m_State == info.m_Name) Exit(1);
         }
 
         // As in Unity, a disabled Animator goes back to its defaults.
