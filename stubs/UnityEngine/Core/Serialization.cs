@@ -12,7 +12,7 @@ namespace UnityEngine
         const BindingFlags Declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         static readonly Dictionary<Type, FieldInfo[]> s_Serialized = new Dictionary<Type, FieldInfo[]>(), s_All = new Dictionary<Type, FieldInfo[]>();
         static readonly string[] s_ViewTypes = { "GameObject", "Transform", "RectTransform", "Image", "Text", "TextMeshProUGUI", "TextMeshPro", "Button", "Toggle", "Slider",
-            "CanvasGroup", "SpriteRenderer", "LineRenderer", "TrailRenderer", "ParticleSystem", "Sprite", "Texture", "Texture2D", "AudioClip", "Material" };
+            "CanvasGroup", "SpriteRenderer", "LineRenderer", "TrailRenderer", "ParticleSystem", "Sprite", "Texture", "Texture2D", "AudioClip", "Material", "TMP_InputField" };
 
         internal static bool IsEngineType(Type t) { string n = t.Namespace ?? ""; return n.StartsWith("UnityEngine") || n.StartsWith("TMPro"); }
         static bool IsBase(Type t) { return t == null || t == typeof(object) || t == typeof(Object) || t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour) || t == typeof(ScriptableObject); }
@@ -115,7 +115,11 @@ namespace UnityEngine
             g.layer = owner.gameObject.layer;
             g.transform.SetParent(owner.transform, false);
             if (t == typeof(GameObject)) return g;
-            return g.AddComponent(t);
+            Component c = g.AddComponent(t);
+            // A button or toggle shows through its Image, as Unity's UI menu makes it.
+            var sel = c as UI.Selectable;
+            if (sel != null) sel.targetGraphic = g.AddComponent<UI.Image>();
+            return c;
         }
 
         internal static object CloneValue(object v, Dictionary<Object, Object> map, int depth)
