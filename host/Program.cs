@@ -29,7 +29,7 @@ namespace Surfatron.Host
                 }
                 catch (Exception e)
                 {
-                    Console.WriteLine("! " + e.Message);
+                    Console.WriteLine("! " + (e is TargetInvocationException ? e.InnerException.ToString() : e.Message));
                 }
             }
         }
