@@ -41,7 +41,7 @@ namespace Surfatron.Host
                 }
                 catch (Exception e)
                 {
-                    Console.WriteLine("! " + (e.InnerException ?? e));
+                    Console.WriteLine("! " + (e is TargetInvocationException ? e.InnerException.ToString() : e.Message));
                 }
             }
         }
