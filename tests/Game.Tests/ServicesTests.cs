@@ -147,6 +147,18 @@ namespace Game.Tests
             Assert.Contains("\"RrItems\":{},\"RRid\":\"323801\"", File.ReadAllText(Path.Combine(run.DataPath, "playerdata.json")));
         }
 
+        // J46: the cheats' toggles, Debugging's keys in the pocket and in a run, and the fixed key D.
+        [Fact]
+        public void DebugKeysAndCheatsWork()
+        {
+            var run = new HostRun();
+            string log = run.Play(Concat(SkipTutorial, "call Cheats.TogglePremium", "call Cheats.ToggleShields", "frames 2", "text", Key("F10"),
+                "call GUIWindowPocket.OnPlay", "seconds 1", Key("F7"), Key("F6"), Key("Alpha1"), "text", Key("Alpha3"), "seconds 1"));
+            foreach (string line in new[] { "Premium Hax ON", "Shield Hax ON", "Deleted save!", "Max Shield +1", "Shield +1", "Super Fist!", "[DDNA] runEnded" })
+                Assert.Contains(line, log);
+            Assert.Contains("[DDNA] runEnded", run.Play(Concat(SkipTutorial, Key("D"))));
+        }
+
         // J34: a new profile plays the in-run tutorial step by step to the end, which is saved.
         [Fact]
         public void InRunTutorialTeachesThenPlays()
