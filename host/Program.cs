@@ -71,7 +71,7 @@ namespace Surfatron.Host
                     Call(words[1], words.Skip(2).ToArray());
                     break;
                 case "click":
-                    Click(line.Substring("click".Length).Trim());
+                    Click(words[1], words.Length > 2 ? int.Parse(words[2]) : 0);
                     break;
                 case "text":
                     PrintTexts();
@@ -102,34 +102,43 @@ namespace Surfatron.Host
         {
             int dot = target.LastIndexOf('.');
             string typeName = target.Substring(0, dot), methodName = target.Substring(dot + 1);
+            int bracket = typeName.IndexOf('['), n = bracket < 0 ? 0 : int.Parse(typeName.Substring(bracket + 1).TrimEnd(']'));
+            typeName = bracket < 0 ? typeName : typeName.Substring(0, bracket);
             Type type = typeof(Main).Assembly.GetTypes().FirstOrDefault(t => t.Name == typeName);
             if (type == null)
                 throw new ArgumentException("no type " + typeName);
             Component component = UnityEngine.Object.FindObjectsOfType(type).Cast<Component>()
-                .FirstOrDefault(c => c.gameObject.activeInHierarchy && (!(c is Behaviour) || ((Behaviour)c).enabled));
+                .Where(c => c.gameObject.activeInHierarchy && (!(c is Behaviour) || ((Behaviour)c).enabled)).Skip(n).FirstOrDefault();
             if (component == null)
                 throw new ArgumentException("no active " + typeName);
             MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance)
-                .First(m => m.Name == methodName && m.GetParameters().Length == args.Length);
+                .OrderBy(m => m.GetParameters().Length != args.Length).First(m => m.Name == methodName && (m.GetParameters().Length == args.Length || m.GetParameters().Length == 1));
+            if (method.GetParameters().Length == 1)
+                args = new[] { string.Join(" ", args) }; // one argument may hold spaces, e.g. an entity's name
             object[] values = method.GetParameters().Select((p, i) => Parse(args[i], p.ParameterType)).ToArray();
             return method.Invoke(component, values);
-        }
-
-        // A tap on the button at that path (as `text` prints it), or the first whose path ends so.
-        static void Click(string path)
-        {
-            UnityEngine.UI.Button button = UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Button>()
-                .FirstOrDefault(b => b.gameObject.activeInHierarchy && ("/" + Path(b.transform)).EndsWith("/" + path));
-            if (button == null)
-                throw new ArgumentException("no active button " + path);
-            button.OnPointerClick(null);
         }
 
         static object Parse(string text, Type type)
         {
             if (type.IsEnum)
                 return Enum.Parse(type, text, true);
+            if (type == typeof(Entity)) // by its name, or the first one with a component of that type
+            {
+                Type component = typeof(Main).Assembly.GetType(text);
+                return Entity.FindEntities(e => component != null ? ((Entity)e).HasComponent(component) : ((Entity)e).name == text).First();
+            }
             return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+        }
+
+        // A tap on a button that the code wires: the n-th active button whose path ends with the given one.
+        static void Click(string path, int n)
+        {
+            UnityEngine.UI.Button button = UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Button>()
+                .Where(b => b.gameObject.activeInHierarchy && ("/" + Path(b.transform)).EndsWith("/" + path)).Skip(n).FirstOrDefault();
+            if (button == null)
+                throw new ArgumentException("no active button " + path);
+            button.OnPointerClick(new UnityEngine.EventSystems.PointerEventData());
         }
 
         static void PrintTexts()
