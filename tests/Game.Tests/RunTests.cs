@@ -47,16 +47,31 @@ namespace Game.Tests
             return float.Parse(Ended(log, field), CultureInfo.InvariantCulture);
         }
 
-        // J6, J7, issue 11: Play launches Dusty onto the path; held touch keeps her ahead of Bob while new chunks
-        // come with clouds; let go, she slows and Bob eats her. The distance score grew.
+        // `text` every third of a second for the given seconds, so that short-lived floaty texts are seen.
+        static string[] Watch(int seconds, params string[] first)
+        {
+            return first.Concat(Enumerable.Repeat(new[] { "frames 20", "text" }, seconds * 3).SelectMany(c => c)).ToArray();
+        }
+
+        // A jump: a drag from the middle of the screen by dx, dy pixels (swipe controls: Dusty jumps the way the finger goes).
+        static string[] Drag(int dx, int dy)
+        {
+            string to = (540 + dx) + " " + (900 + dy);
+            return new[] { "touch down 540 900", "frames 1", "touch move " + to, "frames 2", "touch up " + to, "frames 1" };
+        }
+
+        // J6, J7, issue 11: Play launches Dusty onto the path; a held touch takes her up to full speed through new chunks
+        // (their chaser gets caught: POW!) ahead of Bob, the shield hack keeps her alive; let go, she slows down and Bob
+        // eats her. The distance score grew with the path she travelled.
         [Fact]
         public void LeavePocketAndRunTheEndlessPath()
         {
-            string log = Run("touch down 540 900", "seconds 20", "touch up 540 900", "seconds 10");
+            string log = Run(Watch(9, "call Cheats.ToggleShields", "touch down 540 900").Concat(new[] { "touch up 540 900", "seconds 10" }).ToArray());
+            Assert.Contains("POW!", log);
             Assert.Single(Regex.Matches(log, Regex.Escape(Death)));
             Assert.Equal("EatenByBob", Ended(log, "reasonForRunEnd"));
-            Assert.True(Number(log, "runDuration") > 20);
-            Assert.True(Number(log, "scoreThisRun") > 500);
+            Assert.InRange(Number(log, "runDuration"), 9, 13);
+            Assert.True(Number(log, "scoreThisRun") > 300);
         }
 
         // J2, J21: the end screen shows the run's score and session coins; Continue starts a new run from the pocket.
@@ -107,6 +122,34 @@ namespace Game.Tests
             Assert.Contains("ShopWindow/", parts[2]);
             Assert.DoesNotContain("ShopWindow/", parts[3]);
             Assert.Contains("GUIWindowPocketTop/", parts[3]);
+        }
+
+        // J8: a drag and release jumps the way of the drag; a drag shorter than the minimum cancels; one air jump,
+        // then "No more air jumps".
+        [Fact]
+        public void AimAndJump()
+        {
+            string[] parts = Marked(Run(new[] { "touch down 540 900", "frames 60", "touch up 540 900", "frames 1" }
+                .Concat(Drag(-400, 400)).Concat(Drag(40, 40)).Concat(new[] { "frames 20", "text", "mark" })
+                .Concat(Drag(0, 400)).Concat(new[] { "frames 20", "text", "mark" })
+                .Concat(Drag(400, 400)).Concat(new[] { "frames 10", "text" }).ToArray()));
+            Assert.DoesNotContain("No more air jumps", parts[0] + parts[1]);
+            Assert.Contains("No more air jumps", parts[2]);
+        }
+
+        // J9, J18, issue 11: a jump sideways floats Dusty onto the next line, here a secret one beside the start line,
+        // and she rides on; a jump into nothing ends in the floaty death after three seconds in the air.
+        [Fact]
+        public void FloatAttachOrFloatyDeath()
+        {
+            HostRun player = Player();
+            string attached = Run(player, new[] { "touch down 540 900", "frames 90", "touch up 540 900", "frames 1" }.Concat(Watch(1, Drag(-400, 400)))
+                .Concat(new[] { "touch down 540 900", "seconds 3" }).ToArray());
+            Assert.Contains("Secret Found!", attached);
+            Assert.DoesNotContain(Death, attached);
+            string lost = Run(player, new[] { "frames 60" }.Concat(Drag(-400, 400)).Concat(new[] { "seconds 4" }).ToArray());
+            Assert.Equal("FloatyDeath", Ended(lost, "reasonForRunEnd"));
+            Assert.InRange(Number(lost, "runDuration"), 4, 4.2);
         }
     }
 }

@@ -25,6 +25,7 @@ public class PocketBehaviour : EntityBehaviour
         {
             Stop();
         });
+        AttachedEntity.Messager.AddListener((MSGS.ENTITY_DETACHED x) => Start());
         MSGer.AddListener<MSGS.GUI_ON_PLAY>(LeavingPocket);
     }
 
