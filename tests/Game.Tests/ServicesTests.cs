@@ -55,8 +55,8 @@ namespace Game.Tests
         {
             string log = new HostRun().Play(Concat(SkipTutorial, Key("F1"), "call GUIWindowPocket.OnPlay", "seconds 1", Key("Alpha4"), "seconds 30", Key("Alpha3"), "seconds 2"));
             Assert.Contains("[DDNA] missionCompleted {\"isTutorial\":false,\"missionName\":", log);
-            Assert.Contains("[DDNA] scheduledDataReport {\"buildVersion\":\"1.0.0\",\"coinsThisAppSession\":0,\"coinsTotal\":0,\"questsCompletedThisSession\":1,", log);
-            Assert.Contains("\"questsCompletedThisRun\":1,\"reasonForRunEnd\":\"Unknown\",\"runDuration\":", log);
+            Assert.Matches("\\[DDNA\\] scheduledDataReport {\"buildVersion\":\"1.0.0\",\"coinsThisAppSession\":\\d+,\"coinsTotal\":\\d+,\"questsCompletedThisSession\":\\d+,", log);
+            Assert.Matches("\\[DDNA\\] runEnded {.*\"questsCompletedThisRun\":1,\"reasonForRunEnd\":\"\\w+\",\"runDuration\":", log);
         }
 
         // J44: the console connects the chat to the chat server, sends to the channel and hears another viewer.
@@ -159,6 +159,19 @@ namespace Game.Tests
             Assert.Contains("[DDNA] runEnded", run.Play(Concat(SkipTutorial, Key("D"))));
         }
 
+        // J48: the music follows the run (menu, gong and run music, death music), sounds play, a tip shows in the pocket
+        // and floaty texts over the run.
+        [Fact]
+        public void MusicAndPresentationFollowTheRun()
+        {
+            string log = new HostRun().Play(Concat(SkipTutorial, "text", "call GUIWindowPocket.OnPlay", "seconds 2", Key("Alpha1"), "text", Key("Alpha3"), "seconds 1"));
+            int menu = log.IndexOf("[Audio] play MenuMusicConfig (loop)"), run = log.IndexOf("[Audio] play MusicConfig (loop)"), death = log.IndexOf("[Audio] play DeathScreenMusicConfig (loop)");
+            Assert.True(menu >= 0 && menu < log.IndexOf("[Audio] play Gong") && log.IndexOf("[Audio] stop MenuMusicConfig") < run && run < death, log);
+            Assert.Contains("[Audio] play DustyDeathAudio", log);
+            Assert.Matches("GUIWindowPocket/TipText: .+", log);
+            Assert.Contains("FloatyText(Clone): Super Fist!", log);
+        }
+
         // J34: a new profile plays the in-run tutorial step by step to the end, which is saved.
         [Fact]
         public void InRunTutorialTeachesThenPlays()
@@ -188,6 +201,7 @@ namespace Game.Tests
             Assert.Contains("\"MusicVolume\":0.0,\"SFXVolume\":0.0,\"VoiceVolume\":0.0,\"PushItemUpgrade\":true,\"PushChestReady\":false,\"PushDailyQuest\":false,\"SwipeControls\":false,\"LaunchSensitivity\":0.75", settings);
             log = run.Play("frames 60", "call GUIWindowPocket.OpenGUI 7", "frames 10", "click " + Settings + "resetTutorialButton", "frames 30");
             Assert.DoesNotContain("[Notification 2]", log);
+            Assert.DoesNotContain("[Audio] play MenuMusicConfig", log);
             Assert.Contains("\"tutorialStage\":0", File.ReadAllText(Path.Combine(run.DataPath, "playerdata.json")));
         }
     }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity engine): AudioSource and AudioClip as property holders; nothing is heard.
+// Stand-in for UnityEngine (Unity engine): AudioSource and AudioClip as property holders; nothing is heard, what starts and stops playing is printed.
 namespace UnityEngine
 {
     public sealed class AudioClip : Object
@@ -17,7 +17,18 @@ namespace UnityEngine
         public float spatialBlend { get; set; }
         public float minDistance { get; set; } = 1;
         public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = clip != null && isActiveAndEnabled; }
-        public void Stop() { isPlaying = false; }
+        AudioClip playing;
+        public void Play()
+        {
+            isPlaying = clip != null && isActiveAndEnabled;
+            if (isPlaying && !(loop && clip == playing)) Debug.Log("[Audio] play " + clip.name + (loop ? " (loop)" : ""));
+            playing = isPlaying ? clip : null;
+        }
+        public void Stop()
+        {
+            if (isPlaying) Debug.Log("[Audio] stop " + clip.name);
+            isPlaying = false;
+            playing = null;
+        }
     }
 }
