@@ -55,6 +55,9 @@ namespace Surfatron.Host
                 case "call":
                     Call(words[1], words.Skip(2).ToArray());
                     break;
+                case "click":
+                    Click(words[1], words.Length > 2 ? int.Parse(words[2]) : 0);
+                    break;
                 case "text":
                     PrintTexts();
                     break;
@@ -102,6 +105,16 @@ namespace Surfatron.Host
             if (type.IsEnum)
                 return Enum.Parse(type, text, true);
             return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+        }
+
+        // A tap on a button that the code wires: the n-th active button whose path ends with the given one.
+        static void Click(string path, int n)
+        {
+            UnityEngine.UI.Button button = UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Button>()
+                .Where(b => b.gameObject.activeInHierarchy && ("/" + Path(b.transform)).EndsWith("/" + path)).Skip(n).FirstOrDefault();
+            if (button == null)
+                throw new ArgumentException("no active button " + path);
+            button.OnPointerClick(new UnityEngine.EventSystems.PointerEventData());
         }
 
         static void PrintTexts()
