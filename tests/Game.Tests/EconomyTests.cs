@@ -32,5 +32,38 @@ namespace Game.Tests
             Assert.Contains("freeCurrency: <mspace=0.6em>8000<", log);
             Assert.Contains("Reward/rewardMetaData/gameTitelLabel: ", log);
         }
+
+        // J30 (issue 10): a gem pack goes through the game's Purchaser to the store, which answers unpaid: no gems.
+        [Fact]
+        public void GemPackUnpaidGivesNoGems()
+        {
+            string log = Player().Play("frames 60", "call GUIWindowPocket.OpenGUI 3", "frames 5", "click premiumParent/GUI_SHOP_ITEM(Clone)/Buy 0", "frames 30", "text");
+            Assert.Contains("Purchasing product asychronously: 'premium_package_1'", log);
+            Assert.Contains("OnPurchaseFailed: FAIL. Product: 'premium_package_1'", log);
+            Assert.Contains("premiumCurrency: <mspace=0.6em>0<", log);
+        }
+
+        // J24: two Epic chests (Debugging rewardAndOpen) open one by one: each an Epic (4-effect) cartridge and an RR item.
+        [Fact]
+        public void RewardScreenOpensChestsByTier()
+        {
+            string log = Player().Play("frames 60", "key down Alpha7", "frames 1", "key up Alpha7", "frames 5", "text",
+                "call GUIWindowReward.RewardClaimed", "frames 5", "text");
+            Assert.Equal(2, Regex.Matches(log, "AdditionalReward\\(Clone\\)/rewardTitel: ").Count);
+            Assert.Equal(8, Regex.Matches(log, "parentGUIInfoAttribute/GUI_EQUIP_INFO_ATTRIBUTE\\(Clone\\)/description").Count);
+            Assert.Contains("gearNotificationCounter: 2", log);
+        }
+
+        // J26: the free chest is ready on a new profile, gives coins, a cartridge and an RR item, then waits 4 hours.
+        [Fact]
+        public void FreeChestEveryFourHours()
+        {
+            string log = Player().Play("frames 60", "call GUIFreeRewardButton.Clicked", "frames 5", "text", "call GUIWindowReward.RewardClaimed",
+                "call GUIFreeRewardButton.Clicked", "frames 5");
+            Assert.Contains("Chests available: 1", log);
+            Assert.Contains("AdditionalReward(Clone)/rewardTitel: ", log);
+            Assert.Contains("timeLeftText: 3H 59M", log);
+            Assert.Contains("Chests available: 0", log);
+        }
     }
 }
