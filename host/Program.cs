@@ -87,11 +87,13 @@ namespace Surfatron.Host
         {
             int dot = target.LastIndexOf('.');
             string typeName = target.Substring(0, dot), methodName = target.Substring(dot + 1);
+            int bracket = typeName.IndexOf('['), n = bracket < 0 ? 0 : int.Parse(typeName.Substring(bracket + 1).TrimEnd(']'));
+            typeName = bracket < 0 ? typeName : typeName.Substring(0, bracket);
             Type type = typeof(Main).Assembly.GetTypes().FirstOrDefault(t => t.Name == typeName);
             if (type == null)
                 throw new ArgumentException("no type " + typeName);
             Component component = UnityEngine.Object.FindObjectsOfType(type).Cast<Component>()
-                .FirstOrDefault(c => c.gameObject.activeInHierarchy && (!(c is Behaviour) || ((Behaviour)c).enabled));
+                .Where(c => c.gameObject.activeInHierarchy && (!(c is Behaviour) || ((Behaviour)c).enabled)).Skip(n).FirstOrDefault();
             if (component == null)
                 throw new ArgumentException("no active " + typeName);
             MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance)

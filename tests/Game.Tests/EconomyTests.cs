@@ -14,6 +14,19 @@ namespace Game.Tests
             return run;
         }
 
+        // n presses of Debugging rewardAndOpen: 2n Epic cartridges from the reward screen, then the gear tab.
+        static string[] Cartridges(int n, params string[] then)
+        {
+            var commands = new System.Collections.Generic.List<string> { "frames 60" };
+            for (int i = 0; i < n; i++)
+                commands.AddRange(new[] { "key down Alpha7", "frames 1", "key up Alpha7", "frames 1", "call GUIWindowReward.RewardClaimed", "call GUIWindowReward.RewardClaimed" });
+            commands.AddRange(new[] { "call Cheats.TogglePremium", "call GUIWindowPocket.OpenGUI 3", "frames 5" });
+            commands.AddRange(Buy("freeParent/GUI_SHOP_ITEM(Clone)/Buy 0"));
+            commands.AddRange(new[] { "call Cheats.TogglePremium", "call GUIWindowPocketNavigation.ButtonClicked 8", "frames 5" });
+            commands.AddRange(then);
+            return commands.ToArray();
+        }
+
         static string[] Buy(string tile)
         {
             return new[] { "click " + tile, "frames 5", "click confirmButton", "frames 30" };
@@ -64,6 +77,49 @@ namespace Game.Tests
             Assert.Contains("AdditionalReward(Clone)/rewardTitel: ", log);
             Assert.Contains("timeLeftText: 3H 59M", log);
             Assert.Contains("Chests available: 0", log);
+        }
+
+        // J31: equip three cartridges, the fourth asks for a swap, the swap puts it in the first slot; then it is unequipped.
+        // (The cartridges in use come first in the scene: the equipped slots, then the info panel's preview while it is open.)
+        [Fact]
+        public void GearEquipSwapUnequip()
+        {
+            string log = Player().Play(Cartridges(2, "call GUIEquippableCartridge[0].OnItemClicked", "click equipButton",
+                "call GUIEquippableCartridge[2].OnItemClicked", "click equipButton", "call GUIEquippableCartridge[4].OnItemClicked", "click equipButton",
+                "call GUIEquippableCartridge[6].OnItemClicked", "click equipButton", "text", "call GUIEquippableCartridge[0].OnItemClicked",
+                "call GUIEquippableCartridge[6].OnItemClicked", "text", "click equipButton", "call GUIEquippableCartridge[5].OnItemClicked", "text"));
+            int cancel = log.IndexOf("equipButtonText: Cancel"), swapped = log.IndexOf("equipButtonText: UNEQUIP", cancel);
+            Assert.True(cancel > 0 && swapped > cancel);
+            Assert.True(log.LastIndexOf("equipButtonText: EQUIP") > swapped);
+        }
+
+        // J32: an upgrade costs coins and runs a timer (notification at its end); the skipped ad gives no speed-up;
+        // finishing now with gems (premium hax) unlocks the next effect.
+        [Fact]
+        public void GearUpgradeAdAndFinishNow()
+        {
+            string log = Player().Play(Cartridges(1, "call GUIEquippableCartridge[0].OnItemClicked", "click upgradeButton", "frames 5",
+                "click Speedup", "frames 5", "text", "call Cheats.TogglePremium", "click Finish", "frames 5", "text"));
+            Assert.Contains("\"transactionName\":\"Start Upgrade\"", log);
+            Assert.Contains("ITEM UPGRADE COMPLETE!", log);
+            Assert.Contains("description: Upgrading: 01:59:5", log);
+            Assert.DoesNotContain("-1 hour", log);
+            string finished = log.Substring(log.IndexOf("\"transactionName\":\"Finish Upgrade\""));
+            Assert.DoesNotContain("Upgrading: ", finished);
+            Assert.Single(Regex.Matches(finished, "/name: Locked"));
+        }
+
+        // J33: sell one, favourite one (its sell button refuses), upgrade one, one equipped: sell all takes only the other two.
+        [Fact]
+        public void GearFavouriteSellAndSellAll()
+        {
+            string log = Player().Play(Cartridges(3, "call GUIEquippableCartridge[0].OnItemClicked", "click equipButton",
+                "call GUIEquippableCartridge[4].OnItemClicked", "click sellButton", "call GUIEquippableCartridge[2].OnItemClicked", "click favouriteButton",
+                "click sellButton", "call GUIEquippableCartridge[4].OnItemClicked", "click upgradeButton", "call GUIScreenGear.UpdateOverlay", "text",
+                "call GUIScreenGear.SellAll", "call GUIScreenGear.UpdateOverlay", "frames 5", "text"));
+            Assert.Contains("about to sell <color=green>2</color> cartridges", log);
+            Assert.Equal(3, Regex.Matches(log, "\"transactionType\":\"SALE\"").Count);
+            Assert.Contains("No available cartridges to sell", log);
         }
     }
 }
