@@ -10,7 +10,7 @@ namespace Game.Tests
         static HostRun Player()
         {
             var run = new HostRun();
-            run.Play("frames 60", "key down Alpha5", "frames 1", "key up Alpha5", "key down F1", "frames 1", "key up F1", "frames 5");
+            run.Play("frames 60", "key down F1", "frames 1", "key up F1", "key down Alpha5", "frames 1", "key up Alpha5", "frames 5");
             return run;
         }
 
@@ -120,6 +120,17 @@ namespace Game.Tests
             Assert.Contains("about to sell <color=green>2</color> cartridges", log);
             Assert.Equal(3, Regex.Matches(log, "\"transactionType\":\"SALE\"").Count);
             Assert.Contains("No available cartridges to sell", log);
+        }
+
+        // J27: a partner's link opens; coming back to the app gives its coins and gems, once.
+        [Fact]
+        public void FreeStuffOncePerLink()
+        {
+            string[] claim = { "click GUI_FREE_STUFF_SOCIAL_MEDIA(Clone)/button 0", "pause", "frames 5", "resume", "frames 5", "text" };
+            string log = Player().Play(new[] { "frames 60", "call GUIWindowPocket.OpenGUI 6", "frames 5" }.Concat(claim).Concat(claim).ToArray());
+            Assert.Equal(2, Regex.Matches(log, "OpenURL: http://www.facebook.com/BluefieldGames").Count);
+            Assert.Equal(2, Regex.Matches(log, "freeCurrency: <mspace=0.6em>530<").Count);
+            Assert.Equal(2, Regex.Matches(log, "premiumCurrency: <mspace=0.6em>10<").Count);
         }
     }
 }
