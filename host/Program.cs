@@ -97,7 +97,9 @@ namespace Surfatron.Host
             if (component == null)
                 throw new ArgumentException("no active " + typeName);
             MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance)
-                .First(m => m.Name == methodName && m.GetParameters().Length == args.Length);
+                .OrderBy(m => m.GetParameters().Length != args.Length).First(m => m.Name == methodName && (m.GetParameters().Length == args.Length || m.GetParameters().Length == 1));
+            if (method.GetParameters().Length == 1)
+                args = new[] { string.Join(" ", args) }; // one argument may hold spaces, e.g. an entity's name
             object[] values = method.GetParameters().Select((p, i) => Parse(args[i], p.ParameterType)).ToArray();
             return method.Invoke(component, values);
         }
@@ -106,6 +108,11 @@ namespace Surfatron.Host
         {
             if (type.IsEnum)
                 return Enum.Parse(type, text, true);
+            if (type == typeof(Entity)) // by its name, or the first one with a component of that type
+            {
+                Type component = typeof(Main).Assembly.GetType(text);
+                return Entity.FindEntities(e => component != null ? ((Entity)e).HasComponent(component) : ((Entity)e).name == text).First();
+            }
             return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
         }
 

@@ -132,5 +132,26 @@ namespace Game.Tests
             Assert.Equal(2, Regex.Matches(log, "freeCurrency: <mspace=0.6em>530<").Count);
             Assert.Equal(2, Regex.Matches(log, "premiumCurrency: <mspace=0.6em>10<").Count);
         }
+
+        // J22: three quests, one active (with progress); a skip is refused without 500 coins, then costs 500;
+        // in a run the active quest progresses and completes (Debugging fakeQuestProgress, completeQuest): a chest and a new quest.
+        [Fact]
+        public void QuestsSkipAndComplete()
+        {
+            string log = Player().Play(new[] { "frames 60", "call GUIWindowPocket.OpenGUI 4", "frames 5", "text", "call GUI_QUEST_OVERVIEW.SkipQuest QuestMetaComponent", "text",
+                "call Cheats.TogglePremium", "call GUIWindowPocketNavigation.ButtonClicked 3", "frames 5" }.Concat(Buy("freeParent/GUI_SHOP_ITEM(Clone)/Buy 0"))
+                .Concat(new[] { "call Cheats.TogglePremium", "call GUIWindowPocketNavigation.ButtonClicked 4", "frames 5", "call GUI_QUEST_OVERVIEW.SkipQuest QuestMetaComponent", "text",
+                "call GUIWindowPocketNavigation.ButtonClicked 4", "call GUIWindowPocket.OnPlay", "seconds 1", "key down Alpha9", "frames 1", "key up Alpha9", "frames 1", "text",
+                "key down Alpha4", "frames 1", "key up Alpha4", "frames 5", "call GUIWindowPlay.OpenGUI 4", "frames 5", "text" }).ToArray());
+            string[] texts = log.Split(new[] { "GUITopMenu/freeCurrency" }, System.StringSplitOptions.None);
+            Assert.Equal(3, Regex.Matches(texts[1], "questContainer/GUI_QUEST_ITEM\\(Clone\\)/description").Count);
+            Assert.Single(Regex.Matches(texts[1], "questContainer/GUI_QUEST_ITEM\\(Clone\\)/progressText"));
+            Assert.Contains("Need 500\nmore coins!", texts[2]);
+            Assert.Contains("<mspace=0.6em>9500<", texts[3]);
+            Assert.Contains("Quest skipped", texts[3]);
+            Assert.Matches("progressText: [0-9.]*[1-9][0-9.]* / ", texts[4]);
+            Assert.Contains("\"rewardName\":\"Quest Reward\",\"rewardProducts\":{\"items\":[{\"item\":{\"itemName\":\"Worn\",\"itemType\":\"Chest\"", texts[4]);
+            Assert.Equal(3, Regex.Matches(texts[5], "questContainer/GUI_QUEST_ITEM\\(Clone\\)/description").Count);
+        }
     }
 }
