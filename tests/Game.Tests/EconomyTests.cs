@@ -153,5 +153,20 @@ namespace Game.Tests
             Assert.Contains("\"rewardName\":\"Quest Reward\",\"rewardProducts\":{\"items\":[{\"item\":{\"itemName\":\"Worn\",\"itemType\":\"Chest\"", texts[4]);
             Assert.Equal(3, Regex.Matches(texts[5], "questContainer/GUI_QUEST_ITEM\\(Clone\\)/description").Count);
         }
+
+        // J23: with game services on, a run's pixel clouds reach Coinivore's first stage (reported); saved (the free chest's save),
+        // the next start's Dusty has +10 % score multiplier and the achievements window lists it.
+        [Fact]
+        public void AchievementsRaiseTheMultiplier()
+        {
+            HostRun run = Player();
+            string log = run.Play("frames 60", "call CloudSaveButton.OnClick", "frames 30", "call GUIWindowPocket.OnPlay", "seconds 1",
+                "touch down 540 960", "seconds 15", "touch up 540 960", "frames 5", "call GUIFreeRewardButton.Clicked", "frames 5");
+            Assert.Contains("[GameServices] achievement progress coinivore_1: 100%", log);
+            log = run.Play("frames 60", "call GUIWindowPocket.OnPlay", "seconds 1", "call GUIWindowPlay.OpenGUI 12", "frames 5", "text");
+            Assert.Contains("GUI_MULTIPLIER_TEXT/txt: 110%", log);
+            Assert.Contains("GUI_ACHIEVEMENT(Clone)/titleText: Coinivore", log);
+            Assert.Contains("totalBonusText: +10%", log);
+        }
     }
 }
