@@ -1,0 +1,172 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class EconomyTests
+    {
+        // A profile past the tutorial with its three quests (Debugging keys skipTutorial, addAllQuests), saved for the next start.
+        static HostRun Player()
+        {
+            var run = new HostRun();
+            run.Play("frames 60", "key down F1", "frames 1", "key up F1", "key down Alpha5", "frames 1", "key up Alpha5", "frames 5");
+            return run;
+        }
+
+        // n presses of Debugging rewardAndOpen: 2n Epic cartridges from the reward screen, then the gear tab.
+        static string[] Cartridges(int n, params string[] then)
+        {
+            var commands = new System.Collections.Generic.List<string> { "frames 60" };
+            for (int i = 0; i < n; i++)
+                commands.AddRange(new[] { "key down Alpha7", "frames 1", "key up Alpha7", "frames 1", "call GUIWindowReward.RewardClaimed", "call GUIWindowReward.RewardClaimed" });
+            commands.AddRange(new[] { "call Cheats.TogglePremium", "call GUIWindowPocket.OpenGUI 3", "frames 5" });
+            commands.AddRange(Buy("freeParent/GUI_SHOP_ITEM(Clone)/Buy 0"));
+            commands.AddRange(new[] { "call Cheats.TogglePremium", "call GUIWindowPocketNavigation.ButtonClicked 8", "frames 5" });
+            commands.AddRange(then);
+            return commands.ToArray();
+        }
+
+        static string[] Buy(string tile)
+        {
+            return new[] { "click " + tile, "frames 5", "click confirmButton", "frames 30" };
+        }
+
+        // J29: a chest for coins is refused without them; gold for gems (premium hax), then the chest opens on the reward screen.
+        [Fact]
+        public void ShopSellsChestsAndGold()
+        {
+            string chest = "cartridgeParent/GUI_SHOP_ITEM(Clone)/Buy 0";
+            string log = Player().Play(new[] { "frames 60", "call GUIWindowPocket.OpenGUI 3", "frames 5" }
+                .Concat(Buy(chest)).Concat(new[] { "text", "call Cheats.TogglePremium" }).Concat(Buy("freeParent/GUI_SHOP_ITEM(Clone)/Buy 0"))
+                .Concat(new[] { "call Cheats.TogglePremium" }).Concat(Buy(chest)).Concat(new[] { "text" }).ToArray());
+            Assert.Single(Regex.Matches(log, "Purchasing Chest"));
+            Assert.Contains("\"virtualCurrencyName\":\"Gold\",\"virtualCurrencyType\":\"GRIND\",\"virtualCurrencyAmount\":10000", log);
+            Assert.Contains("freeCurrency: <mspace=0.6em>8000<", log);
+            Assert.Contains("Reward/rewardMetaData/gameTitelLabel: ", log);
+        }
+
+        // J30 (issue 10): a gem pack goes through the game's Purchaser to the store, which answers unpaid: no gems.
+        [Fact]
+        public void GemPackUnpaidGivesNoGems()
+        {
+            string log = Player().Play("frames 60", "call GUIWindowPocket.OpenGUI 3", "frames 5", "click premiumParent/GUI_SHOP_ITEM(Clone)/Buy 0", "frames 30", "text");
+            Assert.Contains("Purchasing product asychronously: 'premium_package_1'", log);
+            Assert.Contains("OnPurchaseFailed: FAIL. Product: 'premium_package_1'", log);
+            Assert.Contains("premiumCurrency: <mspace=0.6em>0<", log);
+        }
+
+        // J24: two Epic chests (Debugging rewardAndOpen) open one by one: each an Epic (4-effect) cartridge and an RR item.
+        [Fact]
+        public void RewardScreenOpensChestsByTier()
+        {
+            string log = Player().Play("frames 60", "key down Alpha7", "frames 1", "key up Alpha7", "frames 5", "text",
+                "call GUIWindowReward.RewardClaimed", "frames 5", "text");
+            Assert.Equal(2, Regex.Matches(log, "AdditionalReward\\(Clone\\)/rewardTitel: ").Count);
+            Assert.Equal(8, Regex.Matches(log, "parentGUIInfoAttribute/GUI_EQUIP_INFO_ATTRIBUTE\\(Clone\\)/description").Count);
+            Assert.Contains("gearNotificationCounter: 2", log);
+        }
+
+        // J26: the free chest is ready on a new profile, gives coins, a cartridge and an RR item, then waits 4 hours.
+        [Fact]
+        public void FreeChestEveryFourHours()
+        {
+            string log = Player().Play("frames 60", "call GUIFreeRewardButton.Clicked", "frames 5", "text", "call GUIWindowReward.RewardClaimed",
+                "call GUIFreeRewardButton.Clicked", "frames 5");
+            Assert.Contains("Chests available: 1", log);
+            Assert.Contains("AdditionalReward(Clone)/rewardTitel: ", log);
+            Assert.Contains("timeLeftText: 3H 59M", log);
+            Assert.Contains("Chests available: 0", log);
+        }
+
+        // J31: equip three cartridges, the fourth asks for a swap, the swap puts it in the first slot; then it is unequipped.
+        // (The cartridges in use come first in the scene: the equipped slots, then the info panel's preview while it is open.)
+        [Fact]
+        public void GearEquipSwapUnequip()
+        {
+            string log = Player().Play(Cartridges(2, "call GUIEquippableCartridge[0].OnItemClicked", "click equipButton",
+                "call GUIEquippableCartridge[2].OnItemClicked", "click equipButton", "call GUIEquippableCartridge[4].OnItemClicked", "click equipButton",
+                "call GUIEquippableCartridge[6].OnItemClicked", "click equipButton", "text", "call GUIEquippableCartridge[0].OnItemClicked",
+                "call GUIEquippableCartridge[6].OnItemClicked", "text", "click equipButton", "call GUIEquippableCartridge[5].OnItemClicked", "text"));
+            int cancel = log.IndexOf("equipButtonText: Cancel"), swapped = log.IndexOf("equipButtonText: UNEQUIP", cancel);
+            Assert.True(cancel > 0 && swapped > cancel);
+            Assert.True(log.LastIndexOf("equipButtonText: EQUIP") > swapped);
+        }
+
+        // J32: an upgrade costs coins and runs a timer (notification at its end); the skipped ad gives no speed-up;
+        // finishing now with gems (premium hax) unlocks the next effect.
+        [Fact]
+        public void GearUpgradeAdAndFinishNow()
+        {
+            string log = Player().Play(Cartridges(1, "call GUIEquippableCartridge[0].OnItemClicked", "click upgradeButton", "frames 5",
+                "click Speedup", "frames 5", "text", "call Cheats.TogglePremium", "click Finish", "frames 5", "text"));
+            Assert.Contains("\"transactionName\":\"Start Upgrade\"", log);
+            Assert.Contains("ITEM UPGRADE COMPLETE!", log);
+            Assert.Contains("description: Upgrading: 01:59:5", log);
+            Assert.DoesNotContain("-1 hour", log);
+            string finished = log.Substring(log.IndexOf("\"transactionName\":\"Finish Upgrade\""));
+            Assert.DoesNotContain("Upgrading: ", finished);
+            Assert.Single(Regex.Matches(finished, "/name: Locked"));
+        }
+
+        // J33: sell one, favourite one (its sell button refuses), upgrade one, one equipped: sell all takes only the other two.
+        [Fact]
+        public void GearFavouriteSellAndSellAll()
+        {
+            string log = Player().Play(Cartridges(3, "call GUIEquippableCartridge[0].OnItemClicked", "click equipButton",
+                "call GUIEquippableCartridge[4].OnItemClicked", "click sellButton", "call GUIEquippableCartridge[2].OnItemClicked", "click favouriteButton",
+                "click sellButton", "call GUIEquippableCartridge[4].OnItemClicked", "click upgradeButton", "call GUIScreenGear.UpdateOverlay", "text",
+                "call GUIScreenGear.SellAll", "call GUIScreenGear.UpdateOverlay", "frames 5", "text"));
+            Assert.Contains("about to sell <color=green>2</color> cartridges", log);
+            Assert.Equal(3, Regex.Matches(log, "\"transactionType\":\"SALE\"").Count);
+            Assert.Contains("No available cartridges to sell", log);
+        }
+
+        // J27: a partner's link opens; coming back to the app gives its coins and gems, once.
+        [Fact]
+        public void FreeStuffOncePerLink()
+        {
+            string[] claim = { "click GUI_FREE_STUFF_SOCIAL_MEDIA(Clone)/button 0", "pause", "frames 5", "resume", "frames 5", "text" };
+            string log = Player().Play(new[] { "frames 60", "call GUIWindowPocket.OpenGUI 6", "frames 5" }.Concat(claim).Concat(claim).ToArray());
+            Assert.Equal(2, Regex.Matches(log, "OpenURL: http://www.facebook.com/BluefieldGames").Count);
+            Assert.Equal(2, Regex.Matches(log, "freeCurrency: <mspace=0.6em>530<").Count);
+            Assert.Equal(2, Regex.Matches(log, "premiumCurrency: <mspace=0.6em>10<").Count);
+        }
+
+        // J22: three quests, one active (with progress); a skip is refused without 500 coins, then costs 500;
+        // in a run the active quest progresses and completes (Debugging fakeQuestProgress, completeQuest): a chest and a new quest.
+        [Fact]
+        public void QuestsSkipAndComplete()
+        {
+            string log = Player().Play(new[] { "frames 60", "call GUIWindowPocket.OpenGUI 4", "frames 5", "text", "call GUI_QUEST_OVERVIEW.SkipQuest QuestMetaComponent", "text",
+                "call Cheats.TogglePremium", "call GUIWindowPocketNavigation.ButtonClicked 3", "frames 5" }.Concat(Buy("freeParent/GUI_SHOP_ITEM(Clone)/Buy 0"))
+                .Concat(new[] { "call Cheats.TogglePremium", "call GUIWindowPocketNavigation.ButtonClicked 4", "frames 5", "call GUI_QUEST_OVERVIEW.SkipQuest QuestMetaComponent", "text",
+                "call GUIWindowPocketNavigation.ButtonClicked 4", "call GUIWindowPocket.OnPlay", "seconds 1", "key down Alpha9", "frames 1", "key up Alpha9", "frames 1", "text",
+                "key down Alpha4", "frames 1", "key up Alpha4", "frames 5", "call GUIWindowPlay.OpenGUI 4", "frames 5", "text" }).ToArray());
+            string[] texts = log.Split(new[] { "GUITopMenu/freeCurrency" }, System.StringSplitOptions.None);
+            Assert.Equal(3, Regex.Matches(texts[1], "questContainer/GUI_QUEST_ITEM\\(Clone\\)/description").Count);
+            Assert.Single(Regex.Matches(texts[1], "questContainer/GUI_QUEST_ITEM\\(Clone\\)/progressText"));
+            Assert.Contains("Need 500\nmore coins!", texts[2]);
+            Assert.Contains("<mspace=0.6em>9500<", texts[3]);
+            Assert.Contains("Quest skipped", texts[3]);
+            Assert.Matches("progressText: [0-9.]*[1-9][0-9.]* / ", texts[4]);
+            Assert.Contains("\"rewardName\":\"Quest Reward\",\"rewardProducts\":{\"items\":[{\"item\":{\"itemName\":\"Worn\",\"itemType\":\"Chest\"", texts[4]);
+            Assert.Equal(3, Regex.Matches(texts[5], "questContainer/GUI_QUEST_ITEM\\(Clone\\)/description").Count);
+        }
+
+        // J23: with game services on, a run's pixel clouds reach Coinivore's first stage (reported); saved (the free chest's save),
+        // the next start's Dusty has +10 % score multiplier and the achievements window lists it.
+        [Fact]
+        public void AchievementsRaiseTheMultiplier()
+        {
+            HostRun run = Player();
+            string log = run.Play("frames 60", "call CloudSaveButton.OnClick", "frames 30", "call GUIWindowPocket.OnPlay", "seconds 1",
+                "touch down 540 960", "seconds 15", "touch up 540 960", "frames 5", "call GUIFreeRewardButton.Clicked", "frames 5");
+            Assert.Contains("[GameServices] achievement progress coinivore_1: 100%", log);
+            log = run.Play("frames 60", "call GUIWindowPocket.OnPlay", "seconds 1", "call GUIWindowPlay.OpenGUI 12", "frames 5", "text");
+            Assert.Contains("GUI_MULTIPLIER_TEXT/txt: 110%", log);
+            Assert.Contains("GUI_ACHIEVEMENT(Clone)/titleText: Coinivore", log);
+            Assert.Contains("totalBonusText: +10%", log);
+        }
+    }
+}
