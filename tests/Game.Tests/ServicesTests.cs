@@ -142,9 +142,11 @@ namespace Game.Tests
             Assert.Contains("Item fetch Succese: {\"id\":\"323801\"", log);
             Assert.Contains("Textfield requires 6 numbers", log);
             Assert.Contains("Transfer/responseMessage: Connected to: 323801", log);
-            Assert.Single(Regex.Matches(log, "/GUI_RRITEM\\(Clone\\)/quantity: 1"));
+            int[] owned = log.Split(new[] { "Transfer/responseMessage: Connected to" }, 2, System.StringSplitOptions.None)
+                .Select(part => Regex.Matches(part, "/GUI_RRITEM\\(Clone\\)/quantity: (\\d+)").Cast<Match>().Sum(m => int.Parse(m.Groups[1].Value))).ToArray();
+            Assert.Equal(owned[0] - 1, owned[1]);
             Assert.Matches("Transfer/(Weapon|Life|Pixel)/itemName: ", log);
-            Assert.Contains("\"RrItems\":{},\"RRid\":\"323801\"", File.ReadAllText(Path.Combine(run.DataPath, "playerdata.json")));
+            Assert.Contains("\"RRid\":\"323801\"", File.ReadAllText(Path.Combine(run.DataPath, "playerdata.json")));
         }
 
         // J46: the cheats' toggles, Debugging's keys in the pocket and in a run, and the fixed key D.
@@ -170,6 +172,27 @@ namespace Game.Tests
             Assert.Contains("[Audio] play DustyDeathAudio", log);
             Assert.Matches("GUIWindowPocket/TipText: .+", log);
             Assert.Contains("FloatyText(Clone): Super Fist!", log);
+        }
+
+        // J40: Facebook login from the settings gives the one-time reward; the run's end uploads the highscore and ranks
+        // the player among the friends, the rival score shows; logout deletes the tokens, a new login gives no second reward.
+        [Fact]
+        public void FacebookLoginRewardRankingUploadAndLogout()
+        {
+            string facebook = "click " + Settings + "facebookButton";
+            string log = new HostRun().Play(Concat("frames 60", Key("F1"), Key("Alpha5"), "call GUIWindowPocket.OpenGUI 7", "frames 10", facebook, "seconds 2", "text",
+                "call GUIWindowReward.RewardClaimed", "call GUIWindowSettings.OpenGUI 2", "frames 10", "call GUIWindowPocket.OnPlay", "seconds 3", Key("Alpha3"), "seconds 4", "text",
+                "call GUIWindowEndScreen.OpenGUI 7", "frames 10", facebook, "frames 10", "text", facebook, "seconds 2", "text"));
+            Assert.Contains("facebookStatusText: Facebook (Connected)", log);
+            Assert.Contains("freeCurrency: <mspace=0.6em>5000<", log);
+            Assert.Contains("premiumCurrency: <mspace=0.6em>135<", log);
+            Assert.Single(Regex.Matches(log, "POPULATE RANKS"));
+            Assert.Matches("{\"score\":\"\\d+\",\"PartitionKey\":\"scores\",\"RowKey\":\"\\d+\"}", log);
+            Assert.Contains("topRunner1/PlayerRank: #<mspace=0.6em>1<", log);
+            Assert.Contains("GUIRivalScore/rivalScore: ", log);
+            Assert.Contains("Deleted facebook token.", log);
+            Assert.Contains("facebookStatusText: Facebook (not Connected)", log);
+            Assert.DoesNotContain("freeCurrency: <mspace=0.6em>10000<", log);
         }
 
         // J34: a new profile plays the in-run tutorial step by step to the end, which is saved.

@@ -63,8 +63,8 @@ public static class UserHandler
             if(Connected)
             {
                 player.Score = global::Main.Instance.PlayerData.Score;
-                UpdateFriends();
                 HandleHighscore();
+                UpdateFriends();
             } 
         });
     }
