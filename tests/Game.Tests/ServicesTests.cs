@@ -49,6 +49,24 @@ namespace Game.Tests
             Assert.Equal("{\"FreeCurrency\": 53", File.ReadAllText(Path.Combine(run.DataPath, "failedSave.json")));
         }
 
+        // J35: after the in-run tutorial (skipped by key) the menu tutorial spotlights the free chest, the gear tab, a cartridge,
+        // its effects and the upgrade (paid with the 400 coins it gives), then equips it; each tap on the spotlight goes on.
+        [Fact]
+        public void MenuTutorialLeadsFromFreeChestToEquip()
+        {
+            var run = new HostRun();
+            var tap = new[] { "frames 5", "text", "click GUIHighlight/fakeButton" };
+            string log = run.Play(Concat("frames 60", Key("Alpha6"), "call GUIWindowPocket.OpenGUI 2", tap, "call GUIWindowReward.RewardClaimed",
+                tap, tap, tap, tap, tap, tap, "frames 5"));
+            string[] steps = { "Every 4 hours there is a free chest", "Items can be equipped, upgraded or sold", "Click on the item to see the effects",
+                "This is an unlocked item effect", "This item effect is not unlocked", "I had just enough coins for an upgrade", "tap the Equip button" };
+            int[] at = steps.Select(step => log.IndexOf(step)).ToArray();
+            Assert.True(at[0] >= 0 && at.SequenceEqual(at.OrderBy(i => i)), log);
+            Assert.Contains("\"transactionName\":\"Start Upgrade\"", log);
+            Assert.Contains("[Audio] play CartridgeEquipAudio", log);
+            Assert.Contains("\"tutorialGUI\":-1", File.ReadAllText(Path.Combine(run.DataPath, "playerdata.json")));
+        }
+
         // J41: a completed quest, the 30 s report and the end of a run reach the analytics with their parameters.
         [Fact]
         public void AnalyticsEventsAreRecorded()
