@@ -51,19 +51,22 @@ namespace Game.Tests
 
         // J35: after the in-run tutorial (skipped by key) the menu tutorial spotlights the free chest, the gear tab, a cartridge,
         // its effects and the upgrade (paid with the 400 coins it gives), then equips it; each tap on the spotlight goes on.
+        // J42: the upgrade's notification is cancelled when its setting is turned off.
         [Fact]
         public void MenuTutorialLeadsFromFreeChestToEquip()
         {
             var run = new HostRun();
             var tap = new[] { "frames 5", "text", "click GUIHighlight/fakeButton" };
             string log = run.Play(Concat("frames 60", Key("Alpha6"), "call GUIWindowPocket.OpenGUI 2", tap, "call GUIWindowReward.RewardClaimed",
-                tap, tap, tap, tap, tap, tap, "frames 5"));
+                tap, tap, tap, tap, tap, tap, "frames 5", "call GUIWindowPocketNavigation.OpenGUI 7", "frames 5", "click GUIWindowSettings/noteUpgradeFinished"));
             string[] steps = { "Every 4 hours there is a free chest", "Items can be equipped, upgraded or sold", "Click on the item to see the effects",
                 "This is an unlocked item effect", "This item effect is not unlocked", "I had just enough coins for an upgrade", "tap the Equip button" };
             int[] at = steps.Select(step => log.IndexOf(step)).ToArray();
             Assert.True(at[0] >= 0 && at.SequenceEqual(at.OrderBy(i => i)), log);
             Assert.Contains("\"transactionName\":\"Start Upgrade\"", log);
             Assert.Contains("[Audio] play CartridgeEquipAudio", log);
+            int scheduled = log.IndexOf("(item_upgraded) ITEM UPGRADE COMPLETE!");
+            Assert.True(scheduled >= 0 && scheduled < log.IndexOf("[Notification 0] cancelled"));
             Assert.Contains("\"tutorialGUI\":-1", File.ReadAllText(Path.Combine(run.DataPath, "playerdata.json")));
         }
 
