@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -47,6 +48,13 @@ namespace Game.Tests
             return float.Parse(Ended(log, field), CultureInfo.InvariantCulture);
         }
 
+        // A number in the player's save file.
+        static float Saved(HostRun player, string field)
+        {
+            string save = File.ReadAllText(Path.Combine(player.DataPath, "playerdata.json"));
+            return float.Parse(Regex.Match(save, "\"" + field + "\":([-0-9.]+)").Groups[1].Value, CultureInfo.InvariantCulture);
+        }
+
         // `text` every third of a second for the given seconds, so that short-lived floaty texts are seen.
         static string[] Watch(int seconds, params string[] first)
         {
@@ -74,18 +82,23 @@ namespace Game.Tests
             Assert.True(Number(log, "scoreThisRun") > 300);
         }
 
-        // J2, J21: the end screen shows the run's score and session coins; Continue starts a new run from the pocket.
+        // J2, J21, J20: the end screen shows the run's score and session coins; Continue starts a new run from the
+        // pocket, which banks the coins; the better score of the two runs is saved as the highscore.
         [Fact]
         public void EndScreenThenContinueToANewRun()
         {
-            string[] parts = Marked(Run("seconds 8", "text", "mark", "call GUIWindowEndScreen.ContinuePressed", "frames 200", "text",
-                "call GUIWindowPocket.OnPlay", "seconds 8"));
+            HostRun player = Player();
+            string[] parts = Marked(Run(player, "seconds 8", "text", "mark", "call GUIWindowEndScreen.ContinuePressed", "frames 200", "text",
+                "call GUIWindowPocket.OnPlay", "touch down 540 900", "seconds 3", "touch up 540 900", "seconds 8", "call GUIWindowEndScreen.ContinuePressed", "frames 100"));
             Assert.Contains(Death, parts[0]);
             int shown = int.Parse(Regex.Match(parts[0], "GUIWindowEndScreen/scoreCounterAnimationText: (\\d+)").Groups[1].Value);
             Assert.InRange(shown - Number(parts[0], "scoreThisRun"), 0, 1);
             Assert.Contains("GUIWindowEndScreen/pixelCounterAnimationText: " + Number(parts[0], "coinsThisRun"), parts[0]);
             Assert.DoesNotContain("GUIWindowEndScreen/", parts[1].Substring(0, parts[1].IndexOf(Death)));
             Assert.Equal(Number(parts[0], "coinsTotal") + Number(parts[1], "coinsThisRun"), Number(parts[1], "coinsTotal"));
+            Assert.Equal(Number(parts[1], "coinsTotal"), Saved(player, "FreeCurrency"));
+            Assert.True(Number(parts[1], "scoreThisRun") > Number(parts[0], "scoreThisRun"));
+            Assert.InRange(Saved(player, "HighScore") - Number(parts[1], "scoreThisRun"), 0, 1);
         }
 
         // J3: the app goes to the background and back mid-run: the game pauses and counts down, then play goes on
@@ -150,6 +163,77 @@ namespace Game.Tests
             string lost = Run(player, new[] { "frames 60" }.Concat(Drag(-400, 400)).Concat(new[] { "seconds 4" }).ToArray());
             Assert.Equal("FloatyDeath", Ended(lost, "reasonForRunEnd"));
             Assert.InRange(Number(lost, "runDuration"), 4, 4.2);
+        }
+
+        // J10: the first reward chunk ends its line at a pocket; Dusty floats in and rests, the pocket windows open and
+        // the game saves (the run's score as highscore); Play launches her on.
+        [Fact]
+        public void ReachAPocket()
+        {
+            HostRun player = Player();
+            string[] parts = Marked(Run(player, "call Cheats.ToggleShields", "touch down 540 900", "seconds 15", "text", "mark",
+                "call GUIWindowPocket.OnPlay", "seconds 3", "text"));
+            Assert.Contains("GUIWindowPocketTop/", parts[0]);
+            Assert.True(Saved(player, "HighScore") > 300);
+            Assert.DoesNotContain("GUIWindowPocketTop/", parts[1]);
+            Assert.DoesNotContain(Death, parts[0] + parts[1]);
+        }
+
+        // J11: pixel clouds count by their value: left alone, Dusty takes the start line's four x1 clouds before Bob
+        // gets her; running on, she takes its x5 and x10 clouds too.
+        [Fact]
+        public void CollectPixelClouds()
+        {
+            HostRun player = Player();
+            Assert.Equal(4, Number(Run(player, "seconds 6"), "coinsThisRun"));
+            string log = Run(player, Watch(4, "touch down 540 900"));
+            Assert.Contains("+5 <sprite=23>", log);
+            Assert.Contains("+10 <sprite=23>", log);
+        }
+
+        // J12: shield pickups; Dusty's one shield is full, so each pickup turns into 50 coins.
+        [Fact]
+        public void CollectShields()
+        {
+            string log = Run(new[] { "call Cheats.ToggleShields", "touch down 540 900" }
+                .Concat(Enumerable.Range(0, 12).SelectMany(i => Watch(5, "call GUIWindowPocket.OnPlay"))).ToArray());
+            Assert.Contains("+1 <sprite=22>", log);
+            Assert.Contains("<sprite=20><sprite=22></size>\n<color=#FFEB04FF>+<sprite=23>50</color>", log);
+        }
+
+        // J14: Super Fist (developer key 1) for ten seconds: the enemies in reach get punched, each POW pays coins.
+        [Fact]
+        public void SuperFist()
+        {
+            string log = Run(Watch(8, "frames 30", "key down Alpha1", "frames 1", "key up Alpha1", "touch down 540 900"));
+            Assert.Contains("Super Fist! 10.0s", log);
+            Assert.Contains("POW!\n<color=#FFEB04FF>+<sprite=23>5</color>", log);
+        }
+
+        // J15, J8: Super Speed (developer key 2): no jumping, and Dusty goes through the enemies on her line unharmed
+        // although she has no shield left (developer key F8).
+        [Fact]
+        public void SuperSpeed()
+        {
+            string log = Run(Watch(5, "frames 30", "key down F8", "frames 1", "key up F8", "key down Alpha2", "frames 1", "key up Alpha2",
+                "touch down 540 900", "frames 30", "touch move 140 1300", "frames 2", "touch up 140 1300", "frames 1", "touch down 540 900"));
+            Assert.Contains("Super Speed! 5.0s", log);
+            Assert.Contains("Can't jump in Super Speed", log);
+            Assert.DoesNotContain(Death, log);
+        }
+
+        // J17, J19: on the first action chunk Dusty meets a patroller (a hit), a swinger (a near miss) and a chaser
+        // (caught from behind: POW!). The hit costs her shield; without one (developer key F8) it kills her.
+        [Fact]
+        public void EnemiesNearMissAndHits()
+        {
+            HostRun player = Player();
+            string kept = Run(player, Watch(7, "frames 60", "touch down 540 900"));
+            Assert.Contains("Near miss! +", kept);
+            Assert.Contains("POW!", kept);
+            Assert.DoesNotContain(Death, kept);
+            string lost = Run(player, "frames 60", "key down F8", "frames 1", "key up F8", "touch down 540 900", "seconds 7");
+            Assert.Equal("EnemyHit", Ended(lost, "reasonForRunEnd"));
         }
     }
 }
