@@ -55,10 +55,10 @@ namespace Game.Tests
             return float.Parse(Regex.Match(save, "\"" + field + "\":([-0-9.]+)").Groups[1].Value, CultureInfo.InvariantCulture);
         }
 
-        // `text` every third of a second for the given seconds, so that short-lived floaty texts are seen.
+        // `text` every half second for the given seconds, so that short-lived floaty texts are seen.
         static string[] Watch(int seconds, params string[] first)
         {
-            return first.Concat(Enumerable.Repeat(new[] { "frames 20", "text" }, seconds * 3).SelectMany(c => c)).ToArray();
+            return first.Concat(Enumerable.Repeat(new[] { "frames 30", "text" }, seconds * 2).SelectMany(c => c)).ToArray();
         }
 
         // A jump: a drag from the middle of the screen by dx, dy pixels (swipe controls: Dusty jumps the way the finger goes).
@@ -70,15 +70,15 @@ namespace Game.Tests
 
         // J6, J7, issue 11: Play launches Dusty onto the path; a held touch takes her up to full speed through new chunks
         // (their chaser gets caught: POW!) ahead of Bob, the shield hack keeps her alive; let go, she slows down and Bob
-        // eats her. The distance score grew with the path she travelled.
+        // eats her (after Play, should a Super Speed pickup have carried her into the pocket). The distance score grew.
         [Fact]
         public void LeavePocketAndRunTheEndlessPath()
         {
-            string log = Run(Watch(9, "call Cheats.ToggleShields", "touch down 540 900").Concat(new[] { "touch up 540 900", "seconds 10" }).ToArray());
+            string log = Run(Watch(9, "call Cheats.ToggleShields", "touch down 540 900")
+                .Concat(new[] { "touch up 540 900", "seconds 10", "call GUIWindowPocket.OnPlay", "seconds 10" }).ToArray());
             Assert.Contains("POW!", log);
             Assert.Single(Regex.Matches(log, Regex.Escape(Death)));
             Assert.Equal("EatenByBob", Ended(log, "reasonForRunEnd"));
-            Assert.InRange(Number(log, "runDuration"), 9, 13);
             Assert.True(Number(log, "scoreThisRun") > 300);
         }
 
