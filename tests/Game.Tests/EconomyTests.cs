@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -167,6 +168,35 @@ namespace Game.Tests
             Assert.Contains("GUI_MULTIPLIER_TEXT/txt: 110%", log);
             Assert.Contains("GUI_ACHIEVEMENT(Clone)/titleText: Coinivore", log);
             Assert.Contains("totalBonusText: +10%", log);
+        }
+
+        // J25 rule: the daily streak goes on after yesterday's claim and restarts after a missed day.
+        [Fact]
+        public void DailyStreakResetsAfterAMissedDay()
+        {
+            var data = new PlayerDataComponent { DailyRewardCount = 3, LastDailyRewardDateTime = System.DateTime.UtcNow.Date.AddDays(-1) };
+            Assert.Equal(3, data.DailyRewardCount);
+            data.LastDailyRewardDateTime = System.DateTime.UtcNow.Date.AddDays(-2);
+            Assert.Equal(0, data.DailyRewardCount);
+        }
+
+        // J28 rule: an enabled effect fires on its trigger: ID8 gives Dusty coins on every jump.
+        [Fact]
+        public void JumpEffectGivesCoins()
+        {
+            var dusty = new Entity("Dusty");
+            dusty.AddComponent(new DustyComponent());
+            dusty.AddComponent(new CurrencyComponent { Multiplier = IXVELIX.Stats.Modifiable<float>.Create(0f) });
+            float coins = 0;
+            IXVELIX.Messages.MSGer.AddListener<MSGS.PLAYER_FREE_CURRENCY_DELTA>(msg => coins += msg.deltaFree);
+            if (EventTriggerSystem.eventTriggers == null) // what the Initializer runs at the start
+                typeof(EventTriggerSystem).GetMethod("Init", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+            ItemEffectSystem.AttemptToInitialise();
+            new ItemEffectInfo("ID8", 1f).SetState(true);
+            IXVELIX.Messages.MSGer.Post<MSGS.INPUT_JUMPED>(msg => { });
+            IXVELIX.Messages.MSGer.Post<MSGS.INPUT_JUMPED>(msg => { });
+            Assert.Equal(10f, coins);
+            dusty.Destroy();
         }
     }
 }
