@@ -170,6 +170,24 @@ namespace Game.Tests
             Assert.Contains("totalBonusText: +10%", log);
         }
 
+        // J25: a run with a completed quest (Debugging completeQuest) ends: the end screen adds the day's 500 coins; not a second
+        // time today; with the last claim set to yesterday (Debugging lastRewardToYesterday) the streak's second day gives 1000.
+        [Fact]
+        public void DailyRewardOnTheEndScreen()
+        {
+            string[] run = { "call GUIWindowPocket.OnPlay", "seconds 1", "key down Alpha4", "frames 1", "key up Alpha4", "seconds 8", "text", "mark" };
+            string[] next = { "call GUIWindowEndScreen.ContinuePressed", "frames 200", "call GUIWindowReward.RewardClaimed", "frames 10" };
+            string[] parts = Player().Play(new[] { "frames 200" }.Concat(run).Concat(next).Concat(run).Concat(next)
+                .Concat(new[] { "key down F2", "frames 1", "key up F2", "frames 2" }).Concat(run).ToArray()).Split(new[] { "! unknown command: mark" }, System.StringSplitOptions.None);
+            int[] bonus = { 500, 0, 1000 };
+            for (int i = 0; i < 3; i++)
+            {
+                int banked = int.Parse(Regex.Match(parts[i], "runEnded .*\"coinsTotal\":(\\d+)").Groups[1].Value);
+                Assert.Contains("freeCurrency: <mspace=0.6em>" + (banked + bonus[i]) + "<", parts[i]);
+            }
+            Assert.Contains("Next quest bonus unlocks in", parts[1]);
+        }
+
         // J25 rule: the daily streak goes on after yesterday's claim and restarts after a missed day.
         [Fact]
         public void DailyStreakResetsAfterAMissedDay()
