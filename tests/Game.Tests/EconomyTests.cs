@@ -161,7 +161,7 @@ namespace Game.Tests
         public void AchievementsRaiseTheMultiplier()
         {
             HostRun run = Player();
-            string log = run.Play("frames 60", "call CloudSaveButton.OnClick", "frames 30", "call GUIWindowPocket.OnPlay", "seconds 1",
+            string log = run.Play("frames 60", "call CloudSaveButton.OnClick", "call Cheats.ToggleShields", "frames 30", "call GUIWindowPocket.OnPlay", "seconds 1",
                 "touch down 540 960", "seconds 15", "touch up 540 960", "frames 5", "call GUIFreeRewardButton.Clicked", "frames 5");
             Assert.Contains("[GameServices] achievement progress coinivore_1: 100%", log);
             log = run.Play("frames 60", "call GUIWindowPocket.OnPlay", "seconds 1", "call GUIWindowPlay.OpenGUI 12", "frames 5", "text");
@@ -188,6 +188,16 @@ namespace Game.Tests
             Assert.Contains("Next quest bonus unlocks in", parts[1]);
         }
 
+        // J28: three equipped cartridges' unlocked effects are on in the run (the run's analytics count them); see the rule below.
+        [Fact]
+        public void EquippedEffectsGoIntoTheRun()
+        {
+            string log = Player().Play(Cartridges(2, "call GUIEquippableCartridge[0].OnItemClicked", "click equipButton", "call GUIEquippableCartridge[2].OnItemClicked",
+                "click equipButton", "call GUIEquippableCartridge[4].OnItemClicked", "click equipButton", "call GUIWindowPocketNavigation.ButtonClicked 8", "frames 5",
+                "call GUIWindowPocket.OnPlay", "seconds 8"));
+            Assert.Contains("\"itemEffectCount\":3,", log);
+        }
+
         // J25 rule: the daily streak goes on after yesterday's claim and restarts after a missed day.
         [Fact]
         public void DailyStreakResetsAfterAMissedDay()
@@ -198,22 +208,31 @@ namespace Game.Tests
             Assert.Equal(0, data.DailyRewardCount);
         }
 
-        // J28 rule: an enabled effect fires on its trigger: ID8 gives Dusty coins on every jump.
+        // J28 rule: an enabled effect fires on its trigger: ID8 gives Dusty coins on every jump; the passive ID1 (+1 max shield) at the start.
         [Fact]
-        public void JumpEffectGivesCoins()
+        public void EffectsFireOnTriggerAndAtStart()
         {
             var dusty = new Entity("Dusty");
             dusty.AddComponent(new DustyComponent());
             dusty.AddComponent(new CurrencyComponent { Multiplier = IXVELIX.Stats.Modifiable<float>.Create(0f) });
+            var shield = new ShieldComponent();
+            dusty.AddComponent(shield);
             float coins = 0;
             IXVELIX.Messages.MSGer.AddListener<MSGS.PLAYER_FREE_CURRENCY_DELTA>(msg => coins += msg.deltaFree);
             if (EventTriggerSystem.eventTriggers == null) // what the Initializer runs at the start
                 typeof(EventTriggerSystem).GetMethod("Init", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
             ItemEffectSystem.AttemptToInitialise();
-            new ItemEffectInfo("ID8", 1f).SetState(true);
+            var jump = new ItemEffectInfo("ID8", 1f);
+            jump.SetState(true);
             IXVELIX.Messages.MSGer.Post<MSGS.INPUT_JUMPED>(msg => { });
             IXVELIX.Messages.MSGer.Post<MSGS.INPUT_JUMPED>(msg => { });
             Assert.Equal(10f, coins);
+            var passive = new ItemEffectInfo("ID1", 1f);
+            passive.SetState(true);
+            IXVELIX.Messages.MSGer.Post<MSGS.GAME_STARTED>(msg => { });
+            Assert.Equal(1, shield.MaxCharges);
+            jump.SetState(false);
+            passive.SetState(false);
             dusty.Destroy();
         }
     }
