@@ -110,13 +110,13 @@ namespace Game.Tests
             Assert.Single(Regex.Matches(finished, "/name: Locked"));
         }
 
-        // J33: sell one, favourite one (its sell button refuses), upgrade one, one equipped: sell all takes only the other two.
+        // J33: favourite one (its sell button refuses), sell the next one viewed, upgrade one, one equipped: sell all takes only the other two.
         [Fact]
         public void GearFavouriteSellAndSellAll()
         {
             string log = Player().Play(Cartridges(3, "call GUIEquippableCartridge[0].OnItemClicked", "click equipButton",
-                "call GUIEquippableCartridge[4].OnItemClicked", "click sellButton", "call GUIEquippableCartridge[2].OnItemClicked", "click favouriteButton",
-                "click sellButton", "call GUIEquippableCartridge[4].OnItemClicked", "click upgradeButton", "call GUIScreenGear.UpdateOverlay", "text",
+                "call GUIEquippableCartridge[2].OnItemClicked", "click favouriteButton", "click sellButton", "call GUIEquippableCartridge[5].OnItemClicked",
+                "click sellButton", "call GUIEquippableCartridge[3].OnItemClicked", "click upgradeButton", "call GUIScreenGear.UpdateOverlay", "text",
                 "call GUIScreenGear.SellAll", "call GUIScreenGear.UpdateOverlay", "frames 5", "text"));
             Assert.Contains("about to sell <color=green>2</color> cartridges", log);
             Assert.Equal(3, Regex.Matches(log, "\"transactionType\":\"SALE\"").Count);

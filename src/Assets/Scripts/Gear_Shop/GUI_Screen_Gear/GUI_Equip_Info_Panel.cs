@@ -173,7 +173,7 @@ public class GUIEquipInfoPanel : GUIWindow, IInitialize
         SetNotification(null);
 
         Speedup.interactable = !itemData.usedAdSpeedup;
-        this.sellPanelButton.interactable = this.itemData.IsSellable;
+        this.sellPanelButton.interactable = sellButton.interactable = this.itemData.IsSellable;
         this.SellPrice.text = "+" + this.itemData.SellPrice.ToString() + TmproIDRef.InlineString(TmproID.Gem);
 
         this.cartridgePreview.Item = this.Item;
