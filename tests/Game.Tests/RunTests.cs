@@ -228,7 +228,7 @@ namespace Game.Tests
         public void EnemiesNearMissAndHits()
         {
             HostRun player = Player();
-            string kept = Run(player, Watch(7, "frames 60", "touch down 540 900"));
+            string kept = Run(player, Watch(7, "touch down 540 900"));
             Assert.Contains("Near miss! +", kept);
             Assert.Contains("POW!", kept);
             Assert.DoesNotContain(Death, kept);
