@@ -162,7 +162,7 @@ namespace Game.Tests
         {
             HostRun run = Player();
             string log = run.Play("frames 60", "call CloudSaveButton.OnClick", "call Cheats.ToggleShields", "frames 30", "call GUIWindowPocket.OnPlay", "seconds 1",
-                "touch down 540 960", "seconds 15", "touch up 540 960", "frames 5", "call GUIFreeRewardButton.Clicked", "frames 5");
+                "touch down 540 960", "seconds 25", "touch up 540 960", "frames 5", "call GUIFreeRewardButton.Clicked", "frames 5");
             Assert.Contains("[GameServices] achievement progress coinivore_1: 100%", log);
             log = run.Play("frames 60", "call GUIWindowPocket.OnPlay", "seconds 1", "call GUIWindowPlay.OpenGUI 12", "frames 5", "text");
             Assert.Contains("GUI_MULTIPLIER_TEXT/txt: 110%", log);
