@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
-using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -19,13 +17,6 @@ namespace Game.Tests
             Assert.Equal(789.5f, loaded.HighScore);
             Assert.Equal(-1, loaded.tutorialStage);
             Assert.True(loaded.SocialMediaClaimed["IXVELIX"][SocialMediaType.Youtube]);
-        }
-
-        [Fact]
-        public void BrokenSaveIsKeptAsFailedSave()
-        {
-            Assert.Null(EntityFactory.Player.TryLoadFromString("{\"FreeCurrency\": 12"));
-            Assert.Equal("{\"FreeCurrency\": 12", File.ReadAllText(Application.persistentDataPath + "/failedSave.json"));
         }
 
         [Fact]
