@@ -328,7 +328,7 @@ namespace UnityEngine
                 foreach (Component c in rb.gameObject.m_Components.ToArray()) if (c is MonoBehaviour && !c.m_Destroyed) EngineMessages.Send(c, msg, arg);
         }
 
-        static readonly string[] s_Contact = { "OnTriggerEnter2D", "OnTriggerStay2D", "OnTriggerExit2D", "OnCollisionEnter2D", "OnCollisionStay2D", "OnCollisionExit2D" };
+        static readonly string[] s_Contact = { "OnTriggerEnter2D", "OnTriggerExit2D", "OnCollisionEnter2D", "OnCollisionExit2D" };
         // Whether a script on the collider's object (or its rigidbody's) takes contact messages; pairs nobody hears are skipped.
         static bool Listens(Collider2D c)
         {
@@ -338,7 +338,7 @@ namespace UnityEngine
             return false;
         }
 
-        // Once per frame: compares which live colliders overlap now with the last frame and raises Enter, Stay and Exit on both sides.
+        // Once per frame: compares which live colliders overlap now with the last frame and raises Enter and Exit on both sides (no script takes Stay).
         internal static void Step()
         {
             var live = s_Colliders.Where(c => c.Live).ToList();
@@ -361,7 +361,7 @@ namespace UnityEngine
             foreach (KeyValuePair<long, Collider2D[]> p in old)
                 if (!now.ContainsKey(p.Key)) Pair(p.Value, "Exit");
             foreach (KeyValuePair<long, Collider2D[]> p in now)
-                Pair(p.Value, old.ContainsKey(p.Key) ? "Stay" : "Enter");
+                if (!old.ContainsKey(p.Key)) Pair(p.Value, "Enter");
         }
 
         static void Pair(Collider2D[] p, string what)
