@@ -27,16 +27,17 @@ namespace UnityEngine
             return m;
         }
 
+        // As in Unity, a message may be declared without its parameter.
+        internal static MethodInfo Lookup(Type type, string name, int args) { return Find(type, name, args) ?? (args > 0 ? Find(type, name, 0) : null); }
+
         // Calls the message if the type has it; an exception is logged and swallowed, as Unity does.
         public static bool Send(object target, string name, params object[] args)
         {
-            MethodInfo m = Find(target.GetType(), name, args.Length);
-            // As in Unity, a message may be declared without its parameter.
-            if (m == null && args.Length > 0 && (m = Find(target.GetType(), name, 0)) != null) args = new object[0];
+            MethodInfo m = Lookup(target.GetType(), name, args.Length);
             if (m == null) return false;
             try
             {
-                object r = m.Invoke(target, args.Length == 0 ? null : args);
+                object r = m.Invoke(target, m.GetParameters().Length == 0 ? null : args);
                 var e = r as System.Collections.IEnumerator;
                 var mb = target as MonoBehaviour;
                 if (e != null && mb != null) mb.StartCoroutine(e);

@@ -321,20 +321,32 @@ namespace UnityEngine
             if (!self || !self.gameObject) return;
             object arg = trigger ? (object)other : new Collision2D { collider = other, otherCollider = self };
             string msg = (trigger ? "OnTrigger" : "OnCollision") + what + "2D";
-            GameObject g = self.gameObject;
-            Rigidbody2D rb = self.attachedRigidbody;
-            foreach (Component c in g.m_Components.ToArray()) if (c is MonoBehaviour && !c.m_Destroyed) EngineMessages.Send(c, msg, arg);
-            if (rb != null && rb.gameObject != g)
-                foreach (Component c in rb.gameObject.m_Components.ToArray()) if (c is MonoBehaviour && !c.m_Destroyed) EngineMessages.Send(c, msg, arg);
+            foreach (GameObject g in Bodies(self))
+                foreach (Component c in g.m_Components.ToArray()) if (c is MonoBehaviour && !c.m_Destroyed) EngineMessages.Send(c, msg, arg);
+        }
+
+        // The collider's object and, if another, its rigidbody's: both hear its contacts.
+        static IEnumerable<GameObject> Bodies(Collider2D c)
+        {
+            Rigidbody2D rb = c.attachedRigidbody;
+            yield return c.gameObject;
+            if (rb != null && rb.gameObject != c.gameObject) yield return rb.gameObject;
         }
 
         static readonly string[] s_Contact = { "OnTriggerEnter2D", "OnTriggerExit2D", "OnCollisionEnter2D", "OnCollisionExit2D" };
         // Whether a script on the collider's object (or its rigidbody's) takes contact messages; pairs nobody hears are skipped.
+        static readonly Dictionary<Type, bool> s_Hears = new Dictionary<Type, bool>();
         static bool Listens(Collider2D c)
         {
-            Rigidbody2D rb = c.attachedRigidbody;
-            foreach (GameObject g in new[] { c.gameObject, rb != null ? rb.gameObject : null })
-                if (g != null) foreach (Component m in g.m_Components) if (m is MonoBehaviour && s_Contact.Any(n => EngineMessages.Find(m.GetType(), n, 1) != null || EngineMessages.Find(m.GetType(), n, 0) != null)) return true;
+            foreach (GameObject g in Bodies(c))
+                foreach (Component m in g.m_Components)
+                {
+                    if (!(m is MonoBehaviour)) continue;
+                    Type t = m.GetType();
+                    bool h;
+                    if (!s_Hears.TryGetValue(t, out h)) s_Hears[t] = h = s_Contact.Any(n => EngineMessages.Lookup(t, n, 1) != null);
+                    if (h) return true;
+                }
             return false;
         }
 
