@@ -9,20 +9,17 @@ namespace UnityEngine
     // Messages found by name on the object's type (private or public, inherited), cached per type.
     static class EngineMessages
     {
-        static readonly Dictionary<Type, Dictionary<string, MethodInfo>> s_Cache = new Dictionary<Type, Dictionary<string, MethodInfo>>();
+        static readonly Dictionary<(Type, string, int), MethodInfo> s_Cache = new Dictionary<(Type, string, int), MethodInfo>();
         const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-        public static MethodInfo Find(Type type, string name, int args)
+        static MethodInfo Find(Type type, string name, int args)
         {
-            Dictionary<string, MethodInfo> d;
-            if (!s_Cache.TryGetValue(type, out d)) s_Cache[type] = d = new Dictionary<string, MethodInfo>();
-            string key = name + "/" + args;
             MethodInfo m;
-            if (!d.TryGetValue(key, out m))
+            if (!s_Cache.TryGetValue((type, name, args), out m))
             {
                 for (Type t = type; t != null && m == null; t = t.BaseType)
                     m = t.GetMethods(Flags).FirstOrDefault(x => x.Name == name && x.GetParameters().Length == args && !x.IsGenericMethod);
-                d[key] = m;
+                s_Cache[(type, name, args)] = m;
             }
             return m;
         }
