@@ -13,16 +13,15 @@ namespace UnityEngine
         internal readonly List<Transform> m_Children = new List<Transform>();
         internal Vector3 m_LocalPosition, m_LocalScale = Vector3.one;
         internal Quaternion m_LocalRotation = Quaternion.identity;
-        bool m_HasChanged = true;
 
         protected Transform() { }
 
-        internal void Changed() { m_HasChanged = true; foreach (Transform c in m_Children) c.Changed(); }
-        public bool hasChanged { get { return m_HasChanged; } set { m_HasChanged = value; } }
+        // The game never clears it, so it stays true.
+        public bool hasChanged { get; set; } = true;
 
-        public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; Changed(); } }
-        public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value.normalized; Changed(); } }
-        public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; Changed(); } }
+        public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
+        public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value.normalized; } }
+        public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
         public Vector3 localEulerAngles { get { return m_LocalRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
         public Vector3 position
         {
@@ -85,7 +84,6 @@ namespace UnityEngine
                 Vector3 ps = p == null ? Vector3.one : p.lossyScale;
                 m_LocalScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
             }
-            Changed();
             Engine.ActivityChanged(m_GameObject, was);
         }
         public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.m_Parent) if (t == p) return true; return false; }
@@ -150,7 +148,7 @@ namespace UnityEngine
         public Vector2 anchorMin { get { return m_AnchorMin; } set { Keep(() => m_AnchorMin = value); } }
         public Vector2 anchorMax { get { return m_AnchorMax; } set { Keep(() => m_AnchorMax = value); } }
         public Vector2 pivot { get { return m_Pivot; } set { Keep(() => m_Pivot = value); } }
-        public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; Changed(); } }
+        public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; } }
         public Rect rect
         {
             get
