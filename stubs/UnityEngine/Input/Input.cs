@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine (Unity engine): Input (keys, mouse, touches) as the host sets it for the next frame.
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -19,8 +18,6 @@ namespace UnityEngine
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -68,17 +65,7 @@ namespace UnityEngine
             s_Held.Clear(); s_Held.UnionWith(s_Set);
             mousePosition = s_SetMouse;
             inputString = s_Typed; s_Typed = "";
-            var now = new List<Touch>();
-            foreach (Touch p in s_Pending)
-            {
-                Touch t = p;
-                Touch old = s_Touches.FirstOrDefault(x => x.fingerId == p.fingerId);
-                bool had = s_Touches.Any(x => x.fingerId == p.fingerId);
-                t.deltaPosition = had ? p.position - old.position : Vector2.zero;
-                t.deltaTime = Time.unscaledDeltaTime;
-                now.Add(t);
-            }
-            s_Touches = now.ToArray();
+            s_Touches = s_Pending.ToArray();
             // A finger that began or moved stays on the screen as stationary until the host moves or lifts it; an ended one leaves.
             s_Pending.RemoveAll(t => t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled);
             for (int i = 0; i < s_Pending.Count; i++) { Touch t = s_Pending[i]; t.phase = TouchPhase.Stationary; s_Pending[i] = t; }
