@@ -194,11 +194,11 @@ namespace UnityEngine
 
         static GameObject CloneTree(GameObject g, Dictionary<Object, Object> map)
         {
-            var c = new GameObject(g.name) { tag = g.tag, layer = g.layer, hideFlags = g.hideFlags };
-            c.m_ActiveSelf = g.m_ActiveSelf;
             Transform s = g.m_Transform;
             var sr = s as RectTransform;
-            if (sr != null) { c.m_Transform.BecomeRect(); ((RectTransform)c.m_Transform).CopyRect(sr); }
+            var c = new GameObject(g.name, sr != null ? new[] { typeof(RectTransform) } : new Type[0]) { tag = g.tag, layer = g.layer, hideFlags = g.hideFlags };
+            c.m_ActiveSelf = g.m_ActiveSelf;
+            if (sr != null) ((RectTransform)c.m_Transform).CopyRect(sr);
             Transform t = c.m_Transform;
             t.m_LocalPosition = s.m_LocalPosition; t.m_LocalRotation = s.m_LocalRotation; t.m_LocalScale = s.m_LocalScale;
             map[g] = c; map[s] = t;
