@@ -133,10 +133,9 @@ namespace UnityEngine
             {
                 if (c is Transform) { Debug.LogError("Destroying the transform component is not permitted."); return; }
                 var mb = c as MonoBehaviour;
-                if (mb != null) { Sleep(mb); if (mb.m_Awoken) EngineMessages.Send(mb, "OnDestroy"); Remove(mb); }
+                if (mb != null) Sleep(mb);
+                KillComponent(c);
                 c.m_GameObject.m_Components.Remove(c);
-                if (!c.m_GameObject.m_Limbo) c.OnSceneLeave();
-                c.m_Destroyed = true;
             }
             else o.m_Destroyed = true;
         }
@@ -144,19 +143,25 @@ namespace UnityEngine
         static void Kill(GameObject g)
         {
             foreach (Transform ch in g.m_Transform.m_Children.ToArray()) Kill(ch.m_GameObject);
-            foreach (Component c in g.m_Components.ToArray())
-            {
-                var mb = c as MonoBehaviour;
-                if (mb != null && mb.m_Awoken && !g.m_Limbo) EngineMessages.Send(mb, "OnDestroy");
-                if (mb != null) Remove(mb);
-                if (!g.m_Limbo) c.OnSceneLeave();
-                c.m_Destroyed = true;
-            }
+            foreach (Component c in g.m_Components.ToArray()) KillComponent(c);
             s_Objects.Remove(g);
             g.m_Destroyed = true;
         }
 
-        static void Remove(MonoBehaviour mb) { EngineCoroutines.StopAll(mb); s_Behaviours.Remove(mb); }
+        // OnDestroy (if it woke; nothing in limbo ever does), out of the loop and the scene's registries, dead.
+        static void KillComponent(Component c)
+        {
+            var mb = c as MonoBehaviour;
+            bool limbo = c.m_GameObject.m_Limbo;
+            if (mb != null)
+            {
+                if (mb.m_Awoken && !limbo) EngineMessages.Send(mb, "OnDestroy");
+                EngineCoroutines.StopAll(mb);
+                s_Behaviours.Remove(mb);
+            }
+            if (!limbo) c.OnSceneLeave();
+            c.m_Destroyed = true;
+        }
 
         // Brings a tree built in limbo (a clone) into the running scene.
         internal static void Enter(GameObject g)
