@@ -106,11 +106,7 @@ namespace UnityEngine
 
         static object Placeholder(Component owner, string name, Type t)
         {
-            if (!typeof(GameObject).IsAssignableFrom(t) && !typeof(Component).IsAssignableFrom(t))
-            {
-                try { var o = (Object)Activator.CreateInstance(t, true); o.name = name; return o; }
-                catch (Exception) { return null; }
-            }
+            if (!typeof(GameObject).IsAssignableFrom(t) && !typeof(Component).IsAssignableFrom(t)) return Named(t, name);
             var g = new GameObject(name, owner.transform is RectTransform || t == typeof(RectTransform) ? new[] { typeof(RectTransform) } : new Type[0]);
             g.layer = owner.gameObject.layer;
             g.transform.SetParent(owner.transform, false);
@@ -120,6 +116,13 @@ namespace UnityEngine
             var sel = c as UI.Selectable;
             if (sel != null) sel.targetGraphic = g.AddComponent<UI.Image>();
             return c;
+        }
+
+        // A blank asset of type t (a sprite, a clip...) with that name; null if t cannot be made.
+        internal static Object Named(Type t, string name)
+        {
+            try { var o = (Object)Activator.CreateInstance(t, true); o.name = name; return o; }
+            catch (Exception) { return null; }
         }
 
         internal static object CloneValue(object v, Dictionary<Object, Object> map, int depth)

@@ -84,14 +84,7 @@ namespace UnityEngine
             return type.IsInstanceOfType(asset) ? asset : null;
         }
 
-        static Object Placeholder(string key, string name, Type type)
-        {
-            Object o;
-            if (s_Cache.TryGetValue(key + "|" + type.FullName, out o)) return o;
-            try { o = (Object)Activator.CreateInstance(type, true); } catch (Exception) { return null; }
-            o.name = name;
-            return s_Cache[key + "|" + type.FullName] = o;
-        }
+        static Object Placeholder(string key, string name, Type type) { return Cached(key + "|" + type.FullName, () => EngineSerialization.Named(type, name)); }
 
         // The asset a file holds: a prefab or ScriptableObject (.json), art (a placeholder of the asked or the file's kind), else a text asset.
         static Object Asset(string file, Type type)
