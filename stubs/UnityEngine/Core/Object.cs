@@ -194,10 +194,11 @@ namespace UnityEngine
         {
             var s = (ScriptableObject)Activator.CreateInstance(type, true);
             EngineSerialization.FillDefaults(s);
-            EngineMessages.Send(s, "Awake");
-            EngineMessages.Send(s, "OnEnable");
+            s.Created();
             return s;
         }
+        // A new instance (made, loaded or cloned) gets Awake then OnEnable.
+        internal void Created() { EngineMessages.Send(this, "Awake"); EngineMessages.Send(this, "OnEnable"); }
         public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
     }
 

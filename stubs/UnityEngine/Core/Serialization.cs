@@ -168,7 +168,8 @@ namespace UnityEngine
                 var o = (Object)Activator.CreateInstance(original.GetType(), true);
                 EngineSerialization.CopyFields(original, o, null);
                 o.name = original.name + "(Clone)";
-                if (o is ScriptableObject) { EngineMessages.Send(o, "Awake"); EngineMessages.Send(o, "OnEnable"); }
+                var so = o as ScriptableObject;
+                if (so != null) so.Created();
                 return o;
             }
             var map = new Dictionary<Object, Object>();

@@ -129,8 +129,7 @@ namespace UnityEngine
             var fields = j["fields"] as JObject;
             if (fields != null) Fill(so, fields, null);
             EngineSerialization.FillDefaults(so, fields);
-            EngineMessages.Send(so, "Awake");
-            EngineMessages.Send(so, "OnEnable");
+            so.Created();
             return so;
         }
 
