@@ -24,8 +24,8 @@ namespace UnityEngine
             if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
             if (t.IsValueType) return IsEngineType(t) || t.IsDefined(typeof(SerializableAttribute), false);
             if (!element && t.IsArray && t.GetArrayRank() == 1) return IsSerializable(t.GetElementType(), true);
-            if (!element && ListElement(t) != null) return IsSerializable(ListElement(t), true);
-            return IsPlainClass(t);
+            Type e = element ? null : ListElement(t);
+            return e != null ? IsSerializable(e, true) : IsPlainClass(t);
         }
 
         // The fields Unity serializes: public or [SerializeField], not [NonSerialized], of a serializable kind.
@@ -97,7 +97,8 @@ namespace UnityEngine
         static object NewPlain(Type t, int depth)
         {
             if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
-            if (ListElement(t) != null || depth > 6 || !IsPlainClass(t) || t.GetConstructor(Type.EmptyTypes) == null) return ListElement(t) != null ? Activator.CreateInstance(t) : null;
+            if (ListElement(t) != null) return Activator.CreateInstance(t);
+            if (depth > 6 || !IsPlainClass(t) || t.GetConstructor(Type.EmptyTypes) == null) return null;
             object o = Activator.CreateInstance(t);
             foreach (FieldInfo f in SerializedFields(t))
                 if (f.GetValue(o) == null && !typeof(Object).IsAssignableFrom(f.FieldType)) f.SetValue(o, f.FieldType == typeof(string) ? "" : NewPlain(f.FieldType, depth + 1));
