@@ -111,11 +111,12 @@ namespace UnityEngine
         {
             get
             {
-                if (s_Prefs != null && s_File == FilePath) return s_Prefs;
-                s_File = FilePath;
+                string file = FilePath;
+                if (s_Prefs != null && s_File == file) return s_Prefs;
+                s_File = file;
                 s_Prefs = new Dictionary<string, string>();
-                if (File.Exists(FilePath))
-                    foreach (string line in File.ReadAllLines(FilePath))
+                if (File.Exists(file))
+                    foreach (string line in File.ReadAllLines(file))
                     {
                         int i = line.IndexOf('\t');
                         if (i > 0) s_Prefs[Uri.UnescapeDataString(line.Substring(0, i))] = Uri.UnescapeDataString(line.Substring(i + 1));
