@@ -205,12 +205,10 @@ namespace UnityEngine
                 if (s_Doomed[i].Value <= Time.s_Time) { Object o = s_Doomed[i].Key; s_Doomed.RemoveAt(i--); DestroyNow(o); }
         }
 
-        public static void ApplicationPause(bool paused) { Broadcast("OnApplicationPause", paused); }
-        internal static void ApplicationQuit() { Broadcast("OnApplicationQuit"); }
-        static void Broadcast(string message, params object[] args)
+        public static void ApplicationPause(bool paused)
         {
             foreach (MonoBehaviour mb in s_Behaviours.ToList())
-                if (!mb.m_Destroyed && mb.m_GameObject.activeInHierarchy) EngineMessages.Send(mb, message, args);
+                if (!mb.m_Destroyed && mb.m_GameObject.activeInHierarchy) EngineMessages.Send(mb, "OnApplicationPause", paused);
         }
 
         /// Destroys every object and clears time, input, coroutines and registries, for a fresh scene in the same process.

@@ -42,7 +42,6 @@ namespace UnityEngine
         static float s_Scale = 1;
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float smoothDeltaTime { get { return deltaTime; } }
         public static float time { get { return (float)s_Time; } }
         public static float unscaledTime { get { return (float)s_Unscaled; } }
         // The player's real time is the frames' unscaled time, so that runs are reproducible.
@@ -89,16 +88,13 @@ namespace UnityEngine
         }
         public static bool isPlaying { get { return true; } }
         public static bool isEditor { get { return false; } }
-        public static bool isMobilePlatform { get { return true; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
         public static string unityVersion { get { return "5.6.0f3"; } }
         public static string version { get { return "1.0"; } }
         public static int targetFrameRate { get; set; }
-        public static bool runInBackground { get; set; }
         public static void OpenURL(string url) { Console.WriteLine("OpenURL: " + url); }
         public static void CaptureScreenshot(string filename) { }
-        public static void Quit() { Engine.ApplicationQuit(); }
     }
 
     public static class PlayerPrefs
@@ -154,11 +150,9 @@ namespace UnityEngine
 
     public static class Random
     {
-        static System.Random s_Rng = new System.Random();
-        public static void InitState(int seed) { s_Rng = new System.Random(seed); }
+        static readonly System.Random s_Rng = new System.Random();
         public static float value { get { return (float)s_Rng.NextDouble(); } }
         public static int Range(int min, int max) { return max <= min ? min : s_Rng.Next(min, max); }
         public static float Range(float min, float max) { return min + (float)s_Rng.NextDouble() * (max - min); }
-        public static Vector2 insideUnitCircle { get { double a = s_Rng.NextDouble() * Math.PI * 2, r = Math.Sqrt(s_Rng.NextDouble()); return new Vector2((float)(Math.Cos(a) * r), (float)(Math.Sin(a) * r)); } }
     }
 }
