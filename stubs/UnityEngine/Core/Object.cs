@@ -29,7 +29,6 @@ namespace UnityEngine
         public static void Destroy(Object obj, float t) { if (obj) Engine.ScheduleDestroy(obj, t); }
         public static void DestroyImmediate(Object obj) { if (obj) Engine.DestroyNow(obj); }
         public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { DestroyImmediate(obj); }
-        public static void DontDestroyOnLoad(Object target) { }
 
         public static Object Instantiate(Object original) { return EngineCloner.Instantiate(original, null, false, null, Quaternion.identity); }
         public static Object Instantiate(Object original, Transform parent) { return EngineCloner.Instantiate(original, parent, false, null, Quaternion.identity); }
@@ -49,9 +48,7 @@ namespace UnityEngine
                 if (g && g.activeInHierarchy) foreach (Component c in g.m_Components) if (type.IsInstanceOfType(c)) r.Add(c);
             return r.ToArray();
         }
-        public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
         public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
-        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
     }
 
     public sealed class GameObject : Object
