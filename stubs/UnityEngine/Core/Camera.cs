@@ -17,11 +17,8 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         static readonly List<Camera> s_Cameras = new List<Camera>();
-        float m_Aspect = -1;
         public bool orthographic;
-        public float orthographicSize = 5, fieldOfView = 60, nearClipPlane = 0.3f, farClipPlane = 1000, depth;
-        public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0);
-        public int cullingMask = -1;
+        public float orthographicSize = 5, fieldOfView = 60, nearClipPlane = 0.3f, depth;
 
         internal override void OnSceneEnter() { s_Cameras.Add(this); }
         internal override void OnSceneLeave() { s_Cameras.Remove(this); }
@@ -32,7 +29,7 @@ namespace UnityEngine
 
         public int pixelWidth { get { return Screen.width; } }
         public int pixelHeight { get { return Screen.height; } }
-        public float aspect { get { return m_Aspect > 0 ? m_Aspect : (float)pixelWidth / pixelHeight; } set { m_Aspect = value; } }
+        public float aspect { get { return (float)pixelWidth / pixelHeight; } }
 
         // Half the view's height at distance z in front of the camera.
         float HalfHeight(float z) { return orthographic ? orthographicSize : z * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad); }
@@ -43,18 +40,8 @@ namespace UnityEngine
             float h = HalfHeight(v.z);
             return t.position + t.right * ((v.x - 0.5f) * 2 * h * aspect) + t.up * ((v.y - 0.5f) * 2 * h) + t.forward * v.z;
         }
-        public Vector3 WorldToViewportPoint(Vector3 p)
-        {
-            Transform t = transform;
-            Vector3 d = p - t.position;
-            float z = Vector3.Dot(d, t.forward), h = HalfHeight(z);
-            if (h == 0) return new Vector3(0.5f, 0.5f, z);
-            return new Vector3(Vector3.Dot(d, t.right) / (2 * h * aspect) + 0.5f, Vector3.Dot(d, t.up) / (2 * h) + 0.5f, z);
-        }
         public Vector3 ScreenToViewportPoint(Vector3 s) { return new Vector3(s.x / pixelWidth, s.y / pixelHeight, s.z); }
-        public Vector3 ViewportToScreenPoint(Vector3 v) { return new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z); }
         public Vector3 ScreenToWorldPoint(Vector3 s) { return ViewportToWorldPoint(ScreenToViewportPoint(s)); }
-        public Vector3 WorldToScreenPoint(Vector3 p) { return ViewportToScreenPoint(WorldToViewportPoint(p)); }
         public Ray ViewportPointToRay(Vector3 v)
         {
             if (orthographic) return new Ray(ViewportToWorldPoint(new Vector3(v.x, v.y, nearClipPlane)), transform.forward);
