@@ -14,7 +14,6 @@ namespace UnityEngine
         public static implicit operator int(LayerMask m) { return m.m_Mask; }
         public static implicit operator LayerMask(int i) { return new LayerMask { m_Mask = i }; }
         public static int NameToLayer(string name) { return Array.IndexOf(s_Names, name); }
-        public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? s_Names[layer] ?? "" : ""; }
         internal static int Ensure(string name) { int l = NameToLayer(name); if (l < 0) { l = Array.IndexOf(s_Names, null, 8); if (l >= 0) s_Names[l] = name; } return Math.Max(l, 0); }
         public static int GetMask(params string[] names) { int m = 0; foreach (string n in names) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; } return m; }
     }
@@ -28,11 +27,7 @@ namespace UnityEngine
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
         public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
-        public Rigidbody2D rigidbody { get { return collider.attachedRigidbody; } }
-        public Vector2 relativeVelocity { get { return Vector2.zero; } }
     }
 
     public struct RaycastHit2D
@@ -74,7 +69,6 @@ namespace UnityEngine
         {
             get { Build(); return new Bounds(new Vector3(m_Box.center.x, m_Box.center.y, transform.position.z), new Vector3(m_Box.width, m_Box.height, 0)); }
         }
-        public bool OverlapPoint(Vector2 point) { Build(); return Geometry.Distance(point, this) <= m_Radius; }
 
         internal override void OnSceneEnter() { Physics2D.s_Colliders.Add(this); }
         internal override void OnSceneLeave() { Physics2D.s_Colliders.Remove(this); }
@@ -109,8 +103,6 @@ namespace UnityEngine
     {
         public Vector2[] points = { new Vector2(-0.5f, 0), new Vector2(0.5f, 0) };
         public float edgeRadius;
-        public int pointCount { get { return points.Length; } }
-        public int edgeCount { get { return Math.Max(0, points.Length - 1); } }
         internal override void BuildCore()
         {
             foreach (Vector2 p in points) m_Core.Add(World(p));
@@ -214,7 +206,6 @@ namespace UnityEngine
     {
         internal static readonly List<Collider2D> s_Colliders = new List<Collider2D>();
         static Dictionary<long, Collider2D[]> s_Contacts = new Dictionary<long, Collider2D[]>();
-        public static bool queriesHitTriggers = true;
         // The layer collision matrix: bit b of s_Ignore[a] set = layers a and b never touch.
         static readonly int[] s_Ignore = new int[32];
         public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
@@ -230,7 +221,7 @@ namespace UnityEngine
             var r = new List<Collider2D>();
             foreach (Collider2D c in s_Colliders)
             {
-                if (!c.Live || (layerMask & (1 << c.gameObject.layer)) == 0 || c.isTrigger && !queriesHitTriggers) continue;
+                if (!c.Live || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
                 float z = c.transform.position.z;
                 if (z < minDepth || z > maxDepth) continue;
                 c.Build();
@@ -242,10 +233,6 @@ namespace UnityEngine
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
         {
             return Live(layerMask, minDepth, maxDepth).Where(c => Geometry.Distance(point, c) <= radius + c.m_Radius).ToArray();
-        }
-        public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
-        {
-            return OverlapCircleAll(point, radius, layerMask, minDepth, maxDepth).FirstOrDefault();
         }
         public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
         {
@@ -272,17 +259,9 @@ namespace UnityEngine
         }
         static int Fill(RaycastHit2D[] all, RaycastHit2D[] results) { int n = Math.Min(all.Length, results.Length); Array.Copy(all, results, n); return n; }
 
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
-        {
-            return CastAll(origin, 0, direction, distance, layerMask, minDepth, maxDepth).FirstOrDefault();
-        }
         public static int RaycastNonAlloc(Vector2 origin, Vector2 direction, RaycastHit2D[] results, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
         {
             return Fill(CastAll(origin, 0, direction, distance, layerMask, minDepth, maxDepth), results);
-        }
-        public static RaycastHit2D CircleCast(Vector2 origin, float radius, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
-        {
-            return CastAll(origin, radius, direction, distance, layerMask, minDepth, maxDepth).FirstOrDefault();
         }
         public static int CircleCastNonAlloc(Vector2 origin, float radius, Vector2 direction, RaycastHit2D[] results, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
         {
@@ -319,7 +298,7 @@ namespace UnityEngine
         static void Tell(Collider2D self, Collider2D other, string what, bool trigger)
         {
             if (!self || !self.gameObject) return;
-            object arg = trigger ? (object)other : new Collision2D { collider = other, otherCollider = self };
+            object arg = trigger ? (object)other : new Collision2D { collider = other };
             string msg = (trigger ? "OnTrigger" : "OnCollision") + what + "2D";
             foreach (GameObject g in Bodies(self))
                 foreach (Component c in g.m_Components.ToArray()) if (c is MonoBehaviour && !c.m_Destroyed) EngineMessages.Send(c, msg, arg);
