@@ -28,12 +28,8 @@ namespace UnityEngine
         static readonly List<Touch> s_Pending = new List<Touch>();
         static Touch[] s_Touches = new Touch[0];
         static Vector3 s_SetMouse;
-        static string s_Typed = "";
-        public static string inputString { get; private set; } = "";
         public static Vector3 mousePosition { get; private set; }
-        public static bool multiTouchEnabled { get; set; }
         public static int touchCount { get { return s_Touches.Length; } }
-        public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } }
         public static Touch GetTouch(int index) { return s_Touches[index]; }
         public static bool GetKey(KeyCode key) { return s_Held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
@@ -44,8 +40,6 @@ namespace UnityEngine
 
         /// Host: a key (or KeyCode.Mouse0..2) is down or up from the next frame on.
         public static void SetKey(KeyCode key, bool down) { if (down) s_Set.Add(key); else s_Set.Remove(key); }
-        /// Host: text typed during the next frame.
-        public static void Type(string text) { s_Typed += text; }
         /// Host: the mouse is at this screen pixel from the next frame on.
         public static void SetMouse(Vector2 position) { s_SetMouse = position; }
         /// Host: a finger's phase and screen position for the next frame; it also drives mouse button 0, as Unity's touch simulation does.
@@ -55,7 +49,6 @@ namespace UnityEngine
             s_Pending.Add(new Touch { fingerId = fingerId, phase = phase, position = position });
             if (fingerId == 0) { SetMouse(position); SetKey(KeyCode.Mouse0, phase != TouchPhase.Ended && phase != TouchPhase.Canceled); }
         }
-        public static void ClearTouches() { s_Pending.Clear(); SetKey(KeyCode.Mouse0, false); }
 
         internal static void NextFrame()
         {
@@ -64,7 +57,6 @@ namespace UnityEngine
             foreach (KeyCode k in s_Held) if (!s_Set.Contains(k)) s_Up.Add(k);
             s_Held.Clear(); s_Held.UnionWith(s_Set);
             mousePosition = s_SetMouse;
-            inputString = s_Typed; s_Typed = "";
             s_Touches = s_Pending.ToArray();
             // A finger that began or moved stays on the screen as stationary until the host moves or lifts it; an ended one leaves.
             s_Pending.RemoveAll(t => t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled);
@@ -74,7 +66,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             s_Set.Clear(); s_Held.Clear(); s_Down.Clear(); s_Up.Clear(); s_Pending.Clear();
-            s_Touches = new Touch[0]; s_SetMouse = mousePosition = Vector3.zero; inputString = s_Typed = "";
+            s_Touches = new Touch[0]; s_SetMouse = mousePosition = Vector3.zero;
         }
     }
 }
