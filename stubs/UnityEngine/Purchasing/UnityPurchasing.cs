@@ -190,7 +190,3 @@ namespace UnityEngine.Purchasing
         }
     }
 }
-
-namespace UnityEngine.Purchasing.Security
-{
-}
