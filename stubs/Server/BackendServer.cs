@@ -1,6 +1,7 @@
 // Stand-in for the game's backend and score table (the surfatron.example and scores.example URLs) and for Facebook's Graph API: answers in process.
 using System;
 using System.Collections.Generic;
+using System.Net;
 using System.Security.Cryptography;
 using System.Text;
 using Newtonsoft.Json;
@@ -52,14 +53,9 @@ public static partial class BackendServer
             foreach (string pair in text.Split('&'))
             {
                 int i = pair.IndexOf('=');
-                if (i > 0) fields[Unescape(pair.Substring(0, i))] = Unescape(pair.Substring(i + 1));
+                if (i > 0) fields[WebUtility.UrlDecode(pair.Substring(0, i))] = WebUtility.UrlDecode(pair.Substring(i + 1));
             }
         return fields;
-    }
-
-    static string Unescape(string s)
-    {
-        return Uri.UnescapeDataString(s.Replace('+', ' '));
     }
 
     static string Get(Dictionary<string, string> fields, string name)
