@@ -53,7 +53,7 @@ namespace Facebook.Unity
             var token = AccessToken.CurrentAccessToken;
             string url = GraphUrl + query + (token == null ? "" : (query.Contains("?") ? "&" : "?") + "access_token=" + Uri.EscapeDataString(token.TokenString));
             long code;
-            string body = BackendServer.Handle(method.ToString(), url, new Dictionary<string, string>(), null, out code);
+            string body = BackendServer.Handle(method.ToString(), url, null, out code);
             if (callback != null) callback(new Result(new ResultContainer(body), code, null));
         }
     }

@@ -13,7 +13,7 @@ public static partial class BackendServer
     static readonly byte[] key = Encoding.UTF8.GetBytes("surfatron backend stand-in");
 
     // Answers one request handed over by the web-request stand-in; responseCode 0 and a null body mean no connection.
-    public static string Handle(string method, string url, Dictionary<string, string> headers, byte[] body, out long responseCode)
+    public static string Handle(string method, string url, byte[] body, out long responseCode)
     {
         Uri uri;
         responseCode = 0;

@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.Networking and WWW (Unity engine): every request is handed in process to the backend stand-in (BackendServer); no sockets.
 using System;
-using System.Collections.Generic;
 using System.Net;
 using System.Text;
 
@@ -34,7 +33,6 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequest : IDisposable
     {
-        readonly Dictionary<string, string> m_Headers = new Dictionary<string, string>();
         public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
         public string url { get; set; }
         public string method { get; set; }
@@ -43,14 +41,14 @@ namespace UnityEngine.Networking
         public bool isDone { get; private set; }
         public string error { get; private set; }
         public long responseCode { get; private set; }
-        public void SetRequestHeader(string name, string value) { m_Headers[name] = value; }
+        public void SetRequestHeader(string name, string value) { }
 
         // The backend answers at once, so a coroutine that yields the operation resumes on the next frame.
         public UnityWebRequestAsyncOperation Send()
         {
             if (isDone) throw new InvalidOperationException("UnityWebRequest has already been sent; cannot begin a request more than once");
             long code;
-            string body = Web.Call(method, url, m_Headers, uploadHandler != null ? uploadHandler.data : null, out code);
+            string body = BackendServer.Handle(method, url, uploadHandler != null ? uploadHandler.data : null, out code);
             responseCode = code;
             error = code == 0 ? Web.Error(code) : null; // Unity 5.6: only system errors; an HTTP error status is in responseCode
             if (downloadHandler != null) downloadHandler.data = body == null ? new byte[0] : Encoding.UTF8.GetBytes(body);
@@ -63,10 +61,6 @@ namespace UnityEngine.Networking
 
     static class Web
     {
-        internal static string Call(string method, string url, Dictionary<string, string> headers, byte[] body, out long code)
-        {
-            return BackendServer.Handle(method, url, new Dictionary<string, string>(headers), body, out code);
-        }
         internal static string Error(long code) { return code == 0 ? "Cannot resolve destination host" : code >= 400 ? "HTTP/1.1 " + code : null; }
     }
 }
@@ -91,7 +85,7 @@ namespace UnityEngine
         {
             this.url = url;
             long code;
-            string body = Networking.Web.Call("GET", url, new Dictionary<string, string>(), null, out code);
+            string body = BackendServer.Handle("GET", url, null, out code);
             error = Networking.Web.Error(code);
             bytes = body == null ? new byte[0] : Encoding.UTF8.GetBytes(body);
         }
