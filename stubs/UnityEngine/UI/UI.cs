@@ -66,13 +66,13 @@ namespace UnityEngine.UI
     public struct ColorBlock
     {
         public Color normalColor, highlightedColor, pressedColor, disabledColor;
-        public float colorMultiplier, fadeDuration;
+        public float fadeDuration;
         public static ColorBlock defaultColorBlock
         {
             get
             {
                 return new ColorBlock { normalColor = Color.white, highlightedColor = new Color(0.96f, 0.96f, 0.96f), pressedColor = new Color(0.78f, 0.78f, 0.78f),
-                    disabledColor = new Color(0.78f, 0.78f, 0.78f, 0.5f), colorMultiplier = 1, fadeDuration = 0.1f };
+                    disabledColor = new Color(0.78f, 0.78f, 0.78f, 0.5f), fadeDuration = 0.1f };
             }
         }
     }
@@ -102,13 +102,8 @@ namespace UnityEngine.UI
         protected SelectionState currentSelectionState { get { return IsInteractable() ? SelectionState.Normal : SelectionState.Disabled; } }
         protected override void OnEnable() { base.OnEnable(); DoStateTransition(currentSelectionState, true); }
 
-        protected virtual void DoStateTransition(SelectionState state, bool instant)
-        {
-            if (targetGraphic == null) return;
-            ColorBlock c = colors;
-            Color tint = state == SelectionState.Disabled ? c.disabledColor : state == SelectionState.Pressed ? c.pressedColor : state == SelectionState.Highlighted ? c.highlightedColor : c.normalColor;
-            targetGraphic.CrossFadeColor(tint * c.colorMultiplier, instant ? 0 : c.fadeDuration, true, true);
-        }
+        // The tint goes to the canvas renderer, which is not drawn here.
+        protected virtual void DoStateTransition(SelectionState state, bool instant) { }
     }
 
     public class Button : Selectable
