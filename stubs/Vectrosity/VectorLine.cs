@@ -20,14 +20,7 @@ namespace Vectrosity
 
 	public class VectorLine
 	{
-		private sealed class CapInfo
-		{
-			public EndCap capType;
-			public float offset;
-			public Texture2D[] textures;
-		}
-
-		private static readonly Dictionary<string, CapInfo> s_endCaps = new Dictionary<string, CapInfo>();
+		private static readonly HashSet<string> s_endCaps = new HashSet<string>();
 
 		private readonly GameObject m_go;
 		private bool m_collider, m_trigger, m_active = true;
@@ -41,7 +34,6 @@ namespace Vectrosity
 		public Texture texture;
 		public LineType lineType;
 		public Joins joins;
-		public Transform drawTransform;
 
 		public VectorLine(string name, List<Vector3> points, float width) : this(name, points, null, width, LineType.Discrete, Joins.None) { }
 		public VectorLine(string name, List<Vector3> points, float width, LineType lineType, Joins joins) : this(name, points, null, width, lineType, joins) { }
@@ -103,7 +95,7 @@ namespace Vectrosity
 			get { return m_endCap; }
 			set
 			{
-				if (!string.IsNullOrEmpty(value) && !s_endCaps.ContainsKey(value))
+				if (!string.IsNullOrEmpty(value) && !s_endCaps.Contains(value))
 				{
 					Debug.LogError("VectorLine: the specified end cap name \"" + value + "\" does not exist");
 					return;
@@ -118,7 +110,7 @@ namespace Vectrosity
 			if (!m_collider || edge == null) return;
 			edge.isTrigger = m_trigger;
 			var points = new Vector2[points3.Count];
-			for (int i = 0; i < points.Length; i++) points[i] = drawTransform != null ? drawTransform.TransformPoint(points3[i]) : points3[i];
+			for (int i = 0; i < points.Length; i++) points[i] = points3[i];
 			edge.points = points;
 		}
 
@@ -190,7 +182,7 @@ namespace Vectrosity
 		public static void SetEndCap(string name, EndCap capType, float offset, params Texture2D[] textures)
 		{
 			if (capType == EndCap.None) s_endCaps.Remove(name);
-			else s_endCaps[name] = new CapInfo { capType = capType, offset = offset, textures = textures };
+			else s_endCaps.Add(name);
 		}
 
 		public static void Destroy(ref VectorLine line)
