@@ -26,23 +26,10 @@ namespace FullSerializer
 		}
 	}
 
-	[AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
-	public sealed class fsPropertyAttribute : Attribute
-	{
-		public string Name;
-		public Type Converter;
-
-		public fsPropertyAttribute() { }
-		public fsPropertyAttribute(string name) { Name = name; }
-	}
-
-	[AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
-	public sealed class fsIgnoreAttribute : Attribute { }
-
 	public class fsConfig
 	{
-		public Type[] SerializeAttributes = { typeof(UnityEngine.SerializeField), typeof(fsPropertyAttribute) };
-		public Type[] IgnoreSerializeAttributes = { typeof(NonSerializedAttribute), typeof(fsIgnoreAttribute) };
+		public Type[] SerializeAttributes = { typeof(UnityEngine.SerializeField) };
+		public Type[] IgnoreSerializeAttributes = { typeof(NonSerializedAttribute) };
 		public fsMemberSerialization DefaultMemberSerialization = fsMemberSerialization.Default;
 	}
 
@@ -61,7 +48,7 @@ namespace FullSerializer
 		protected fsResult SerializeMember<T>(Dictionary<string, fsData> data, Type overrideConverterType, string name, T value)
 		{
 			fsData memberData;
-			var result = Serializer.TrySerialize(typeof(T), overrideConverterType, value, out memberData);
+			var result = Serializer.TrySerialize(typeof(T), value, out memberData);
 			if (result.Succeeded) data[name] = memberData;
 			return result;
 		}
@@ -72,16 +59,10 @@ namespace FullSerializer
 			value = default(T);
 			if (!data.TryGetValue(name, out memberData)) return fsResult.Fail("Unable to find member \"" + name + "\"");
 			object storage = null;
-			var result = Serializer.TryDeserialize(memberData, typeof(T), overrideConverterType, ref storage);
+			var result = Serializer.TryDeserialize(memberData, typeof(T), ref storage);
 			if (storage != null) value = (T)storage;
 			return result;
 		}
-	}
-
-	// A converter that the serializer asks, by CanProcess, whether it handles a type.
-	public abstract class fsConverter : fsBaseConverter
-	{
-		public abstract bool CanProcess(Type type);
 	}
 
 	// Converts exactly one model type; the serializer finds every subclass in the loaded assemblies.
