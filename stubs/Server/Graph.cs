@@ -8,14 +8,15 @@ public static partial class BackendServer
 {
     // Facebook user id -> the permissions granted ('.'-joined).
     static readonly Dictionary<string, string> users = new Dictionary<string, string>();
+    const int FacebookTokenSeconds = 7200;
 
     public static string FacebookLogin(string userId, IEnumerable<string> permissions, out DateTime expires)
     {
-        expires = DateTime.UtcNow.AddHours(2);
+        expires = DateTime.UtcNow.AddSeconds(FacebookTokenSeconds);
         lock (sync)
         {
             users[userId] = string.Join(".", permissions);
-            return Issue("fb", userId, users[userId], 7200);
+            return Issue("fb", userId, users[userId], FacebookTokenSeconds);
         }
     }
 

@@ -134,9 +134,10 @@ public class TwitchServer
                         break;
                     case "PRIVMSG":
                         int i = arg.IndexOf(" :");
+                        string channel = i < 0 ? null : arg.Substring(0, i);
                         Client[] others;
-                        lock (clients) others = c.Nick == null || i < 0 || !c.Channels.Contains(arg.Substring(0, i)) ? new Client[0]
-                            : clients.Where(o => o != c && o.Channels.Contains(arg.Substring(0, i))).ToArray();
+                        lock (clients) others = c.Nick == null || channel == null || !c.Channels.Contains(channel) ? new Client[0]
+                            : clients.Where(o => o != c && o.Channels.Contains(channel)).ToArray();
                         foreach (var o in others) Send(o, Prefix(c) + " PRIVMSG " + arg);
                         break;
                 }

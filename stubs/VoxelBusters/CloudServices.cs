@@ -69,8 +69,9 @@ namespace VoxelBusters.NativePlugins
         public void SetString(string key, string value)
         {
             Entry e;
-            Local.Keys[key] = new Entry { Value = value, Device = device, Version = local.Keys.TryGetValue(key, out e) ? e.Version : 0 };
-            local.Changed.Add(key);
+            var store = Local;
+            store.Keys[key] = new Entry { Value = value, Device = device, Version = store.Keys.TryGetValue(key, out e) ? e.Version : 0 };
+            store.Changed.Add(key);
             Save();
         }
 
