@@ -59,14 +59,6 @@ public class TwitchServer
         }
     }
 
-    // Sends PING to every client, as Twitch does now and then; a client answers PONG.
-    public void Ping()
-    {
-        Client[] all;
-        lock (clients) all = clients.ToArray();
-        foreach (var c in all) Send(c, "PING :tmi.twitch.tv");
-    }
-
     void Run(ThreadStart work)
     {
         var t = new Thread(work) { IsBackground = true };

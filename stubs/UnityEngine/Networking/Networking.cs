@@ -55,7 +55,6 @@ namespace UnityEngine.Networking
             isDone = true;
             return new UnityWebRequestAsyncOperation { webRequest = this };
         }
-        public UnityWebRequestAsyncOperation SendWebRequest() { return Send(); }
         public void Dispose() { }
     }
 

@@ -59,7 +59,6 @@ namespace UnityEngine
             return b;
         }
         public T GetBehaviour<T>() where T : StateMachineBehaviour { return Live.OfType<T>().FirstOrDefault(); }
-        public T[] GetBehaviours<T>() where T : StateMachineBehaviour { return Live.OfType<T>().ToArray(); }
 
         T Get<T>(string name) { object v; return m_Params.TryGetValue(name, out v) && v is T ? (T)v : default(T); }
         public void SetTrigger(string name) { m_Params[name] = true; Enter(name, true); }
@@ -72,7 +71,6 @@ namespace UnityEngine
             m_Params[name] = value;
             if (changed) Enter(name, false);
         }
-        public float GetFloat(string name) { return Get<float>(name); }
         public void SetFloat(string name, float value) { m_Params[name] = value; }
         public int GetInteger(string name) { return Get<int>(name); }
         public void SetInteger(string name, int value) { m_Params[name] = value; }

@@ -52,7 +52,6 @@ namespace UnityEngine
         public void SetTexture(string name, Texture value) { m_Props[name] = value; }
         public Texture GetTexture(string name) { return Get<Texture>(name); }
         public void SetTextureOffset(string name, Vector2 value) { m_Props[name + "_ST"] = value; }
-        public Vector2 GetTextureOffset(string name) { return Get<Vector2>(name + "_ST"); }
     }
 
     public class Renderer : Component
