@@ -1,6 +1,7 @@
 // Stand-in for the game's backend and score table (the surfatron.example and scores.example URLs) and for Facebook's Graph API: answers in process.
 using System;
 using System.Collections.Generic;
+using System.Net;
 using System.Security.Cryptography;
 using System.Text;
 using Newtonsoft.Json;
@@ -12,7 +13,7 @@ public static partial class BackendServer
     static readonly byte[] key = Encoding.UTF8.GetBytes("surfatron backend stand-in");
 
     // Answers one request handed over by the web-request stand-in; responseCode 0 and a null body mean no connection.
-    public static string Handle(string method, string url, Dictionary<string, string> headers, byte[] body, out long responseCode)
+    public static string Handle(string method, string url, byte[] body, out long responseCode)
     {
         Uri uri;
         responseCode = 0;
@@ -52,14 +53,9 @@ public static partial class BackendServer
             foreach (string pair in text.Split('&'))
             {
                 int i = pair.IndexOf('=');
-                if (i > 0) fields[Unescape(pair.Substring(0, i))] = Unescape(pair.Substring(i + 1));
+                if (i > 0) fields[WebUtility.UrlDecode(pair.Substring(0, i))] = WebUtility.UrlDecode(pair.Substring(i + 1));
             }
         return fields;
-    }
-
-    static string Unescape(string s)
-    {
-        return Uri.UnescapeDataString(s.Replace('+', ' '));
     }
 
     static string Get(Dictionary<string, string> fields, string name)

@@ -59,14 +59,6 @@ public class TwitchServer
         }
     }
 
-    // Sends PING to every client, as Twitch does now and then; a client answers PONG.
-    public void Ping()
-    {
-        Client[] all;
-        lock (clients) all = clients.ToArray();
-        foreach (var c in all) Send(c, "PING :tmi.twitch.tv");
-    }
-
     void Run(ThreadStart work)
     {
         var t = new Thread(work) { IsBackground = true };
@@ -134,9 +126,10 @@ public class TwitchServer
                         break;
                     case "PRIVMSG":
                         int i = arg.IndexOf(" :");
+                        string channel = i < 0 ? null : arg.Substring(0, i);
                         Client[] others;
-                        lock (clients) others = c.Nick == null || i < 0 || !c.Channels.Contains(arg.Substring(0, i)) ? new Client[0]
-                            : clients.Where(o => o != c && o.Channels.Contains(arg.Substring(0, i))).ToArray();
+                        lock (clients) others = c.Nick == null || channel == null || !c.Channels.Contains(channel) ? new Client[0]
+                            : clients.Where(o => o != c && o.Channels.Contains(channel)).ToArray();
                         foreach (var o in others) Send(o, Prefix(c) + " PRIVMSG " + arg);
                         break;
                 }
