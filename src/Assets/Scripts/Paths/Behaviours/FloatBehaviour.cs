@@ -26,12 +26,13 @@ public class FloatBehaviour : EntityBehaviour
 		AttachedEntity.Messager.AddListener<ENTITY_DETACHED>((msg) => { Start(); });
 		AttachedEntity.Messager.AddListener<ENTITY_ATTACHED>((msg) => { Stop(); });
 		// Dusty floated into a pocket: she rests where the pocket put her
-		IXVELIX.Messages.MSGer.AddListener<DUSTY_POCKET_REACHED>((msg) =>
-		{
-			if (!Activated || !AttachedEntity.HasComponent<DustyComponent>()) return;
-			Stop();
-			floatC.floatTarget.position = AttachedEntity.GetComponent<ViewComponent>().View.position;
-		});
+		if (AttachedEntity.HasComponent<DustyComponent>())
+			AttachedEntity.AddRelayGlobal<DUSTY_POCKET_REACHED>((msg) =>
+			{
+				if (!Activated) return;
+				Stop();
+				floatC.floatTarget.position = AttachedEntity.GetComponent<ViewComponent>().View.position;
+			});
 		AttachedEntity.Messager.AddListener<ENTITY_DEATH>((msg) =>
 		{
 			if (floatC.startFloatOnDeath) Start();
