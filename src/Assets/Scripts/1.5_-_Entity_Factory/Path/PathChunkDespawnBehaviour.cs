@@ -14,8 +14,10 @@ public class PathChunkDespawnBehaviour : EntityBehaviour {
         return true;
     }
 
+    // the check of RemoveOutOfCameraBehaviour, on the chunk's end point instead of a Transform
     protected override void Update() {
-        if (Camera.main != null && Camera.main.transform.position.y - chunkData.endPoint.y > REMOVE_DISTANCE) {
+        Camera cam = Camera.main;
+        if (cam != null && cam.transform.position.y - chunkData.endPoint.y > REMOVE_DISTANCE) {
             AttachedEntity.Destroy();
         }
     }
