@@ -1,31 +1,18 @@
-using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Game.Tests.HostRun;
 
 namespace Game.Tests
 {
     public class EconomyTests
     {
-        // A profile past the tutorial with its three quests (Debugging keys skipTutorial, addAllQuests), saved for the next start.
-        static HostRun Player()
-        {
-            var run = new HostRun();
-            run.Play("frames 60", "key down F1", "frames 1", "key up F1", "key down Alpha5", "frames 1", "key up Alpha5", "frames 5");
-            return run;
-        }
-
         // n presses of Debugging rewardAndOpen: 2n Epic cartridges from the reward screen, then the gear tab.
         static string[] Cartridges(int n, params string[] then)
         {
-            var commands = new System.Collections.Generic.List<string> { "frames 60" };
-            for (int i = 0; i < n; i++)
-                commands.AddRange(new[] { "key down Alpha7", "frames 1", "key up Alpha7", "frames 1", "call GUIWindowReward.RewardClaimed", "call GUIWindowReward.RewardClaimed" });
-            commands.AddRange(new[] { "call Cheats.TogglePremium", "call GUIWindowPocket.OpenGUI 3", "frames 5" });
-            commands.AddRange(Buy("freeParent/GUI_SHOP_ITEM(Clone)/Buy 0"));
-            commands.AddRange(new[] { "call Cheats.TogglePremium", "call GUIWindowPocketNavigation.ButtonClicked 8", "frames 5" });
-            commands.AddRange(then);
-            return commands.ToArray();
+            return Concat("frames 60", Repeat(n, Key("Alpha7", 1, 1), "call GUIWindowReward.RewardClaimed", "call GUIWindowReward.RewardClaimed"),
+                "call Cheats.TogglePremium", "call GUIWindowPocket.OpenGUI 3", "frames 5", Buy("freeParent/GUI_SHOP_ITEM(Clone)/Buy 0"),
+                "call Cheats.TogglePremium", "call GUIWindowPocketNavigation.ButtonClicked 8", "frames 5", then);
         }
 
         static string[] Buy(string tile)
@@ -38,9 +25,8 @@ namespace Game.Tests
         public void ShopSellsChestsAndGold()
         {
             string chest = "cartridgeParent/GUI_SHOP_ITEM(Clone)/Buy 0";
-            string log = Player().Play(new[] { "frames 60", "call GUIWindowPocket.OpenGUI 3", "frames 5" }
-                .Concat(Buy(chest)).Concat(new[] { "text", "call Cheats.TogglePremium" }).Concat(Buy("freeParent/GUI_SHOP_ITEM(Clone)/Buy 0"))
-                .Concat(new[] { "call Cheats.TogglePremium" }).Concat(Buy(chest)).Concat(new[] { "text" }).ToArray());
+            string log = Player().Play(Concat("frames 60", "call GUIWindowPocket.OpenGUI 3", "frames 5", Buy(chest), "text", "call Cheats.TogglePremium",
+                Buy("freeParent/GUI_SHOP_ITEM(Clone)/Buy 0"), "call Cheats.TogglePremium", Buy(chest), "text"));
             Assert.Single(Regex.Matches(log, "Purchasing Chest"));
             Assert.Contains("\"virtualCurrencyName\":\"Gold\",\"virtualCurrencyType\":\"GRIND\",\"virtualCurrencyAmount\":10000", log);
             Assert.Contains("freeCurrency: <mspace=0.6em>8000<", log);
@@ -61,8 +47,7 @@ namespace Game.Tests
         [Fact]
         public void RewardScreenOpensChestsByTier()
         {
-            string log = Player().Play("frames 60", "key down Alpha7", "frames 1", "key up Alpha7", "frames 5", "text",
-                "call GUIWindowReward.RewardClaimed", "frames 5", "text");
+            string log = Player().Play(Concat("frames 60", Key("Alpha7", 1, 5), "text", "call GUIWindowReward.RewardClaimed", "frames 5", "text"));
             Assert.Equal(2, Regex.Matches(log, "AdditionalReward\\(Clone\\)/rewardTitel: ").Count);
             Assert.Equal(8, Regex.Matches(log, "parentGUIInfoAttribute/GUI_EQUIP_INFO_ATTRIBUTE\\(Clone\\)/description").Count);
             Assert.Contains("gearNotificationCounter: 2", log);
@@ -128,7 +113,7 @@ namespace Game.Tests
         public void FreeStuffOncePerLink()
         {
             string[] claim = { "click GUI_FREE_STUFF_SOCIAL_MEDIA(Clone)/button 0", "pause", "frames 5", "resume", "frames 5", "text" };
-            string log = Player().Play(new[] { "frames 60", "call GUIWindowPocket.OpenGUI 6", "frames 5" }.Concat(claim).Concat(claim).ToArray());
+            string log = Player().Play(Concat("frames 60", "call GUIWindowPocket.OpenGUI 6", "frames 5", claim, claim));
             Assert.Equal(2, Regex.Matches(log, "OpenURL: http://www.facebook.com/BluefieldGames").Count);
             Assert.Equal(2, Regex.Matches(log, "freeCurrency: <mspace=0.6em>530<").Count);
             Assert.Equal(2, Regex.Matches(log, "premiumCurrency: <mspace=0.6em>10<").Count);
@@ -139,11 +124,11 @@ namespace Game.Tests
         [Fact]
         public void QuestsSkipAndComplete()
         {
-            string log = Player().Play(new[] { "frames 60", "call GUIWindowPocket.OpenGUI 4", "frames 5", "text", "call GUI_QUEST_OVERVIEW.SkipQuest QuestMetaComponent", "text",
-                "call Cheats.TogglePremium", "call GUIWindowPocketNavigation.ButtonClicked 3", "frames 5" }.Concat(Buy("freeParent/GUI_SHOP_ITEM(Clone)/Buy 0"))
-                .Concat(new[] { "call Cheats.TogglePremium", "call GUIWindowPocketNavigation.ButtonClicked 4", "frames 5", "call GUI_QUEST_OVERVIEW.SkipQuest QuestMetaComponent", "text",
-                "call GUIWindowPocketNavigation.ButtonClicked 4", "call GUIWindowPocket.OnPlay", "seconds 1", "key down Alpha9", "frames 1", "key up Alpha9", "frames 1", "text",
-                "key down Alpha4", "frames 1", "key up Alpha4", "frames 5", "call GUIWindowPlay.OpenGUI 4", "frames 5", "text" }).ToArray());
+            string log = Player().Play(Concat("frames 60", "call GUIWindowPocket.OpenGUI 4", "frames 5", "text", "call GUI_QUEST_OVERVIEW.SkipQuest QuestMetaComponent", "text",
+                "call Cheats.TogglePremium", "call GUIWindowPocketNavigation.ButtonClicked 3", "frames 5", Buy("freeParent/GUI_SHOP_ITEM(Clone)/Buy 0"),
+                "call Cheats.TogglePremium", "call GUIWindowPocketNavigation.ButtonClicked 4", "frames 5", "call GUI_QUEST_OVERVIEW.SkipQuest QuestMetaComponent", "text",
+                "call GUIWindowPocketNavigation.ButtonClicked 4", "call GUIWindowPocket.OnPlay", "seconds 1", Key("Alpha9", 1, 1), "text",
+                Key("Alpha4", 1, 5), "call GUIWindowPlay.OpenGUI 4", "frames 5", "text"));
             string[] texts = log.Split(new[] { "GUITopMenu/freeCurrency" }, System.StringSplitOptions.None);
             Assert.Equal(3, Regex.Matches(texts[1], "questContainer/GUI_QUEST_ITEM\\(Clone\\)/description").Count);
             Assert.Single(Regex.Matches(texts[1], "questContainer/GUI_QUEST_ITEM\\(Clone\\)/progressText"));
@@ -175,14 +160,13 @@ namespace Game.Tests
         [Fact]
         public void DailyRewardOnTheEndScreen()
         {
-            string[] run = { "call GUIWindowPocket.OnPlay", "seconds 1", "key down Alpha4", "frames 1", "key up Alpha4", "seconds 8", "text", "mark" };
+            string[] run = Concat("call GUIWindowPocket.OnPlay", "seconds 1", Key("Alpha4", 1, 0), "seconds 8", "text", "mark");
             string[] next = { "call GUIWindowEndScreen.ContinuePressed", "frames 200", "call GUIWindowReward.RewardClaimed", "frames 10" };
-            string[] parts = Player().Play(new[] { "frames 200" }.Concat(run).Concat(next).Concat(run).Concat(next)
-                .Concat(new[] { "key down F2", "frames 1", "key up F2", "frames 2" }).Concat(run).ToArray()).Split(new[] { "! unknown command: mark" }, System.StringSplitOptions.None);
+            string[] parts = Marked(Player().Play(Concat("frames 200", run, next, run, next, Key("F2", 1, 2), run)));
             int[] bonus = { 500, 0, 1000 };
             for (int i = 0; i < 3; i++)
             {
-                int banked = int.Parse(Regex.Match(parts[i], "runEnded .*\"coinsTotal\":(\\d+)").Groups[1].Value);
+                int banked = (int)Number(parts[i], "coinsTotal");
                 Assert.Contains("freeCurrency: <mspace=0.6em>" + (banked + bonus[i]) + "<", parts[i]);
             }
             Assert.Contains("Next quest bonus unlocks in", parts[1]);

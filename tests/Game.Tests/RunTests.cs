@@ -1,29 +1,17 @@
-using System;
 using System.Globalization;
-using System.IO;
-using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Game.Tests.HostRun;
 
 namespace Game.Tests
 {
     // The jobs of a run, played through the host on a player who has left the tutorial.
     public class RunTests
     {
-        const string Death = "[DDNA] runEnded ";
-
-        // A saved player past the tutorial: developer keys F1 (fill the quests) and 5 (skip the tutorial).
-        static HostRun Player()
-        {
-            var run = new HostRun();
-            run.Play("frames 10", "key down F1", "frames 1", "key up F1", "frames 1", "key down Alpha5", "frames 1", "key up Alpha5", "frames 5");
-            return run;
-        }
-
         // Starts the saved player, waits in the start pocket, presses Play, then plays the commands.
         static string Run(HostRun player, params string[] commands)
         {
-            return player.Play(new[] { "frames 200", "call GUIWindowPocket.OnPlay" }.Concat(commands).ToArray()).Replace("\r", "");
+            return player.Play(Concat("frames 200", "call GUIWindowPocket.OnPlay", commands));
         }
 
         static string Run(params string[] commands)
@@ -31,34 +19,16 @@ namespace Game.Tests
             return Run(Player(), commands);
         }
 
-        // What the game printed between two `mark` commands (the host answers each with an unknown-command line).
-        static string[] Marked(string log)
-        {
-            return log.Split(new[] { "! unknown command: mark" }, StringSplitOptions.None);
-        }
-
-        // A field of the runEnded analytics event that the game records at each death.
-        static string Ended(string log, string field)
-        {
-            return Regex.Match(log.Substring(log.IndexOf(Death)), "\"" + field + "\":\"?([^,\"}]*)").Groups[1].Value;
-        }
-
-        static float Number(string log, string field)
-        {
-            return float.Parse(Ended(log, field), CultureInfo.InvariantCulture);
-        }
-
         // A number in the player's save file.
         static float Saved(HostRun player, string field)
         {
-            string save = File.ReadAllText(Path.Combine(player.DataPath, "playerdata.json"));
-            return float.Parse(Regex.Match(save, "\"" + field + "\":([-0-9.]+)").Groups[1].Value, CultureInfo.InvariantCulture);
+            return float.Parse(Regex.Match(player.Read("playerdata.json"), "\"" + field + "\":([-0-9.]+)").Groups[1].Value, CultureInfo.InvariantCulture);
         }
 
         // `text` every half second for the given seconds, so that short-lived floaty texts are seen.
         static string[] Watch(int seconds, params string[] first)
         {
-            return first.Concat(Enumerable.Repeat(new[] { "frames 30", "text" }, seconds * 2).SelectMany(c => c)).ToArray();
+            return Concat(first, Repeat(seconds * 2, "frames 30", "text"));
         }
 
         // A jump: a drag from the middle of the screen by dx, dy pixels (swipe controls: Dusty jumps the way the finger goes).
@@ -74,8 +44,8 @@ namespace Game.Tests
         [Fact]
         public void LeavePocketAndRunTheEndlessPath()
         {
-            string log = Run(Watch(9, "call Cheats.ToggleShields", "touch down 540 900")
-                .Concat(new[] { "touch up 540 900", "seconds 10", "call GUIWindowPocket.OnPlay", "seconds 10" }).ToArray());
+            string log = Run(Concat(Watch(9, "call Cheats.ToggleShields", "touch down 540 900"), "touch up 540 900", "seconds 10",
+                "call GUIWindowPocket.OnPlay", "seconds 10"));
             Assert.Contains("POW!", log);
             Assert.Single(Regex.Matches(log, Regex.Escape(Death)));
             Assert.Equal("EatenByBob", Ended(log, "reasonForRunEnd"));
@@ -126,9 +96,9 @@ namespace Game.Tests
         [Fact]
         public void WindowsAndBackKey()
         {
-            string[] parts = Marked(Player().Play("frames 200", "call GUIWindowPocketNavigation.ButtonClicked 3", "frames 30", "text", "mark",
-                "call GUIWindowPocketTop.OnAchievementsClicked", "frames 30", "text", "mark", "key down Escape", "frames 1", "key up Escape", "frames 30", "text", "mark",
-                "key down Escape", "frames 1", "key up Escape", "frames 30", "text"));
+            string[] parts = Marked(Player().Play(Concat("frames 200", "call GUIWindowPocketNavigation.ButtonClicked 3", "frames 30", "text", "mark",
+                "call GUIWindowPocketTop.OnAchievementsClicked", "frames 30", "text", "mark", Key("Escape", 1, 30), "text", "mark",
+                Key("Escape", 1, 30), "text")));
             Assert.Contains("ShopWindow/", parts[0]);
             Assert.Contains("GUIWindow_ACHIEVEMENTS/", parts[1]);
             Assert.DoesNotContain("ShopWindow/", parts[1]);
@@ -142,10 +112,8 @@ namespace Game.Tests
         [Fact]
         public void AimAndJump()
         {
-            string[] parts = Marked(Run(new[] { "touch down 540 900", "frames 60", "touch up 540 900", "frames 1" }
-                .Concat(Drag(-400, 400)).Concat(Drag(40, 40)).Concat(new[] { "frames 20", "text", "mark" })
-                .Concat(Drag(0, 400)).Concat(new[] { "frames 20", "text", "mark" })
-                .Concat(Drag(400, 400)).Concat(new[] { "frames 10", "text" }).ToArray()));
+            string[] parts = Marked(Run(Concat("touch down 540 900", "frames 60", "touch up 540 900", "frames 1",
+                Drag(-400, 400), Drag(40, 40), "frames 20", "text", "mark", Drag(0, 400), "frames 20", "text", "mark", Drag(400, 400), "frames 10", "text")));
             Assert.DoesNotContain("No more air jumps", parts[0] + parts[1]);
             Assert.Contains("No more air jumps", parts[2]);
         }
@@ -156,11 +124,11 @@ namespace Game.Tests
         public void FloatAttachOrFloatyDeath()
         {
             HostRun player = Player();
-            string attached = Run(player, new[] { "touch down 540 900", "frames 90", "touch up 540 900", "frames 1" }.Concat(Watch(1, Drag(-400, 400)))
-                .Concat(new[] { "touch down 540 900", "seconds 3" }).ToArray());
+            string attached = Run(player, Concat("touch down 540 900", "frames 90", "touch up 540 900", "frames 1", Watch(1, Drag(-400, 400)),
+                "touch down 540 900", "seconds 3"));
             Assert.Contains("Secret Found!", attached);
             Assert.DoesNotContain(Death, attached);
-            string lost = Run(player, new[] { "frames 60" }.Concat(Drag(-400, 400)).Concat(new[] { "seconds 4" }).ToArray());
+            string lost = Run(player, Concat("frames 60", Drag(-400, 400), "seconds 4"));
             Assert.Equal("FloatyDeath", Ended(lost, "reasonForRunEnd"));
             Assert.InRange(Number(lost, "runDuration"), 4, 4.2);
         }
@@ -195,8 +163,7 @@ namespace Game.Tests
         [Fact]
         public void CollectShields()
         {
-            string log = Run(new[] { "call Cheats.ToggleShields", "touch down 540 900" }
-                .Concat(Enumerable.Range(0, 12).SelectMany(i => Watch(5, "call GUIWindowPocket.OnPlay"))).ToArray());
+            string log = Run(Concat("call Cheats.ToggleShields", "touch down 540 900", Repeat(12, Watch(5, "call GUIWindowPocket.OnPlay"))));
             Assert.Contains("+1 <sprite=22>", log);
             Assert.Contains("<sprite=20><sprite=22></size>\n<color=#FFEB04FF>+<sprite=23>50</color>", log);
         }
@@ -205,7 +172,7 @@ namespace Game.Tests
         [Fact]
         public void SuperFist()
         {
-            string log = Run(Watch(8, "frames 30", "key down Alpha1", "frames 1", "key up Alpha1", "touch down 540 900"));
+            string log = Run(Watch(8, Concat("frames 30", Key("Alpha1", 1, 0), "touch down 540 900")));
             Assert.Contains("Super Fist! 10.0s", log);
             Assert.Contains("POW!\n<color=#FFEB04FF>+<sprite=23>5</color>", log);
         }
@@ -215,8 +182,8 @@ namespace Game.Tests
         [Fact]
         public void SuperSpeed()
         {
-            string log = Run(Watch(5, "frames 30", "key down F8", "frames 1", "key up F8", "key down Alpha2", "frames 1", "key up Alpha2",
-                "touch down 540 900", "frames 30", "touch move 140 1300", "frames 2", "touch up 140 1300", "frames 1", "touch down 540 900"));
+            string log = Run(Watch(5, Concat("frames 30", Key("F8", 1, 0), Key("Alpha2", 1, 0), "touch down 540 900", "frames 30",
+                "touch move 140 1300", "frames 2", "touch up 140 1300", "frames 1", "touch down 540 900")));
             Assert.Contains("Super Speed! 5.0s", log);
             Assert.Contains("Can't jump in Super Speed", log);
             Assert.DoesNotContain(Death, log);
@@ -232,7 +199,7 @@ namespace Game.Tests
             Assert.Contains("Near miss! +", kept);
             Assert.Contains("POW!", kept);
             Assert.DoesNotContain(Death, kept);
-            string lost = Run(player, "frames 60", "key down F8", "frames 1", "key up F8", "touch down 540 900", "seconds 7");
+            string lost = Run(player, Concat("frames 60", Key("F8", 1, 0), "touch down 540 900", "seconds 7"));
             Assert.Equal("EnemyHit", Ended(lost, "reasonForRunEnd"));
         }
     }

@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Game.Tests.HostRun;
 
 namespace Game.Tests
 {
@@ -12,25 +13,9 @@ namespace Game.Tests
         const string Settings = "Main/GUI/GUIWindowSettings/", Social = "Main/GUI/GUIEarnFreeStuff/ScrollField/GUI_FREE_STUFF_COMPANY(Clone)/GUI_FREE_STUFF_SOCIAL_MEDIA(Clone)/button";
         static readonly string[] SkipTutorial = Concat("frames 60", Key("Alpha5"));
 
-        static string[] Key(string name)
-        {
-            return new[] { "key down " + name, "frames 2", "key up " + name, "frames 2" };
-        }
-
         static string Save(HostRun run)
         {
-            return Regex.Replace(File.ReadAllText(Path.Combine(run.DataPath, "playerdata.json")), "\"(FreeRewardTimestamp|SaveTimestapLocal)\":\"[^\"]*\"", "");
-        }
-
-        static string[] Swipes(int count)
-        {
-            return Enumerable.Repeat(new[] { "touch down 540 900", "frames 2", "touch move 540 500", "frames 2", "touch up 540 500", "seconds 1.5" }, count)
-                .SelectMany(s => s).ToArray();
-        }
-
-        static string[] Concat(params object[] parts)
-        {
-            return parts.SelectMany(p => p as string[] ?? new[] { (string)p }).ToArray();
+            return Regex.Replace(run.Read("playerdata.json"), "\"(FreeRewardTimestamp|SaveTimestapLocal)\":\"[^\"]*\"", "");
         }
 
         // J34: a new profile plays the in-run tutorial step by step to the end, which is saved.
@@ -39,10 +24,12 @@ namespace Game.Tests
         {
             var run = new HostRun();
             string log = run.Play(Concat("frames 60", "call GUIWindowPocket.OnPlay", "frames 200", "text",
-                "touch down 540 900", "seconds 3", "touch up 540 900", "seconds 2", Swipes(5), "text", "seconds 3", "text", "seconds 6", "text", "seconds 16", "text"));
+                "touch down 540 900", "seconds 3", "touch up 540 900", "seconds 2",
+                Repeat(5, "touch down 540 900", "frames 2", "touch move 540 500", "frames 2", "touch up 540 500", "seconds 1.5"),
+                "text", "seconds 3", "text", "seconds 6", "text", "seconds 16", "text"));
             foreach (string step in new[] { "Tap and hold to accelerate", "Jumps (5/5)", "Enemies are dangerous", "Shields (", "You are now ready to play!" })
                 Assert.Contains(step, log);
-            Assert.Contains("\"tutorialStage\":-1", File.ReadAllText(Path.Combine(run.DataPath, "playerdata.json")));
+            Assert.Contains("\"tutorialStage\":-1", run.Read("playerdata.json"));
         }
 
         // J35: after the in-run tutorial (skipped by key) the menu tutorial spotlights the free chest, the gear tab, a cartridge,
@@ -63,7 +50,7 @@ namespace Game.Tests
             Assert.Contains("[Audio] play CartridgeEquipAudio", log);
             int scheduled = log.IndexOf("(item_upgraded) ITEM UPGRADE COMPLETE!");
             Assert.True(scheduled >= 0 && scheduled < log.IndexOf("[Notification 0] cancelled"));
-            Assert.Contains("\"tutorialGUI\":-1", File.ReadAllText(Path.Combine(run.DataPath, "playerdata.json")));
+            Assert.Contains("\"tutorialGUI\":-1", run.Read("playerdata.json"));
         }
 
         // J36 + J42: the settings buttons change the settings, the daily notification follows the push toggles,
@@ -78,13 +65,13 @@ namespace Game.Tests
             Assert.Contains("Version [1.0.0]", log);
             Assert.Contains("OpenURL: http://games.example/surfatron-privacy-policy/", log);
             Assert.Contains("(chest_ready) Surfatron!: There's a free chest waiting for ya.", log);
-            Assert.EndsWith("[Notification 2] cancelled", log.Replace("\r", "").Split('\n').Last(l => l.StartsWith("[Notification")));
-            string settings = File.ReadAllText(Path.Combine(run.DataPath, "settings.json"));
+            Assert.EndsWith("[Notification 2] cancelled", log.Split('\n').Last(l => l.StartsWith("[Notification")));
+            string settings = run.Read("settings.json");
             Assert.Contains("\"MusicVolume\":0.0,\"SFXVolume\":0.0,\"VoiceVolume\":0.0,\"PushItemUpgrade\":true,\"PushChestReady\":false,\"PushDailyQuest\":false,\"SwipeControls\":false,\"LaunchSensitivity\":0.75", settings);
             log = run.Play("frames 60", "call GUIWindowPocket.OpenGUI 7", "frames 10", "click " + Settings + "resetTutorialButton", "frames 30");
             Assert.DoesNotContain("[Notification 2]", log);
             Assert.DoesNotContain("[Audio] play MenuMusicConfig", log);
-            Assert.Contains("\"tutorialStage\":0", File.ReadAllText(Path.Combine(run.DataPath, "playerdata.json")));
+            Assert.Contains("\"tutorialStage\":0", run.Read("playerdata.json"));
         }
 
         // J37: coins and gems of a social reward, quests, an RR item and two pending chests are saved; the next start
@@ -100,7 +87,7 @@ namespace Game.Tests
             Assert.Equal(saved, Save(run));
             File.WriteAllText(Path.Combine(run.DataPath, "playerdata.json"), "{\"FreeCurrency\": 53");
             Assert.Contains("freeCurrency: <mspace=0.6em>0<", run.Play("frames 60", "text"));
-            Assert.Equal("{\"FreeCurrency\": 53", File.ReadAllText(Path.Combine(run.DataPath, "failedSave.json")));
+            Assert.Equal("{\"FreeCurrency\": 53", run.Read("failedSave.json"));
         }
 
         // J38: a device saves to the cloud; another device sharing the cloud meets the conflicting-saves dialog
@@ -114,7 +101,7 @@ namespace Game.Tests
             string log = new HostRun { CloudPath = first.CloudPath }.Play(Concat(choose, "call GUIChooseSave.OnLocalClicked", "call GUIChooseSave.OnNoClicked",
                 "call GUIChooseSave.OnCloudClicked", "text", "call GUIChooseSave.OnYesClicked", "frames 10", "text"));
             Assert.Contains("GUIChooseSave/cloudText: <color=FF9900FF>Cloud</color>", log);
-            Assert.Contains("<sprite=23>530\n<sprite=19>10", log.Replace("\r", ""));
+            Assert.Contains("<sprite=23>530\n<sprite=19>10", log);
             Assert.Contains("GUIChooseSave/ConfirmText: Keep CLOUD SAVE?", log);
             Assert.Contains("Replacing local with cloud", log);
             Assert.Contains("freeCurrency: <mspace=0.6em>530<", log);
@@ -134,7 +121,7 @@ namespace Game.Tests
             Assert.Contains("game service authentication successful", log);
             Assert.Contains("Initialise cloud service", log);
             Assert.Contains("no active CloudSaveButton", log);
-            Assert.Contains("Authenticating User\ngame service authentication successful", run.Play("frames 10").Replace("\r", ""));
+            Assert.Contains("Authenticating User\ngame service authentication successful", run.Play("frames 10"));
         }
 
         // J40: Facebook login from the settings gives the one-time reward; the run's end uploads the highscore and ranks
@@ -143,7 +130,7 @@ namespace Game.Tests
         public void FacebookLoginRewardRankingUploadAndLogout()
         {
             string facebook = "click " + Settings + "facebookButton";
-            string log = new HostRun().Play(Concat("frames 60", Key("F1"), Key("Alpha5"), "call GUIWindowPocket.OpenGUI 7", "frames 10", facebook, "seconds 2", "text",
+            string log = new HostRun().Play(Concat(PastTutorial, "call GUIWindowPocket.OpenGUI 7", "frames 10", facebook, "seconds 2", "text",
                 "call GUIWindowReward.RewardClaimed", "call GUIWindowSettings.OpenGUI 2", "frames 10", "call GUIWindowPocket.OnPlay", "seconds 3", Key("Alpha3"), "seconds 4", "text",
                 "call GUIWindowEndScreen.OpenGUI 7", "frames 10", facebook, "frames 10", "text", facebook, "seconds 2", "text"));
             Assert.Contains("facebookStatusText: Facebook (Connected)", log);
@@ -184,7 +171,7 @@ namespace Game.Tests
                 .Select(part => Regex.Matches(part, "/GUI_RRITEM\\(Clone\\)/quantity: (\\d+)").Cast<Match>().Sum(m => int.Parse(m.Groups[1].Value))).ToArray();
             Assert.Equal(owned[0] - 1, owned[1]);
             Assert.Matches("Transfer/(Weapon|Life|Pixel)/itemName: ", log);
-            Assert.Contains("\"RRid\":\"323801\"", File.ReadAllText(Path.Combine(run.DataPath, "playerdata.json")));
+            Assert.Contains("\"RRid\":\"323801\"", run.Read("playerdata.json"));
         }
 
         // J44: the console connects the chat to the chat server, sends to the channel and hears another viewer.

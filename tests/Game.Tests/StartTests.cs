@@ -10,7 +10,7 @@ namespace Game.Tests
         {
             string log = new HostRun().Play("frames 120");
             Assert.Contains("Surfatron version: ", log);
-            Assert.Contains("\nStart\n", log.Replace("\r", ""));
+            Assert.Contains("\nStart\n", log);
         }
     }
 }
