@@ -60,7 +60,7 @@ namespace Game.Tests
         public void DelayedTriggerFiresOnTheGameClockAndNotWhilePaused()
         {
             Engine.Reset();
-            Initializer.InitiateInitialization();
+            typeof(Pause).GetMethod("StartTimer", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, null); // the game clock alone: the scene's test runs the Initializer
             bool fired = false;
             new DelayedTrigger().StartWaiter(() => fired = true, 1f);
             Pause.PAUSE();

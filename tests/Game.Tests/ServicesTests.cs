@@ -145,11 +145,11 @@ namespace Game.Tests
             Assert.DoesNotContain("freeCurrency: <mspace=0.6em>10000<", log);
         }
 
-        // J41: a completed quest, the 30 s report and the end of a run reach the analytics with their parameters.
+        // J41: the 30 s report (it runs from the start, the menu's 30 s keep a reward pocket out of the run), a completed quest and the end of a run reach the analytics with their parameters.
         [Fact]
         public void AnalyticsEventsAreRecorded()
         {
-            string log = new HostRun().Play(Concat(SkipTutorial, Key("F1"), "call GUIWindowPocket.OnPlay", "seconds 1", Key("Alpha4"), "seconds 30", Key("Alpha3"), "seconds 2"));
+            string log = new HostRun().Play(Concat(SkipTutorial, Key("F1"), "seconds 30", "call GUIWindowPocket.OnPlay", "seconds 1", Key("Alpha4"), Key("Alpha3"), "seconds 2"));
             Assert.Contains("[DDNA] missionCompleted {\"isTutorial\":false,\"missionName\":", log);
             Assert.Matches("\\[DDNA\\] scheduledDataReport {\"buildVersion\":\"1.0.0\",\"coinsThisAppSession\":\\d+,\"coinsTotal\":\\d+,\"questsCompletedThisSession\":\\d+,", log);
             Assert.Matches("\\[DDNA\\] runEnded {.*\"questsCompletedThisRun\":1,\"reasonForRunEnd\":\"\\w+\",\"runDuration\":", log);
