@@ -1,7 +1,5 @@
 using System.Globalization;
-using System.Reflection;
 using System.Text.RegularExpressions;
-using UnityEngine;
 using Xunit;
 using static Game.Tests.HostRun;
 
@@ -168,45 +166,6 @@ namespace Game.Tests
             string log = Run(Concat("call Cheats.ToggleShields", "touch down 540 900", Repeat(12, Watch(5, "call GUIWindowPocket.OnPlay"))));
             Assert.Contains("+1 <sprite=22>", log);
             Assert.Contains("<sprite=20><sprite=22></size>\n<color=#FFEB04FF>+<sprite=23>50</color>", log);
-        }
-
-        // J13, J16: the pickups that a chunk spawns by chance (5 % and 3 %), made here by the game's factories where
-        // Dusty runs, in a scene booted in this process as the host boots it: a multiplier adds 10 %, a gem one premium coin.
-        [Fact]
-        public void ScoreMultiplierAndGemPickups()
-        {
-            var output = new System.IO.StringWriter();
-            var console = System.Console.Out;
-            var run = new HostRun();
-            System.Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", run.DataPath);
-            System.Environment.SetEnvironmentVariable("CLOUD_DATA_PATH", run.CloudPath);
-            System.Console.SetOut(output);
-            try
-            {
-                ClearScene();
-                Surfatron.Host.SceneBuilder.Build();
-                foreach (string line in Concat("frames 60", Key("Alpha5"), "call GUIWindowPocket.OnPlay", "seconds 1"))
-                    Surfatron.Host.Program.Run(line);
-                Vector3 dusty = Singleton<Main>.Instance.plCharacter.GetComponent<ViewComponent>().View.position;
-                EntityFactory.GameWorld.Pickup.ScoreMultiplier.Create(dusty);
-                EntityFactory.GameWorld.Pickup.FactoryGem.Create(dusty);
-                Surfatron.Host.Program.Run("frames 60");
-                Surfatron.Host.Program.Run("text");
-            }
-            finally
-            {
-                System.Console.SetOut(console);
-                ClearScene();
-            }
-            Assert.Contains("GUI_MULTIPLIER_TEXT/txt: 110%", output.ToString());
-            Assert.Contains("premiumCurrency: <mspace=0.6em>1<", output.ToString());
-        }
-
-        // No objects, and no listeners on the global bus, from the tests before or for the tests after.
-        static void ClearScene()
-        {
-            Engine.Reset();
-            ((IXVELIX.Messages.MessagingSystem)typeof(IXVELIX.Messages.MSGer).GetField("global", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).ClearAll();
         }
 
         // J14: Super Fist (developer key 1) for ten seconds: the enemies in reach get punched, each POW pays coins.

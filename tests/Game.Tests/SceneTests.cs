@@ -1,0 +1,42 @@
+using UnityEngine;
+using Xunit;
+using static Game.Tests.HostRun;
+
+namespace Game.Tests
+{
+    // Jobs that need the game's own factories: a scene booted in this process as the host boots it; these run last,
+    // after every other test (AssemblyInfo.cs), for the game's static state stays.
+    public class SceneTests
+    {
+        // J13, J16: the pickups that a chunk spawns by chance (5 % and 3 %), made here by the game's factories where
+        // Dusty runs: a multiplier adds 10 %, a gem one premium coin.
+        [Fact]
+        public void ScoreMultiplierAndGemPickups()
+        {
+            var output = new System.IO.StringWriter();
+            var console = System.Console.Out;
+            var run = new HostRun();
+            System.Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", run.DataPath);
+            System.Environment.SetEnvironmentVariable("CLOUD_DATA_PATH", run.CloudPath);
+            System.Console.SetOut(output);
+            try
+            {
+                Engine.Reset();
+                Surfatron.Host.SceneBuilder.Build();
+                foreach (string line in Concat("frames 60", Key("Alpha5"), "call GUIWindowPocket.OnPlay", "seconds 1"))
+                    Surfatron.Host.Program.Run(line);
+                Vector3 dusty = Singleton<Main>.Instance.plCharacter.GetComponent<ViewComponent>().View.position;
+                EntityFactory.GameWorld.Pickup.ScoreMultiplier.Create(dusty);
+                EntityFactory.GameWorld.Pickup.FactoryGem.Create(dusty);
+                Surfatron.Host.Program.Run("frames 60");
+                Surfatron.Host.Program.Run("text");
+            }
+            finally
+            {
+                System.Console.SetOut(console);
+            }
+            Assert.Contains("GUI_MULTIPLIER_TEXT/txt: 110%", output.ToString());
+            Assert.Contains("premiumCurrency: <mspace=0.6em>1<", output.ToString());
+        }
+    }
+}
