@@ -20,13 +20,16 @@ namespace Game.Tests
             return new[] { "click " + tile, "frames 5", "click confirmButton", "frames 30" };
         }
 
-        // J29: a chest for coins is refused without them; gold for gems (premium hax), then the chest opens on the reward screen.
+        // J29: a chest for coins the player lacks offers the gold pack that covers them (100 gems); once the gold is bought,
+        // so is the chest, which opens on the reward screen.
         [Fact]
         public void ShopSellsChestsAndGold()
         {
-            string chest = "cartridgeParent/GUI_SHOP_ITEM(Clone)/Buy 0";
-            string log = Player().Play(Concat("frames 60", "call GUIWindowPocket.OpenGUI 3", "frames 5", Buy(chest), "text", "call Cheats.TogglePremium",
-                Buy("freeParent/GUI_SHOP_ITEM(Clone)/Buy 0"), "call Cheats.TogglePremium", Buy(chest), "text"));
+            HostRun player = Player();
+            player.Save("PremiumCurrency", 100);
+            string log = player.Play(Concat("frames 60", "call GUIWindowPocket.OpenGUI 3", "frames 5", Buy("cartridgeParent/GUI_SHOP_ITEM(Clone)/Buy 0"), "text",
+                Buy("GUIWindowPurchaseRedirect/buyButton"), "text"));
+            Assert.Contains("GUIWindowPurchaseRedirect/description: Need 2000 more <sprite=23>!\nStack of gold x10000", log);
             Assert.Single(Regex.Matches(log, "Purchasing Chest"));
             Assert.Contains("\"virtualCurrencyName\":\"Gold\",\"virtualCurrencyType\":\"GRIND\",\"virtualCurrencyAmount\":10000", log);
             Assert.Contains("freeCurrency: <mspace=0.6em>8000<", log);
@@ -34,13 +37,16 @@ namespace Game.Tests
         }
 
         // J30 (issue 10): a gem pack goes through the game's Purchaser to the store, which answers unpaid: no gems.
+        // Restore purchases in the settings goes to the Purchaser too.
         [Fact]
         public void GemPackUnpaidGivesNoGems()
         {
-            string log = Player().Play("frames 60", "call GUIWindowPocket.OpenGUI 3", "frames 5", "click premiumParent/GUI_SHOP_ITEM(Clone)/Buy 0", "frames 30", "text");
+            string log = Player().Play("frames 60", "call GUIWindowPocket.OpenGUI 3", "frames 5", "click premiumParent/GUI_SHOP_ITEM(Clone)/Buy 0", "frames 30", "text",
+                "call GUIWindowPocketNavigation.ButtonClicked 7", "frames 5", "click restorePurchaseButton");
             Assert.Contains("Purchasing product asychronously: 'premium_package_1'", log);
             Assert.Contains("OnPurchaseFailed: FAIL. Product: 'premium_package_1'", log);
             Assert.Contains("premiumCurrency: <mspace=0.6em>0<", log);
+            Assert.Contains("RestorePurchases FAIL. Not supported on this platform. Current = Android", log);
         }
 
         // J24: two Epic chests (Debugging rewardAndOpen) open one by one: each an Epic (4-effect) cartridge and an RR item.

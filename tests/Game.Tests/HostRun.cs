@@ -58,6 +58,13 @@ namespace Game.Tests
             return File.ReadAllText(Path.Combine(DataPath, file));
         }
 
+        // Sets a number in the player's save, for the next start.
+        public void Save(string field, int value)
+        {
+            string file = Path.Combine(DataPath, "playerdata.json");
+            File.WriteAllText(file, Regex.Replace(File.ReadAllText(file), "\"" + field + "\":[-0-9.]+", "\"" + field + "\":" + value));
+        }
+
         // A player saved past the tutorial, for the next start.
         public static HostRun Player()
         {

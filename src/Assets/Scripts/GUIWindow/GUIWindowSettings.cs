@@ -192,7 +192,7 @@ public class GUIWindowSettings : GUIWindow
 
         restorePurchaseButton.onClick.AddListener(() =>
         {
-            
+            IAP.purchaser.RestorePurchases();
         });
         
         versionNumberEasterEggButton.onClick.AddListener(() => 
