@@ -161,7 +161,8 @@ namespace Game.Tests
         public void DailyRewardOnTheEndScreen()
         {
             string[] run = Concat("call GUIWindowPocket.OnPlay", "seconds 1", Key("Alpha4", 1, 0), "seconds 8", "text", "mark");
-            string[] next = { "call GUIWindowEndScreen.ContinuePressed", "frames 200", "call GUIWindowReward.RewardClaimed", "frames 10" };
+            string[] next = { "call GUIWindowEndScreen.ContinuePressed", "frames 200", "call GUIWindowReward.RewardClaimed", "frames 10",
+                "call GUIWindowEndScreen.ContinuePressed", "frames 200" };
             string[] parts = Marked(Player().Play(Concat("frames 200", run, next, run, next, Key("F2", 1, 2), run)));
             int[] bonus = { 500, 0, 1000 };
             for (int i = 0; i < 3; i++)

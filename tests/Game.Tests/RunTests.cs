@@ -1,4 +1,5 @@
 using System.Globalization;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 using static Game.Tests.HostRun;
@@ -52,8 +53,11 @@ namespace Game.Tests
             Assert.True(Number(log, "scoreThisRun") > 300);
         }
 
-        // J2, J21, J20: the end screen shows the run's score and session coins; Continue starts a new run from the
-        // pocket, which banks the coins; the better score of the two runs is saved as the highscore.
+        // J2, J21, J20: the end screen shows the run's score and session coins; without a completed quest Continue starts a new
+        // run from the pocket, which banks the coins; the better score of the two runs is saved as the highscore. After a run that
+        // completed a quest (developer key 4) and made progress on the next (key 9), the rows count up: the completed one to a
+        // one-liner and its chest (the open-chest label), the active one to its progress; Continue opens the reward popup over
+        // the end screen, and once it is claimed, starts a new run.
         [Fact]
         public void EndScreenThenContinueToANewRun()
         {
@@ -69,6 +73,18 @@ namespace Game.Tests
             Assert.Equal(Number(parts[1], "coinsTotal"), Saved(player, "FreeCurrency"));
             Assert.True(Number(parts[1], "scoreThisRun") > Number(parts[0], "scoreThisRun"));
             Assert.InRange(Saved(player, "HighScore") - Number(parts[1], "scoreThisRun"), 0, 1);
+            parts = Marked(Run(player, Concat("seconds 1", Key("Alpha4", 1, 0), Key("Alpha9", 1, 0), Key("Alpha3"), "seconds 6", "text", "mark",
+                "call GUIWindowEndScreen.ContinuePressed", "frames 10", "text", "mark", "call GUIWindowReward.RewardClaimed", "frames 10",
+                "call GUIWindowEndScreen.ContinuePressed", "frames 200", "text")));
+            float[] row = Regex.Match(parts[0], "END_SCREEN\\(Clone\\)/progressText: ([0-9.]+) / ([0-9.]+)\n").Groups.Cast<Group>().Skip(1)
+                .Select(g => float.Parse(g.Value, CultureInfo.InvariantCulture)).ToArray();
+            Assert.InRange(row[0], row[1] / 10, row[1]);
+            Assert.Matches("END_SCREEN\\(Clone\\)/progressText: [^/\n]+\n", parts[0]);
+            Assert.Contains("GUIWindowEndScreen/openChestLabel: Open chest", parts[0]);
+            Assert.Contains("Main/GUI/Reward/", parts[1]);
+            Assert.Contains("GUIWindowEndScreen/", parts[1]);
+            Assert.DoesNotContain("GUIWindowEndScreen/", parts[2]);
+            Assert.Contains("GUIWindowPocket/", parts[2]);
         }
 
         // J3: the app goes to the background and back mid-run: the game pauses and counts down, then play goes on
