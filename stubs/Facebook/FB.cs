@@ -18,10 +18,30 @@ namespace Facebook.Unity
             get { return AccessToken.CurrentAccessToken != null && AccessToken.CurrentAccessToken.ExpirationTime > DateTime.UtcNow; }
         }
 
+        static FacebookGameObject plugin;
+
+        // As on a device, the SDK's plugin object hears on a later frame that Init is complete; a second call is only warned about.
         public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity = null)
         {
-            IsInitialized = true;
-            if (onInitComplete != null) onInitComplete();
+            if (plugin != null)
+            {
+                Debug.LogWarning("FB.Init() has already been called.  You only need to call this once and only once.");
+                return;
+            }
+            plugin = new GameObject("UnityFacebookSDKPlugin").AddComponent<FacebookGameObject>();
+            plugin.onInitComplete = onInitComplete;
+        }
+
+        class FacebookGameObject : MonoBehaviour
+        {
+            internal InitDelegate onInitComplete;
+
+            void Update()
+            {
+                if (IsInitialized) return;
+                IsInitialized = true;
+                if (onInitComplete != null) onInitComplete();
+            }
         }
 
         public static void ActivateApp()
