@@ -110,9 +110,26 @@ namespace VoxelBusters.NativePlugins
                 }
             }
             Save();
-            if (changed.Length > 0 && KeyValueStoreDidChangeExternallyEvent != null)
-                KeyValueStoreDidChangeExternallyEvent(push ? eCloudDataStoreValueChangeReason.SERVER : eCloudDataStoreValueChangeReason.INITIAL_SYNC, changed);
+            if (changed.Length > 0)
+            {
+                var answer = new GameObject("NPBinding").AddComponent<Answer>();
+                answer.reason = push ? eCloudDataStoreValueChangeReason.SERVER : eCloudDataStoreValueChangeReason.INITIAL_SYNC;
+                answer.keys = changed;
+            }
             if (push && KeyValueStoreDidSynchroniseEvent != null) KeyValueStoreDidSynchroniseEvent(true);
+        }
+
+        // As on a device, the plugin's object tells of another device's changes on a later frame, never inside Initialise or Synchronise.
+        class Answer : MonoBehaviour
+        {
+            internal eCloudDataStoreValueChangeReason reason;
+            internal string[] keys;
+
+            void Update()
+            {
+                Destroy(gameObject);
+                if (KeyValueStoreDidChangeExternallyEvent != null) KeyValueStoreDidChangeExternallyEvent(reason, keys);
+            }
         }
     }
 }
