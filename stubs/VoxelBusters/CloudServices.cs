@@ -28,6 +28,7 @@ namespace VoxelBusters.NativePlugins
             public HashSet<string> Changed = new HashSet<string>();
         }
 
+        public static event Action<bool> KeyValueStoreDidInitialiseEvent;
         public static event Action<bool> KeyValueStoreDidSynchroniseEvent;
         public static event Action<eCloudDataStoreValueChangeReason, string[]> KeyValueStoreDidChangeExternallyEvent;
 
@@ -110,25 +111,28 @@ namespace VoxelBusters.NativePlugins
                 }
             }
             Save();
-            if (changed.Length > 0)
+            if (!push || changed.Length > 0)
             {
                 var answer = new GameObject("NPBinding").AddComponent<Answer>();
+                answer.initialised = !push;
                 answer.reason = push ? eCloudDataStoreValueChangeReason.SERVER : eCloudDataStoreValueChangeReason.INITIAL_SYNC;
                 answer.keys = changed;
             }
             if (push && KeyValueStoreDidSynchroniseEvent != null) KeyValueStoreDidSynchroniseEvent(true);
         }
 
-        // As on a device, the plugin's object tells of another device's changes on a later frame, never inside Initialise or Synchronise.
+        // As on a device, the plugin's object answers Initialise and tells of another device's changes on a later frame, never inside the call.
         class Answer : MonoBehaviour
         {
+            internal bool initialised;
             internal eCloudDataStoreValueChangeReason reason;
             internal string[] keys;
 
             void Update()
             {
                 Destroy(gameObject);
-                if (KeyValueStoreDidChangeExternallyEvent != null) KeyValueStoreDidChangeExternallyEvent(reason, keys);
+                if (initialised && KeyValueStoreDidInitialiseEvent != null) KeyValueStoreDidInitialiseEvent(true);
+                if (keys.Length > 0 && KeyValueStoreDidChangeExternallyEvent != null) KeyValueStoreDidChangeExternallyEvent(reason, keys);
             }
         }
     }

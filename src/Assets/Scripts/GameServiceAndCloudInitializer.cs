@@ -117,7 +117,7 @@ public static class GameServiceAndCloudInitializer
     static void EnableCloud()
     {
         Debug.Log("Initialise cloud service");
-        UsingCloudService = true;
+        CloudServices.KeyValueStoreDidInitialiseEvent += _success => UsingCloudService = _success;
         NPBinding.CloudServices.Initialise();
     }
 
