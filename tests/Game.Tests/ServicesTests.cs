@@ -91,20 +91,32 @@ namespace Game.Tests
         }
 
         // J38: a device saves to the cloud; another device sharing the cloud meets the conflicting-saves dialog
-        // on enabling the cloud and keeps its local save or takes the cloud one.
+        // on enabling the cloud and keeps its local save or takes the cloud one. At their next starts each device
+        // meets the other's newer save: the first keeps its own, which its next save puts in the cloud; the other takes that.
         [Fact]
         public void ConflictingSavesLetThePlayerChoose()
         {
             var first = new HostRun();
             first.Play(Concat(SkipTutorial, "call CloudSaveButton.OnClick", "frames 10", "call GUIWindowPocket.OpenGUI 6", "frames 10", "click " + Social, "pause", "resume", "frames 10"));
             string[] choose = Concat(SkipTutorial, "call CloudSaveButton.OnClick", "frames 10", "text");
-            string log = new HostRun { CloudPath = first.CloudPath }.Play(Concat(choose, "call GUIChooseSave.OnLocalClicked", "call GUIChooseSave.OnNoClicked",
-                "call GUIChooseSave.OnCloudClicked", "text", "call GUIChooseSave.OnYesClicked", "frames 10", "text"));
+            var second = new HostRun { CloudPath = first.CloudPath };
+            string log = second.Play(Concat(choose, "call GUIChooseSave.OnLocalClicked", "call GUIChooseSave.OnNoClicked",
+                "call GUIChooseSave.OnCloudClicked", "text", "call GUIChooseSave.OnYesClicked", "frames 10", "text",
+                "call GUIWindowPocket.OpenGUI 6", "frames 10", "click " + Social + " 1", "pause", "resume", "frames 10"));
             Assert.Contains("GUIChooseSave/cloudText: <color=FF9900FF>Cloud</color>", log);
             Assert.Contains("<sprite=23>530\n<sprite=19>10", log);
             Assert.Contains("GUIChooseSave/ConfirmText: Keep CLOUD SAVE?", log);
             Assert.Contains("Replacing local with cloud", log);
             Assert.Contains("freeCurrency: <mspace=0.6em>530<", log);
+            log = first.Play("frames 60", "text", "call GUIChooseSave.OnLocalClicked", "call GUIChooseSave.OnYesClicked",
+                "call GUIWindowPocket.OpenGUI 6", "frames 10", "click " + Social + " 2", "pause", "resume", "frames 10", "text");
+            Assert.Matches("localText: .*Local.*\nTimestamp: .*\n<sprite=23>530\n<sprite=19>10\n.*cloudText: .*Cloud.*\nTimestamp: .*\n<sprite=23>930\n<sprite=19>18\n", log);
+            Assert.DoesNotContain("Replacing local with cloud", log);
+            Assert.Contains("freeCurrency: <mspace=0.6em>795<", log);
+            log = second.Play("frames 60", "text", "call GUIChooseSave.OnCloudClicked", "call GUIChooseSave.OnYesClicked", "frames 10", "text");
+            Assert.Matches("<sprite=23>930\n<sprite=19>18\n.*cloudText: .*Cloud.*\nTimestamp: .*\n<sprite=23>795\n", log);
+            Assert.Contains("Replacing local with cloud", log);
+            Assert.Contains("freeCurrency: <mspace=0.6em>795<", log);
             log = new HostRun { CloudPath = first.CloudPath }.Play(Concat(choose, "call GUIChooseSave.OnLocalClicked", "call GUIChooseSave.OnYesClicked", "frames 10", "text"));
             Assert.Contains("GUIChooseSave/localText: <color=FF9900FF>Local</color>", log);
             Assert.DoesNotContain("Replacing local with cloud", log);
@@ -125,12 +137,14 @@ namespace Game.Tests
         }
 
         // J40: Facebook login from the settings gives the one-time reward; the run's end uploads the highscore and ranks
-        // the player among the friends, the rival score shows; logout deletes the tokens, a new login gives no second reward.
+        // the player among the friends, the rival score shows; logout deletes the tokens, a new login gives no second reward;
+        // the next start is still connected, with no second reward.
         [Fact]
         public void FacebookLoginRewardRankingUploadAndLogout()
         {
             string facebook = "click " + Settings + "facebookButton";
-            string log = new HostRun().Play(Concat(PastTutorial, "call GUIWindowPocket.OpenGUI 7", "frames 10", facebook, "seconds 2", "text",
+            var run = new HostRun();
+            string log = run.Play(Concat(PastTutorial, "call GUIWindowPocket.OpenGUI 7", "frames 10", facebook, "seconds 2", "text",
                 "call GUIWindowReward.RewardClaimed", "call GUIWindowSettings.OpenGUI 2", "frames 10", "call GUIWindowPocket.OnPlay", "seconds 3", Key("Alpha3"), "seconds 4", "text",
                 "call GUIWindowEndScreen.OpenGUI 7", "frames 10", facebook, "frames 10", "text", facebook, "seconds 2", "text"));
             Assert.Contains("facebookStatusText: Facebook (Connected)", log);
@@ -143,6 +157,11 @@ namespace Game.Tests
             Assert.Contains("Deleted facebook token.", log);
             Assert.Contains("facebookStatusText: Facebook (not Connected)", log);
             Assert.DoesNotContain("freeCurrency: <mspace=0.6em>10000<", log);
+            log = run.Play("frames 60", "call GUIWindowPocket.OpenGUI 7", "frames 10", "text");
+            Assert.Contains("facebookStatusText: Facebook (Connected)", log);
+            Assert.DoesNotContain("POPULATE RANKS", log);
+            Assert.DoesNotContain("Exception", log);
+            Assert.DoesNotContain("no active GUIWindowPocket", log);
         }
 
         // J41: the 30 s report (it runs from the start, the menu's 30 s keep a reward pocket out of the run), a completed quest and the end of a run reach the analytics with their parameters.
