@@ -534,7 +534,7 @@ public class PlayerDataComponent : IComponent
                 pendingRewards.Clear();
                 foreach (var it in pendingRewardsComponents)
                 {
-                    EntityFactory.Reward.CreateFromComponent(it);
+                    pendingRewards.Add(EntityFactory.Reward.CreateFromComponent(it));
                 }
             }
         }
