@@ -37,7 +37,7 @@ public class GUIFreeRewardButton : MonoBehaviour, GUIInitialize
     {
         if (player != null)
         {
-            timeLeft = rewardWaitTime - (DateTime.Now - player.FreeRewardTimestamp);
+            timeLeft = rewardWaitTime - (DateTime.UtcNow - player.FreeRewardTimestamp);
 
             if (timeLeft.Ticks >= 0)
             {
@@ -65,7 +65,7 @@ public class GUIFreeRewardButton : MonoBehaviour, GUIInitialize
         if (player != null && timeLeft.Ticks < 0)
         {
             timeLeft = rewardWaitTime;
-            player.FreeRewardTimestamp = DateTime.Now;
+            player.FreeRewardTimestamp = DateTime.UtcNow;
 
             for (int i = 0; i < availableChests; i++)
             {
@@ -110,7 +110,7 @@ public class GUIFreeRewardButton : MonoBehaviour, GUIInitialize
 
         if (lastClickedTimestamp != DateTime.MinValue)
         {
-            var totalAmount = DateTime.Now - lastClickedTimestamp;
+            var totalAmount = DateTime.UtcNow - lastClickedTimestamp;
             int j = 0;
 
             for (int i = totalAmount.Days; i > 0; i--)
