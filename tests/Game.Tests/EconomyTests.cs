@@ -44,20 +44,29 @@ namespace Game.Tests
         }
 
         // J24: two Epic chests (Debugging rewardAndOpen) open one by one: each an Epic (4-effect) cartridge and an RR item.
+        // Two more, quit with the second pending (saved): the next start's pocket offers it and opens it.
         [Fact]
         public void RewardScreenOpensChestsByTier()
         {
-            string log = Player().Play(Concat("frames 60", Key("Alpha7", 1, 5), "text", "call GUIWindowReward.RewardClaimed", "frames 5", "text"));
+            HostRun run = Player();
+            string log = run.Play(Concat("frames 60", Key("Alpha7", 1, 5), "text", "call GUIWindowReward.RewardClaimed", "frames 5", "text", Key("Alpha7", 1, 5)));
             Assert.Equal(2, Regex.Matches(log, "AdditionalReward\\(Clone\\)/rewardTitel: ").Count);
             Assert.Equal(8, Regex.Matches(log, "parentGUIInfoAttribute/GUI_EQUIP_INFO_ATTRIBUTE\\(Clone\\)/description").Count);
             Assert.Contains("gearNotificationCounter: 2", log);
+            log = run.Play("frames 60", "text");
+            Assert.Equal(4, Regex.Matches(log, "parentGUIInfoAttribute/GUI_EQUIP_INFO_ATTRIBUTE\\(Clone\\)/description").Count);
+            Assert.Contains("gearNotificationCounter: 4", log);
+            Assert.Contains("\"PendingRewardsComponents\":[]", run.Read("playerdata.json"));
         }
 
-        // J26: the free chest is ready on a new profile, gives coins, a cartridge and an RR item, then waits 4 hours.
+        // J26: the free chest is ready on a new profile, gives coins, a cartridge and an RR item, then waits 4 hours;
+        // in any time zone of the device (New York's is 5 hours behind UTC).
         [Fact]
         public void FreeChestEveryFourHours()
         {
-            string log = Player().Play("frames 60", "call GUIFreeRewardButton.Clicked", "frames 5", "text", "call GUIWindowReward.RewardClaimed",
+            HostRun run = Player();
+            run.Environment["TZ"] = "America/New_York";
+            string log = run.Play("frames 60", "call GUIFreeRewardButton.Clicked", "frames 5", "text", "call GUIWindowReward.RewardClaimed",
                 "call GUIFreeRewardButton.Clicked", "frames 5");
             Assert.Contains("Chests available: 1", log);
             Assert.Contains("AdditionalReward(Clone)/rewardTitel: ", log);
