@@ -10,7 +10,7 @@ namespace EventTriggers
 			{
 				e.Messager.AddListener<ENTITY_ATTACHED>((ENTITY_ATTACHED msg) =>
 				{
-					e.Messager.AddListener<DUSTY_SHIELD_UPDATED>((DUSTY_SHIELD_UPDATED shields) =>
+					IXVELIX.Messages.MSGer.AddListener<DUSTY_SHIELD_UPDATED>((DUSTY_SHIELD_UPDATED shields) =>
 					{
 						var break_count = shields.PreviousAvailable - shields.Available;
 						if(break_count > 0)

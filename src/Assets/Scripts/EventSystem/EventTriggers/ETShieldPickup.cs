@@ -12,7 +12,7 @@ namespace EventTriggers
         public ETShieldPickup() {
     		Entity.AffectAll(DustyFinder, e => {
                 e.Messager.AddListener<ENTITY_ATTACHED>(attached => {
-                    e.Messager.AddListener<DUSTY_SHIELD_UPDATED>(shields => {
+                    IXVELIX.Messages.MSGer.AddListener<DUSTY_SHIELD_UPDATED>(shields => {
                         int diff = shields.Available - shields.PreviousAvailable;
                         if (diff > 0) {
                             for (int i = 0; i < diff; i++) {
