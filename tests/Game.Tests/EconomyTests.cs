@@ -201,7 +201,8 @@ namespace Game.Tests
             Assert.Equal(0, data.DailyRewardCount);
         }
 
-        // J28 rule: an enabled effect fires on its trigger: ID8 gives Dusty coins on every jump; the passive ID1 (+1 max shield) at the start.
+        // J28 rule: an enabled effect fires on its trigger: ID8 gives Dusty coins on every jump; the passive ID1 (+1 max shield) at the start;
+        // once Dusty is on a line, ID78 gives 5 coins for a shield lost and ID18 raises the coin value by 0.05 for a shield gained.
         [Fact]
         public void EffectsFireOnTriggerAndAtStart()
         {
@@ -210,6 +211,7 @@ namespace Game.Tests
             dusty.AddComponent(new CurrencyComponent { Multiplier = IXVELIX.Stats.Modifiable<float>.Create(0f) });
             var shield = new ShieldComponent();
             dusty.AddComponent(shield);
+            dusty.AddComponent(new FloatComponent());
             float coins = 0;
             IXVELIX.Messages.MSGer.AddListener<MSGS.PLAYER_FREE_CURRENCY_DELTA>(msg => coins += msg.deltaFree);
             if (EventTriggerSystem.eventTriggers == null) // what the Initializer runs at the start
@@ -224,8 +226,19 @@ namespace Game.Tests
             passive.SetState(true);
             IXVELIX.Messages.MSGer.Post<MSGS.GAME_STARTED>(msg => { });
             Assert.Equal(1, shield.MaxCharges);
+            var lost = new ItemEffectInfo("ID78", 1f);
+            var gained = new ItemEffectInfo("ID18", 1f);
+            lost.SetState(true);
+            gained.SetState(true);
+            dusty.Messager.PostMessage<MSGS.ENTITY_ATTACHED>(msg => { });
+            shield.Charges -= 1;
+            shield.Charges += 1;
+            Assert.Equal(15f, coins);
+            Assert.Equal(0.05f, dusty.GetComponent<CurrencyComponent>().Multiplier.BaseValue, 4);
             jump.SetState(false);
             passive.SetState(false);
+            lost.SetState(false);
+            gained.SetState(false);
             dusty.Destroy();
         }
     }
