@@ -25,7 +25,7 @@ public class PocketBehaviour : EntityBehaviour
         {
             Stop();
         });
-        AttachedEntity.Messager.AddListener((MSGS.ENTITY_DETACHED x) => Start());
+        AttachedEntity.Messager.AddListener((MSGS.ENTITY_DISTANCE_FLOATED x) => Start());
         MSGer.AddListener<MSGS.GUI_ON_PLAY>(LeavingPocket);
     }
 
