@@ -74,13 +74,13 @@ namespace Game.Tests
             Assert.Contains("\"tutorialStage\":0", run.Read("playerdata.json"));
         }
 
-        // J37: coins and gems of a social reward, quests, an RR item and two pending chests are saved; the next start
+        // J37: coins and gems of a social reward, quests, an RR item and two chests' cartridges are saved; the next start
         // with the same folder has them back; a broken save starts a fresh profile and is kept as failedSave.json.
         [Fact]
         public void ProfileIsBackOnTheNextStartAndABrokenSaveIsKept()
         {
             var run = new HostRun();
-            run.Play(Concat(SkipTutorial, Key("F1"), Key("T"), Key("Alpha7"), "call GUIWindowPocket.OpenGUI 6", "frames 10", "click " + Social, "pause", "resume", "frames 10"));
+            run.Play(Concat(SkipTutorial, Key("F1"), Key("T"), Key("Alpha7"), "call GUIWindowReward.RewardClaimed", "call GUIWindowPocket.OpenGUI 6", "frames 10", "click " + Social, "pause", "resume", "frames 10"));
             string saved = Save(run);
             Assert.Contains("\"FreeCurrency\":530,\"PremiumCurrency\":10", saved);
             Assert.Contains("freeCurrency: <mspace=0.6em>530<", run.Play(Concat("frames 60", Key("Alpha8"), "text")));
