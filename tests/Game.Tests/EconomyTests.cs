@@ -50,20 +50,29 @@ namespace Game.Tests
         }
 
         // J24: two Epic chests (Debugging rewardAndOpen) open one by one: each an Epic (4-effect) cartridge and an RR item.
+        // Two more, quit with the second pending (saved): the next start's pocket offers it and opens it.
         [Fact]
         public void RewardScreenOpensChestsByTier()
         {
-            string log = Player().Play(Concat("frames 60", Key("Alpha7", 1, 5), "text", "call GUIWindowReward.RewardClaimed", "frames 5", "text"));
+            HostRun run = Player();
+            string log = run.Play(Concat("frames 60", Key("Alpha7", 1, 5), "text", "call GUIWindowReward.RewardClaimed", "frames 5", "text", Key("Alpha7", 1, 5)));
             Assert.Equal(2, Regex.Matches(log, "AdditionalReward\\(Clone\\)/rewardTitel: ").Count);
             Assert.Equal(8, Regex.Matches(log, "parentGUIInfoAttribute/GUI_EQUIP_INFO_ATTRIBUTE\\(Clone\\)/description").Count);
             Assert.Contains("gearNotificationCounter: 2", log);
+            log = run.Play("frames 60", "text");
+            Assert.Equal(4, Regex.Matches(log, "parentGUIInfoAttribute/GUI_EQUIP_INFO_ATTRIBUTE\\(Clone\\)/description").Count);
+            Assert.Contains("gearNotificationCounter: 4", log);
+            Assert.Contains("\"PendingRewardsComponents\":[]", run.Read("playerdata.json"));
         }
 
-        // J26: the free chest is ready on a new profile, gives coins, a cartridge and an RR item, then waits 4 hours.
+        // J26: the free chest is ready on a new profile, gives coins, a cartridge and an RR item, then waits 4 hours;
+        // in any time zone of the device (New York's is 5 hours behind UTC).
         [Fact]
         public void FreeChestEveryFourHours()
         {
-            string log = Player().Play("frames 60", "call GUIFreeRewardButton.Clicked", "frames 5", "text", "call GUIWindowReward.RewardClaimed",
+            HostRun run = Player();
+            run.Environment["TZ"] = "America/New_York";
+            string log = run.Play("frames 60", "call GUIFreeRewardButton.Clicked", "frames 5", "text", "call GUIWindowReward.RewardClaimed",
                 "call GUIFreeRewardButton.Clicked", "frames 5");
             Assert.Contains("Chests available: 1", log);
             Assert.Contains("AdditionalReward(Clone)/rewardTitel: ", log);
@@ -199,7 +208,8 @@ namespace Game.Tests
             Assert.Equal(0, data.DailyRewardCount);
         }
 
-        // J28 rule: an enabled effect fires on its trigger: ID8 gives Dusty coins on every jump; the passive ID1 (+1 max shield) at the start.
+        // J28 rule: an enabled effect fires on its trigger: ID8 gives Dusty coins on every jump; the passive ID1 (+1 max shield) at the start;
+        // once Dusty is on a line, ID78 gives 5 coins for a shield lost and ID18 raises the coin value by 0.05 for a shield gained.
         [Fact]
         public void EffectsFireOnTriggerAndAtStart()
         {
@@ -208,6 +218,7 @@ namespace Game.Tests
             dusty.AddComponent(new CurrencyComponent { Multiplier = IXVELIX.Stats.Modifiable<float>.Create(0f) });
             var shield = new ShieldComponent();
             dusty.AddComponent(shield);
+            dusty.AddComponent(new FloatComponent());
             float coins = 0;
             IXVELIX.Messages.MSGer.AddListener<MSGS.PLAYER_FREE_CURRENCY_DELTA>(msg => coins += msg.deltaFree);
             if (EventTriggerSystem.eventTriggers == null) // what the Initializer runs at the start
@@ -222,8 +233,19 @@ namespace Game.Tests
             passive.SetState(true);
             IXVELIX.Messages.MSGer.Post<MSGS.GAME_STARTED>(msg => { });
             Assert.Equal(1, shield.MaxCharges);
+            var lost = new ItemEffectInfo("ID78", 1f);
+            var gained = new ItemEffectInfo("ID18", 1f);
+            lost.SetState(true);
+            gained.SetState(true);
+            dusty.Messager.PostMessage<MSGS.ENTITY_ATTACHED>(msg => { });
+            shield.Charges -= 1;
+            shield.Charges += 1;
+            Assert.Equal(15f, coins);
+            Assert.Equal(0.05f, dusty.GetComponent<CurrencyComponent>().Multiplier.BaseValue, 4);
             jump.SetState(false);
             passive.SetState(false);
+            lost.SetState(false);
+            gained.SetState(false);
             dusty.Destroy();
         }
     }
