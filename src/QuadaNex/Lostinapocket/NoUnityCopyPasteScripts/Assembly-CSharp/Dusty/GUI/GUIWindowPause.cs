@@ -11,6 +11,13 @@ using UnityEngine.UI;
 
 public class GUIWindowPause : GUIWindow
 {
+    public override void OpenWindow(bool toState)
+    {
+        base.OpenWindow(toState);
+        if (toState)
+            Pause.PAUSE();
+    }
+
     public void EndRun()
     {
         Entity currentDusty = Entity.FindEntities(x => x.HasComponent<DustyComponent>()).First();
