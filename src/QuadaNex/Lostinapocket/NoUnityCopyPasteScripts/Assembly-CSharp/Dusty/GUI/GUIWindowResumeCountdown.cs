@@ -45,6 +45,7 @@ public class GUIWindowResumeCountdown : GUIWindow
         if (toState)
         {
             countDown = 3;
+            if (wrapper != null) wrapper.Stop();
             wrapper = new CoroutineWrapper(Counter());
             wrapper.Start();
         }
