@@ -14,6 +14,7 @@ public class InvincibilityBehaviour : EntityBehaviour {
     protected override void OnEntityAttached() {
         AttachedEntity.Messager.AddListener<MSGS.DUSTY_POCKET_EXIT>(OnPocketLeft);
         AttachedEntity.Messager.AddListener<MSGS.DUSTY_LOST_SHIELD>(OnDustyHit);
+        AttachedEntity.Messager.AddListener<MSGS.ENTITY_VULNERABILITY_CHANGED>((MSGS.ENTITY_VULNERABILITY_CHANGED msg) => invincible.InvincibilityTimeLeft = msg.isVulnerable ? 0f : float.PositiveInfinity);
         AttachedEntity.Messager.AddListener<MSGS.DUSTY_INVINCIBILITY_ADD_TIME>((MSGS.DUSTY_INVINCIBILITY_ADD_TIME msg) => {
             invincible.InvincibilityTimeLeft += msg.time;
             AttachedEntity.Messager.PostMessage((MSGS.DUSTY_INVINCIBILITY_ON x) => { });
