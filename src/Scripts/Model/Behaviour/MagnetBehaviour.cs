@@ -34,7 +34,8 @@ public class MagnetBehaviour : EntityBehaviour {
         if (progress < 1f) return;
 
         Stop();
-        magnet.targetEntity.Messager.PostMessage((MSGS.PICKED_UP_ENTITY msg) => { msg.ent = AttachedEntity; });
+        if (!magnet.targetEntity.GetComponent<LivingEnityComponent>().isDead)
+            magnet.targetEntity.Messager.PostMessage((MSGS.PICKED_UP_ENTITY msg) => { msg.ent = AttachedEntity; });
         AttachedEntity.Messager.PostMessage((MSGS.ENTITY_DEATH msg) => { });
     }
 }
