@@ -53,6 +53,7 @@ public class EnvironmentalBackground : MonoBehaviour
     {
         previousPosition = targetTrasnform.position;
 		planeSize 	     = GetComponent<MeshRenderer>().bounds.size;
+        IXVELIX.Messages.MSGer.AddListener<MSGS.BACKGROUND_START_TRANSITION>(msg => StartTransition(msg.textureName));
     }
 
     public void SetBackgroundImmidiately(string newTextureName)
