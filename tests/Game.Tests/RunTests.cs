@@ -71,24 +71,30 @@ namespace Game.Tests
             Assert.InRange(Saved(player, "HighScore") - Number(parts[1], "scoreThisRun"), 0, 1);
         }
 
-        // J3: the app goes to the background and back mid-run: the game pauses and counts down, then play goes on
-        // (left alone, Bob eats Dusty after 4.25 s of play; the pause holds him off past that).
+        // J3: the app goes to the background and back mid-run (pause and resume each raise OnApplicationPause): the game
+        // pauses and counts down 2, 1, GO, a second each, then play goes on (left alone, Bob eats Dusty after 4.25 s of
+        // play; the pause holds him off past that).
         [Fact]
         public void BackgroundPausesAndCountsDown()
         {
-            string[] parts = Marked(Run("frames 60", "pause", "resume", "frames 30", "text", "mark", "seconds 3", "text", "mark", "seconds 8"));
+            string[] parts = Marked(Run("frames 60", "pause", "resume", "frames 30", "text", "mark", "frames 60", "text", "mark", "frames 60", "text", "mark",
+                "seconds 2", "text", "mark", "seconds 8"));
             Assert.Contains("GUIWindowResumeCountdown/text: 2", parts[0]);
-            Assert.DoesNotContain("GUIWindowResumeCountdown", parts[1]);
-            Assert.DoesNotContain(Death, parts[0] + parts[1]);
-            Assert.Contains(Death, parts[2]);
+            Assert.Contains("GUIWindowResumeCountdown/text: 1", parts[1]);
+            Assert.Contains("GUIWindowResumeCountdown/text: GO", parts[2]);
+            Assert.DoesNotContain("GUIWindowResumeCountdown", parts[3]);
+            Assert.DoesNotContain(Death, parts[0] + parts[1] + parts[2] + parts[3]);
+            Assert.Contains(Death, parts[4]);
         }
 
-        // J4: the pause window's "End run" ends the run with its reason.
+        // J4: the pause window holds the run (eight seconds in it, and Bob has not eaten Dusty; the run lasted the one
+        // second before it); its "End run" ends the run with its reason.
         [Fact]
         public void EndRunFromPauseWindow()
         {
-            string log = Run("frames 60", "call GUIWindowPlay.OpenGUI 10", "frames 30", "call GUIWindowPause.EndRun", "frames 200", "text");
+            string log = Run("frames 60", "call GUIWindowPlay.OpenGUI 10", "seconds 8", "call GUIWindowPause.EndRun", "frames 200", "text");
             Assert.Equal("EndRunFromPause", Ended(log, "reasonForRunEnd"));
+            Assert.InRange(Number(log, "runDuration"), 1, 1.1);
             Assert.Contains("GUIWindowEndScreen/scoreCounterAnimationText", log);
         }
 
@@ -134,17 +140,20 @@ namespace Game.Tests
         }
 
         // J10: the first reward chunk ends its line at a pocket; Dusty floats in and rests, the pocket windows open and
-        // the game saves (the run's score as highscore); Play launches her on.
+        // the game saves (the run's score as highscore); Play launches her on. In the pocket she is safe: the patroller
+        // that crosses it meets her there (the shield hack is off by then) and only gets punched (POW!), she loses no shield.
         [Fact]
         public void ReachAPocket()
         {
             HostRun player = Player();
-            string[] parts = Marked(Run(player, "call Cheats.ToggleShields", "touch down 540 900", "seconds 15", "text", "mark",
-                "call GUIWindowPocket.OnPlay", "seconds 3", "text"));
-            Assert.Contains("GUIWindowPocketTop/", parts[0]);
+            string[] parts = Marked(Run(player, Concat("call Cheats.ToggleShields", "touch down 540 900", "seconds 11", "mark",
+                Watch(4, "call Cheats.ToggleShields"), "mark", "call GUIWindowPocket.OnPlay", "seconds 3", "text")));
+            Assert.Contains("GUIWindowPocketTop/", parts[1]);
+            Assert.Contains("POW!", parts[1]);
+            Assert.DoesNotContain("TakeDamage", parts[1]);
             Assert.True(Saved(player, "HighScore") > 300);
-            Assert.DoesNotContain("GUIWindowPocketTop/", parts[1]);
-            Assert.DoesNotContain(Death, parts[0] + parts[1]);
+            Assert.DoesNotContain("GUIWindowPocketTop/", parts[2]);
+            Assert.DoesNotContain(Death, parts[0] + parts[1] + parts[2]);
         }
 
         // J11: pixel clouds count by their value: left alone, Dusty takes the start line's four x1 clouds before Bob
