@@ -1,6 +1,7 @@
-// Stand-in for UnityEngine.Events (Unity engine): UnityEvent and UnityAction; listeners are kept and invoked in order.
+// Stand-in for UnityEngine.Events (Unity engine): UnityEvent and UnityAction; listeners are kept and invoked in order, the scene's first.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 
 namespace UnityEngine.Events
@@ -20,9 +21,12 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent : UnityEventBase
     {
+        // The listeners that the scene sets (Unity's persistent calls): called first, and RemoveAllListeners leaves them.
+        List<UnityAction> m_PersistentCalls = new List<UnityAction>();
+        public void AddPersistentListener(UnityAction call) { m_PersistentCalls.Add(call); }
         public void AddListener(UnityAction call) { Calls.Add(call); }
         public void RemoveListener(UnityAction call) { Calls.Remove(call); }
-        public void Invoke() { foreach (UnityAction a in Calls.ToArray()) a(); }
+        public void Invoke() { foreach (UnityAction a in m_PersistentCalls.Concat(Calls.Cast<UnityAction>()).ToArray()) a(); }
     }
 
     [Serializable]
