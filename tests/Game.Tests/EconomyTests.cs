@@ -11,8 +11,16 @@ namespace Game.Tests
         static string[] Cartridges(int n, params string[] then)
         {
             return Concat("frames 60", Repeat(n, Key("Alpha7", 1, 1), "call GUIWindowReward.RewardClaimed", "call GUIWindowReward.RewardClaimed"),
-                "call Cheats.TogglePremium", "call GUIWindowPocket.OpenGUI 3", "frames 5", Buy("freeParent/GUI_SHOP_ITEM(Clone)/Buy 0"),
-                "call Cheats.TogglePremium", "call GUIWindowPocketNavigation.ButtonClicked 8", "frames 5", then);
+                "call GUIWindowPocketNavigation.ButtonClicked 8", "frames 5", then);
+        }
+
+        // A player past the tutorial with 10000 coins and 1000 gems in the save.
+        static HostRun Rich()
+        {
+            HostRun player = Player();
+            player.Save("FreeCurrency", 10000);
+            player.Save("PremiumCurrency", 1000);
+            return player;
         }
 
         static string[] Buy(string tile)
@@ -95,12 +103,12 @@ namespace Game.Tests
         }
 
         // J32: an upgrade costs coins and runs a timer (notification at its end); the skipped ad gives no speed-up;
-        // finishing now with gems (premium hax) unlocks the next effect.
+        // finishing now with gems unlocks the next effect.
         [Fact]
         public void GearUpgradeAdAndFinishNow()
         {
-            string log = Player().Play(Cartridges(1, "call GUIEquippableCartridge[0].OnItemClicked", "click upgradeButton", "frames 5",
-                "click Speedup", "frames 5", "text", "call Cheats.TogglePremium", "click Finish", "frames 5", "text"));
+            string log = Rich().Play(Cartridges(1, "call GUIEquippableCartridge[0].OnItemClicked", "click upgradeButton", "frames 5",
+                "click Speedup", "frames 5", "text", "click Finish", "frames 5", "text"));
             Assert.Contains("\"transactionName\":\"Start Upgrade\"", log);
             Assert.Contains("ITEM UPGRADE COMPLETE!", log);
             Assert.Contains("description: Upgrading: 01:59:5", log);
@@ -114,7 +122,7 @@ namespace Game.Tests
         [Fact]
         public void GearFavouriteSellAndSellAll()
         {
-            string log = Player().Play(Cartridges(3, "call GUIEquippableCartridge[0].OnItemClicked", "click equipButton",
+            string log = Rich().Play(Cartridges(3, "call GUIEquippableCartridge[0].OnItemClicked", "click equipButton",
                 "call GUIEquippableCartridge[2].OnItemClicked", "click favouriteButton", "click sellButton", "call GUIEquippableCartridge[5].OnItemClicked",
                 "click sellButton", "call GUIEquippableCartridge[3].OnItemClicked", "click upgradeButton", "call GUIScreenGear.UpdateOverlay", "text",
                 "call GUIScreenGear.SellAll", "call GUIScreenGear.UpdateOverlay", "frames 5", "text"));
@@ -134,14 +142,15 @@ namespace Game.Tests
             Assert.Equal(2, Regex.Matches(log, "premiumCurrency: <mspace=0.6em>10<").Count);
         }
 
-        // J22: three quests, one active (with progress); a skip is refused without 500 coins, then costs 500;
+        // J22: three quests, one active (with progress); a skip is refused without 500 coins, then (10000 coins saved) costs 500;
         // in a run the active quest progresses and completes (Debugging fakeQuestProgress, completeQuest): a chest and a new quest.
         [Fact]
         public void QuestsSkipAndComplete()
         {
-            string log = Player().Play(Concat("frames 60", "call GUIWindowPocket.OpenGUI 4", "frames 5", "text", "call GUI_QUEST_OVERVIEW.SkipQuest QuestMetaComponent", "text",
-                "call Cheats.TogglePremium", "call GUIWindowPocketNavigation.ButtonClicked 3", "frames 5", Buy("freeParent/GUI_SHOP_ITEM(Clone)/Buy 0"),
-                "call Cheats.TogglePremium", "call GUIWindowPocketNavigation.ButtonClicked 4", "frames 5", "call GUI_QUEST_OVERVIEW.SkipQuest QuestMetaComponent", "text",
+            HostRun player = Player();
+            string log = player.Play("frames 60", "call GUIWindowPocket.OpenGUI 4", "frames 5", "text", "call GUI_QUEST_OVERVIEW.SkipQuest QuestMetaComponent", "text");
+            player.Save("FreeCurrency", 10000);
+            log += player.Play(Concat("frames 60", "call GUIWindowPocket.OpenGUI 4", "frames 5", "call GUI_QUEST_OVERVIEW.SkipQuest QuestMetaComponent", "text",
                 "call GUIWindowPocketNavigation.ButtonClicked 4", "call GUIWindowPocket.OnPlay", "seconds 1", Key("Alpha9", 1, 1), "text",
                 Key("Alpha4", 1, 5), "call GUIWindowPlay.OpenGUI 4", "frames 5", "text"));
             string[] texts = log.Split(new[] { "GUITopMenu/freeCurrency" }, System.StringSplitOptions.None);
@@ -161,8 +170,8 @@ namespace Game.Tests
         public void AchievementsRaiseTheMultiplier()
         {
             HostRun run = Player();
-            string log = run.Play("frames 60", "call CloudSaveButton.OnClick", "call Cheats.ToggleShields", "frames 30", "call GUIWindowPocket.OnPlay", "seconds 1",
-                "touch down 540 960", "seconds 25", "touch up 540 960", "frames 5", "call GUIFreeRewardButton.Clicked", "frames 5");
+            string log = run.Play(Concat("frames 60", "call CloudSaveButton.OnClick", "frames 30", "call GUIWindowPocket.OnPlay", "seconds 1", Shields,
+                "touch down 540 960", "seconds 25", "touch up 540 960", "frames 5", "call GUIFreeRewardButton.Clicked", "frames 5"));
             Assert.Contains("[GameServices] achievement progress coinivore_1: 100%", log);
             log = run.Play("frames 60", "call GUIWindowPocket.OnPlay", "seconds 1", "call GUIWindowPlay.OpenGUI 12", "frames 5", "text");
             Assert.Contains("GUI_MULTIPLIER_TEXT/txt: 110%", log);

@@ -220,15 +220,16 @@ namespace Game.Tests
             server.Stop();
         }
 
-        // J46: the cheats' toggles, Debugging's keys in the pocket and in a run, and the fixed key D.
+        // J46: Debugging's keys in the pocket and in a run, and the fixed key D; the cheats panel stays hidden in the settings.
         [Fact]
-        public void DebugKeysAndCheatsWork()
+        public void DebugKeysWorkAndCheatsStayHidden()
         {
             var run = new HostRun();
-            string log = run.Play(Concat(SkipTutorial, "call Cheats.TogglePremium", "call Cheats.ToggleShields", "frames 2", "text", Key("F10"),
+            string log = run.Play(Concat(SkipTutorial, "frames 2", "text", Key("F10"),
                 "call GUIWindowPocket.OnPlay", "seconds 1", Key("F7"), Key("F6"), Key("Alpha1"), "text", Key("Alpha3"), "seconds 1"));
-            foreach (string line in new[] { "Premium Hax ON", "Shield Hax ON", "Deleted save!", "Max Shield +1", "Shield +1", "Super Fist!", "[DDNA] runEnded" })
+            foreach (string line in new[] { "Deleted save!", "Max Shield +1", "Shield +1", "Super Fist!", "[DDNA] runEnded" })
                 Assert.Contains(line, log);
+            Assert.DoesNotContain("Hax", log);
             Assert.Contains("[DDNA] runEnded", run.Play(Concat(SkipTutorial, Key("D"))));
         }
 
