@@ -40,12 +40,12 @@ namespace Game.Tests
         }
 
         // J6, J7, issue 11: Play launches Dusty onto the path; a held touch takes her up to full speed through new chunks
-        // (their chaser gets caught: POW!) ahead of Bob, the shield hack keeps her alive; let go, she slows down and Bob
+        // (their chaser gets caught: POW!) ahead of Bob, five more shields (developer keys) keep her alive; let go, she slows down and Bob
         // eats her (after Play, should a Super Speed pickup have carried her into the pocket). The distance score grew.
         [Fact]
         public void LeavePocketAndRunTheEndlessPath()
         {
-            string log = Run(Concat(Watch(9, "call Cheats.ToggleShields", "touch down 540 900"), "touch up 540 900", "seconds 10",
+            string log = Run(Concat(Watch(9, Concat(Shields, "touch down 540 900")), "touch up 540 900", "seconds 10",
                 "call GUIWindowPocket.OnPlay", "seconds 10"));
             Assert.Contains("POW!", log);
             Assert.Single(Regex.Matches(log, Regex.Escape(Death)));
@@ -157,13 +157,13 @@ namespace Game.Tests
 
         // J10: the first reward chunk ends its line at a pocket; Dusty floats in and rests, the pocket windows open and
         // the game saves (the run's score as highscore); Play launches her on. In the pocket she is safe: the patroller
-        // that crosses it meets her there (the shield hack is off by then) and only gets punched (POW!), she loses no shield.
+        // that crosses it meets her there and only gets punched (POW!), she loses no shield.
         [Fact]
         public void ReachAPocket()
         {
             HostRun player = Player();
-            string[] parts = Marked(Run(player, Concat("call Cheats.ToggleShields", "touch down 540 900", "seconds 11", "mark",
-                Watch(4, "call Cheats.ToggleShields"), "mark", "call GUIWindowPocket.OnPlay", "seconds 3", "text")));
+            string[] parts = Marked(Run(player, Concat(Shields, "touch down 540 900", "seconds 11", "mark",
+                Watch(4), "mark", "call GUIWindowPocket.OnPlay", "seconds 3", "text")));
             Assert.Contains("GUIWindowPocketTop/", parts[1]);
             Assert.Contains("POW!", parts[1]);
             Assert.DoesNotContain("TakeDamage", parts[1]);
@@ -188,7 +188,7 @@ namespace Game.Tests
         [Fact]
         public void CollectShields()
         {
-            string log = Run(Concat("call Cheats.ToggleShields", "touch down 540 900", Repeat(12, Watch(5, "call GUIWindowPocket.OnPlay"))));
+            string log = Run(Concat(Shields, "touch down 540 900", Repeat(12, Watch(5, "call GUIWindowPocket.OnPlay"))));
             Assert.Contains("+1 <sprite=22>", log);
             Assert.Contains("<sprite=20><sprite=22></size>\n<color=#FFEB04FF>+<sprite=23>50</color>", log);
         }
