@@ -14,8 +14,8 @@ namespace Game.Tests
         public const string Death = "[DDNA] runEnded ";
         // Past the tutorial: developer keys F1 (fill the quests) and 5 (skip the tutorial).
         public static readonly string[] PastTutorial = Concat("frames 60", Key("F1"), Key("Alpha5"));
-        // In a run: five more shields, all full (developer keys F7 and F6), so that Dusty lasts among enemies.
-        public static readonly string[] Shields = Repeat(5, Key("F7"), Key("F6"));
+        // In a run: five more shields, all full (developer key F7 fills them), so that Dusty lasts among enemies.
+        public static readonly string[] Shields = Repeat(5, Key("F7"));
         public readonly string DataPath = Path.Combine(Path.GetTempPath(), "surfatron-" + Guid.NewGuid().ToString("N"));
         public string CloudPath;
         public readonly System.Collections.Generic.Dictionary<string, string> Environment = new System.Collections.Generic.Dictionary<string, string>();

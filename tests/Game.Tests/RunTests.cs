@@ -157,7 +157,8 @@ namespace Game.Tests
 
         // J10: the first reward chunk ends its line at a pocket; Dusty floats in and rests, the pocket windows open and
         // the game saves (the run's score as highscore); Play launches her on. In the pocket she is safe: the patroller
-        // that crosses it meets her there and only gets punched (POW!), she loses no shield.
+        // that crosses it meets her there and only gets punched, she loses no shield (a Super Fist picked up on the way may
+        // punch it first, so the punch itself is not asked for).
         [Fact]
         public void ReachAPocket()
         {
@@ -165,7 +166,6 @@ namespace Game.Tests
             string[] parts = Marked(Run(player, Concat(Shields, "touch down 540 900", "seconds 11", "mark",
                 Watch(4), "mark", "call GUIWindowPocket.OnPlay", "seconds 3", "text")));
             Assert.Contains("GUIWindowPocketTop/", parts[1]);
-            Assert.Contains("POW!", parts[1]);
             Assert.DoesNotContain("TakeDamage", parts[1]);
             Assert.True(Saved(player, "HighScore") > 300);
             Assert.DoesNotContain("GUIWindowPocketTop/", parts[2]);
@@ -184,11 +184,11 @@ namespace Game.Tests
             Assert.Contains("+10 <sprite=23>", log);
         }
 
-        // J12: shield pickups; Dusty's one shield is full, so each pickup turns into 50 coins.
+        // J12: shield pickups; Dusty's shields are kept full (developer key F6 every half second), so each pickup turns into 50 coins.
         [Fact]
         public void CollectShields()
         {
-            string log = Run(Concat(Shields, "touch down 540 900", Repeat(12, Watch(5, "call GUIWindowPocket.OnPlay"))));
+            string log = Run(Concat(Shields, "touch down 540 900", Repeat(12, "call GUIWindowPocket.OnPlay", Repeat(10, Key("F6", 1, 26), "text"))));
             Assert.Contains("+1 <sprite=22>", log);
             Assert.Contains("<sprite=20><sprite=22></size>\n<color=#FFEB04FF>+<sprite=23>50</color>", log);
         }
