@@ -110,6 +110,8 @@ namespace UnityEngine
         public Component[] GetComponents(Type type) { return m_Components.Where(c => type.IsInstanceOfType(c) && !c.m_Destroyed).ToArray(); }
         public T[] GetComponents<T>() { return GetComponents(typeof(T)).Cast<T>().ToArray(); }
         public void GetComponents<T>(List<T> result) { result.Clear(); result.AddRange(GetComponents<T>()); }
+        // Unity's SendMessage: the message to every live MonoBehaviour on the object (contacts, animation events).
+        internal void Send(string name, params object[] args) { foreach (Component c in m_Components.ToArray()) if (c is MonoBehaviour && !c.m_Destroyed) EngineMessages.Send(c, name, args); }
 
         internal void Walk(bool includeInactive, Action<GameObject> f)
         {

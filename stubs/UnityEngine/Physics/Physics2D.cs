@@ -300,8 +300,7 @@ namespace UnityEngine
             if (!self || !self.gameObject) return;
             object arg = trigger ? (object)other : new Collision2D { collider = other };
             string msg = (trigger ? "OnTrigger" : "OnCollision") + what + "2D";
-            foreach (GameObject g in Bodies(self))
-                foreach (Component c in g.m_Components.ToArray()) if (c is MonoBehaviour && !c.m_Destroyed) EngineMessages.Send(c, msg, arg);
+            foreach (GameObject g in Bodies(self)) g.Send(msg, arg);
         }
 
         // The collider's object and, if another, its rigidbody's: both hear its contacts.

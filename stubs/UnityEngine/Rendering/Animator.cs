@@ -151,8 +151,7 @@ namespace UnityEngine
             if (clip == null) { if (m_State == info.m_Name) Exit(1); return; }
             while (m_Fired < clip.events.Count && clip.events[m_Fired].Key <= m_Time && m_State == clip.name && m_Entered == entered)
             {
-                string method = clip.events[m_Fired++].Value;
-                foreach (Component c in gameObject.m_Components.ToArray()) if (c is MonoBehaviour) EngineMessages.Send(c, method);
+                gameObject.Send(clip.events[m_Fired++].Value);
             }
             State next = states.FirstOrDefault(s => s != clip && s.conditions.Length > 0 && s.conditions.All(Holds));
             if (m_Time >= clip.length && m_State == clip.name && m_Entered == entered && next != null) Enter(next.name, false);
