@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class ResetOnRestartBehaviour : EntityBehaviour {
 
-    public ResetOnRestartBehaviour() {
+    protected override void OnEntityAttached() {
         AttachedEntity.Messager.AddListener< MSGS.ENTITY_DESTROY>(EntityDestoryed);
         IXVELIX.Messages.MSGer.AddListener<MSGS.GAME_RESTART_GAME>(Restart);
     }

@@ -11,6 +11,13 @@ public class InputAccelerateBehaviour : EntityBehaviour
 		IXVELIX.Messages.MSGer.AddListener<MSGS.INPUT_AIM_STOP>(InputAimStop);
 	}
 	
+	protected override void OnEntityDestroyed ()
+	{
+		IXVELIX.Messages.MSGer.RemoveListener<MSGS.INPUT_AIM_JUMP_STARTED>(InputAimStart);
+		IXVELIX.Messages.MSGer.RemoveListener<MSGS.VALID_AIM_CANCEL_STARTED>(InputAimStop);
+		IXVELIX.Messages.MSGer.RemoveListener<MSGS.INPUT_AIM_STOP>(InputAimStop);
+	}
+	
 	void InputAimStop(IXVELIX.Messages.MSG obj)
 	{
 		if (InputHandler.Accelerate)
