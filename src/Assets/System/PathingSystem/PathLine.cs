@@ -108,11 +108,12 @@ public class PathLine
     public void AddLines(List<VectorLine> lines, string chunkName)
     {
         vectorLines.AddRange(lines);
-        _length += lines.Sum(x => x.GetLength());
+        float addedLength = lines.Sum(x => x.GetLength());
+        _length += addedLength;
 
         if(Application.isPlaying)
         {
-            for (float length = 0; length < _length; length += LIGHTNING_MAX_LENGTH)
+            for (float length = 0; length < addedLength; length += LIGHTNING_MAX_LENGTH)
             {
                 LightningBoltPathScript lightningEffectTmp = GetLightning();
 
