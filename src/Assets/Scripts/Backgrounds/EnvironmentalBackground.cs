@@ -164,8 +164,6 @@ public class EnvironmentalBackground : MonoBehaviour
                 environmentalPockets.Add(pocket);
             }
 
-            Vector3 delta = targetTrasnform.position - previousPosition;
-
             for (int i = environmentalPockets.Count - 1; i >= 0; --i)
             {
                 environmentalPockets[i].position = environmentalPockets[i].position.Add3(pocketSpeedFactor * delta.x, pocketSpeedFactor * delta.y);
