@@ -151,7 +151,7 @@ public class DustyHandsBehaviour : EntityBehaviour
             }
             else if (superFistTime <= fistFinish)
             { 
-                handsComponent.rightHandSprite.transform.localScale = Vector3.one * Mathf.Lerp(fistScale, 1, Mathf.Clamp01(GetNormalTime(fistBack, fistBuildUp, fistRelease, fistFinish)));
+                handsComponent.rightHandSprite.transform.localScale = Vector3.one * Mathf.Lerp(fistScale, 1, Mathf.Clamp01(GetNormalTime(fistFinish, fistRelease)));
             }
             else if (superFistTime <= fistBack)
             { 
