@@ -78,6 +78,7 @@ public class WithinRangeComponent : IComponent
         set
         {
             var limitValue = Mathf.Clamp(value, 0f, float.MaxValue);
+            totalGrapTime = limitValue;
         }
     }
 
