@@ -121,7 +121,7 @@ public class SpeedComponent : IComponent
             }
             else if (speedMode == SpeedModes.Decelerating)
             {
-                return -100f;
+                return Deccelation;
             }
             else
             {
