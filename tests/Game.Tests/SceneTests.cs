@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using static Game.Tests.HostRun;
@@ -9,7 +10,7 @@ namespace Game.Tests
     public class SceneTests
     {
         // J13, J16: the pickups that a chunk spawns by chance (5 % and 3 %), made here by the game's factories where
-        // Dusty runs: a multiplier adds 10 %, a gem one premium coin.
+        // Dusty runs: a multiplier adds 10 %, a gem one premium coin. J48: the start's camera fade draws a sprite.
         [Fact]
         public void ScoreMultiplierAndGemPickups()
         {
@@ -37,6 +38,7 @@ namespace Game.Tests
             }
             Assert.Contains("GUI_MULTIPLIER_TEXT/txt: 110%", output.ToString());
             Assert.Contains("premiumCurrency: <mspace=0.6em>1<", output.ToString());
+            Assert.NotNull(Object.FindObjectsOfType<SpriteRenderer>().Single(r => r.name == "CameraFade").sprite);
         }
     }
 }

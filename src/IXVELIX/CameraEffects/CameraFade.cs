@@ -28,7 +28,11 @@ namespace IXVELIX.CameraEffects
         {
             get
             {
-                if (fade == null) fade = new GameObject("CameraFade").AddComponent<SpriteRenderer>();
+                if (fade == null)
+                {
+                    fade = new GameObject("CameraFade").AddComponent<SpriteRenderer>();
+                    fade.sprite = ReferenceGetter.GetReference<Sprite>("CameraFade");
+                }
                 return fade;
             }
         }
