@@ -18,7 +18,7 @@ public static class FloatyText
 	static readonly float COLOR_DEFAULT_DELAY = 0;
 	static readonly Func<float, float> COLOR_DEFAULT_INTERPOLATOR = Interpolation.SmoothStep;
 
-	static readonly float SIZE_DEFAULT_FROM = 36;
+	static readonly float SIZE_DEFAULT_FROM = 1;
 	static readonly float SIZE_DEFAULT_DURATION = 1;
 	static readonly float SIZE_DEFAULT_DELAY = 0;
 	static readonly Func<float, float> SIZE_DEFAULT_INTERPOLATOR = Interpolation.SmoothStep;
@@ -96,6 +96,7 @@ public static class FloatyText
 			floaty.iconColorLerpDuration = 1;
 			floaty.iconColorLerpInterpolator = Interpolation.SmoothStep;
 			floaty.iconColorFrom = Color.white;
+			floaty.iconColorTo = Color.white;
 			floaty.sprTrans.localScale = Vector3.one;
 			floaty.iconColorIgnoreTextAlpha = false;
 
@@ -275,6 +276,10 @@ public static class FloatyText
 		{
 			floaty.sprRnd.color = color;
 			floaty.iconColorFrom = color;
+			if (!floaty.iconColorLerp)
+			{
+				floaty.iconColorTo = color;
+			}
 			return this;
 		}
 		public FloatyTextHelper IconColorEnd(Color color)
@@ -318,6 +323,10 @@ public static class FloatyText
 				}
 			}
 			floaty.nestedTransform = transform;
+			if (transform != null)
+			{
+				transform.SetParent(floaty.trans, false);
+			}
 			return this;
 		}
 		public FloatyTextHelper NestTransformPoolAfterUse(bool enabled)
@@ -537,6 +546,10 @@ public class FloatyTextMono : MonoBehaviour
 
 	public void IconSetPosition()
 	{
+		if (this.sprRnd.sprite == null)
+		{
+			return;
+		}
 		this.txt.ForceMeshUpdate();
 		float textHalfWidth = this.txt.renderedWidth / 2;
 		float textHalfHeight = this.txt.renderedHeight / 2;
