@@ -187,7 +187,7 @@ namespace IXVELIX.TransformEffects {
 			Vector3 targetRotation = transform.localEulerAngles;
 			transform.localEulerAngles = initialRotation;
 			while(t < 1) {
-				transform.localEulerAngles = Interpolations.Interpolation.LerpUnclamped(initialRotation, targetRotation, (1-t)*Mathf.Sin(t * Mathf.PI * 12)*Mathf.Sin(t * Mathf.PI) * 1.69f);
+				transform.localRotation = Quaternion.SlerpUnclamped(Quaternion.Euler(initialRotation), Quaternion.Euler(targetRotation), (1-t)*Mathf.Sin(t * Mathf.PI * 12)*Mathf.Sin(t * Mathf.PI) * 1.69f);
 				t += Time.deltaTime / duration;
 				yield return null;
 			}
@@ -211,7 +211,7 @@ namespace IXVELIX.TransformEffects {
 			float t = 0;
 			while(t < duration) {
 				float subT = t / duration;
-				transform.RotateAround(point, Vector3.forward, -2 * (subT * Mathf.Sin (12 * subT) + (6 * subT * subT - 6) * Mathf.Cos (12 * subT)) * power);
+				transform.RotateAround(point, rotationalAxis, -2 * (subT * Mathf.Sin (12 * subT) + (6 * subT * subT - 6) * Mathf.Cos (12 * subT)) * power);
 				t += Time.deltaTime;
 				yield return null;
 			}
