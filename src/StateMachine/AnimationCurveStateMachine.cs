@@ -60,6 +60,7 @@ public class AnimationCurveStateMachine
     public List<AnimationCurveTimeTrigger> timeTriggers = new List<AnimationCurveTimeTrigger>();
     public List<AnimationCurveConditionalTrigger> conditionalTriggers = new List<AnimationCurveConditionalTrigger>();
     private List<AnimationCurveTimeTrigger> injectedTimeTriggers = new List<AnimationCurveTimeTrigger>();
+    private List<AnimationCurveTimeTrigger> firedTimeTriggers = new List<AnimationCurveTimeTrigger>();
 
     public float NormTime
     {
@@ -117,6 +118,7 @@ public class AnimationCurveStateMachine
         }
         currentState = fromState;
         NormTime = 0;
+        firedTimeTriggers.Clear();
         CreateIfNotExist();
         CheckTriggerConditions();
         animationRoutine.Start();
@@ -182,6 +184,7 @@ public class AnimationCurveStateMachine
                 if (currentState >= states.Count && loop)
                 {
                     currentState = 0;
+                    firedTimeTriggers.Clear();
                 }
                 yield return null;
 
@@ -217,6 +220,10 @@ public class AnimationCurveStateMachine
                     }
                 }
             }
+            else
+            {
+                yield return null;
+            }
         }
 
         if (OnStateMachineExit != null)
@@ -233,8 +240,9 @@ public class AnimationCurveStateMachine
         {
             if (currentState >= timeTriggers[i].fromState)
             {
-                if (NormTime >= timeTriggers[i].fromTime)
+                if (NormTime >= timeTriggers[i].fromTime && !firedTimeTriggers.Contains(timeTriggers[i]))
                 {
+                    firedTimeTriggers.Add(timeTriggers[i]);
                     timeTriggers[i].trigger.Invoke();
                 }
             }
@@ -271,9 +279,9 @@ public class AnimationCurveStateMachine
     {
         AnimationCurveConditionalTrigger trigger = conditionalTriggers[index];
 
-        if (trigger.fromState >= currentState && trigger.withinStateTo <= currentState)
+        if (trigger.fromState <= currentState && trigger.withinStateTo >= currentState)
         {
-            if (trigger.fromTime >= NormTime && trigger.withinTimeTo <= NormTime)
+            if (trigger.fromTime <= NormTime && trigger.withinTimeTo >= NormTime)
             {
                 trigger.trigger.Invoke();
             }
