@@ -30,7 +30,7 @@ public class MonoTransformAnchoredPositionAnimation : MonoInterpolationAnimation
             Debug.LogError("animatedTransform was not assigned on gameobject " + gameObject.name, gameObject);
         }
 
-        if (debug)
+        if (debug && animatedTransform != null)
         {
             Debug.Log(("Move from position: " + fromPosition +
             " to Position: " + toPosition +

@@ -15,7 +15,7 @@ public class MonoTransformSizeDeltaAnimation : MonoInterpolationAnimation
         base.OnStateEnter();
         if (useCurrentSize)
         {
-            fromSize = animatedTransform.anchoredPosition;
+            fromSize = animatedTransform.sizeDelta;
         }
     }
 
@@ -34,7 +34,7 @@ public class MonoTransformSizeDeltaAnimation : MonoInterpolationAnimation
             Debug.LogError("animatedTransform was not assigned on gameobject " + gameObject.name, gameObject);
         }
 
-        if (debug)
+        if (debug && animatedTransform != null)
         {
             Debug.Log(("Move from position: " + fromSize +
             " to Position: " + toSize +

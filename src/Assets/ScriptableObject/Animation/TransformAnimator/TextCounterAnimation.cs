@@ -12,7 +12,7 @@ public class TextCounterAnimation : IAnimatable
     public string postFix;
     public void OnValueUpdate(float value)
     {
-        if (toValue == 0)
+        if (toValue == fromValue)
         {
             textLabel.text = preFix + toValue.ToString(format) + postFix;
         }else
