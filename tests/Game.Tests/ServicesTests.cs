@@ -153,7 +153,7 @@ namespace Game.Tests
             Assert.Single(Regex.Matches(log, "POPULATE RANKS"));
             Assert.Matches("{\"score\":\"\\d+\",\"PartitionKey\":\"scores\",\"RowKey\":\"\\d+\"}", log);
             Assert.Contains("topRunner1/PlayerRank: #<mspace=0.6em>1<", log);
-            Assert.Contains("GUIRivalScore/rivalScore: ", log);
+            Assert.Contains("GUIRivalScore/rivalScore: 0", log.Substring(log.IndexOf("topRunner1/PlayerRank")));
             Assert.Contains("Deleted facebook token.", log);
             Assert.Contains("facebookStatusText: Facebook (not Connected)", log);
             Assert.DoesNotContain("freeCurrency: <mspace=0.6em>10000<", log);
@@ -162,6 +162,20 @@ namespace Game.Tests
             Assert.DoesNotContain("POPULATE RANKS", log);
             Assert.DoesNotContain("Exception", log);
             Assert.DoesNotContain("no active GUIWindowPocket", log);
+        }
+
+        // J40: a saved Facebook login that the backend no longer accepts gives no REST token and no reward.
+        [Fact]
+        public void RefusedFacebookLoginGivesNoTokenAndNoReward()
+        {
+            var run = Player();
+            File.WriteAllText(Path.Combine(run.DataPath, "FacebookToken.json"), "{\"expirationTime\":\"2099-01-01T00:00:00Z\",\"lastRefresh\":\"2026-01-01T00:00:00Z\"," +
+                "\"permissions\":[\"public_profile\",\"user_friends\"],\"tokenString\":\"fb-revoked\",\"userId\":\"315007856615886\",\"longLived\":true,\"$version\":\"1\"}");
+            string log = run.Play("frames 60", "text");
+            Assert.Contains("invalid_grant", log);
+            Assert.DoesNotContain("POPULATE RANKS", log);
+            Assert.Contains("freeCurrency: <mspace=0.6em>0<", log);
+            Assert.False(File.Exists(Path.Combine(run.DataPath, "Token.json")));
         }
 
         // J41: the 30 s report (it runs from the start, the menu's 30 s keep a reward pocket out of the run), a completed quest and the end of a run reach the analytics with their parameters.

@@ -63,6 +63,7 @@ public static class UserHandler
             if(Connected)
             {
                 player.Score = global::Main.Instance.PlayerData.Score;
+                _rankDirty = true;
                 HandleHighscore();
                 UpdateFriends();
             } 
@@ -298,7 +299,10 @@ public static class UserHandler
         }
         else
         {
-            SetPlayer(AccessToken.CurrentAccessToken.UserId);
+            if (player == null)
+            {
+                SetPlayer(AccessToken.CurrentAccessToken.UserId);
+            }
             callback();
         }
     }
@@ -306,6 +310,7 @@ public static class UserHandler
     private static void SetPlayer(string id)
     {
         player = new User(Convert.ToInt64(id));
+        _rankDirty = true;
         if (AccessToken.CurrentAccessToken.Permissions.Contains("public_profile"))
         {
             SetProfilePhoto(player);
@@ -480,6 +485,7 @@ public static class UserHandler
                 if(!string.IsNullOrEmpty(temp["error"]))
                 {
                     UnityEngine.Debug.LogError(obj.GetResult());
+                    return;
                 }
                 RestToken token = new RestToken
                 {
@@ -596,6 +602,7 @@ public static class UserHandler
             if(friends.TryGetValue(p["RowKey"].AsLong, out user))
             {
                 user.Score = p["score"].AsFloat;
+                _rankDirty = true;
                 MSGer.Post<MSGS.FB_USERS_UPDATED>(msg => { });
             }
         }
