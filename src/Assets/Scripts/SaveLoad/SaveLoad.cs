@@ -139,8 +139,9 @@ public class SaveLoad
 					return (T)dataContractSerializer.ReadObject(stream);
 				}
 			}
-			catch
+			catch (Exception e)
 			{
+				Debug.LogException(e);
 				return default(T);
 			}
 		}
@@ -154,12 +155,19 @@ public class SaveLoad
 	public static void SaveObject(string path, object data)
 	{
 		path = Application.persistentDataPath + "/" + path;
-		File.Delete(path);
-		using (FileStream stream = File.OpenWrite(path))
+		using (FileStream stream = File.Create(path + ".tmp"))
 		{
 			DataContractSerializer dataContractSerializer = new DataContractSerializer(data.GetType());
 			dataContractSerializer.WriteObject(stream, data);
-			Debug.Log("Saved to " + path);
 		}
+		if (File.Exists(path))
+		{
+			File.Replace(path + ".tmp", path, null);
+		}
+		else
+		{
+			File.Move(path + ".tmp", path);
+		}
+		Debug.Log("Saved to " + path);
 	}
 }

@@ -36,6 +36,7 @@ public class PlayerSaveBehaviour : EntityBehaviour {
 
     protected override void OnEntityDestroyed() {
         MSGer.RemoveListener<MSGS.PLAYER_SAVE>(SaveMessageReceived);
+        VoxelBusters.NativePlugins.CloudServices.KeyValueStoreDidSynchroniseEvent -= CloudServices_KeyValueStoreDidSynchroniseEvent;
     }
 
     void SaveMessageReceived(MSG unused) {
@@ -68,7 +69,13 @@ public class PlayerSaveBehaviour : EntityBehaviour {
     }
 
     void SaveLocal(string saveString) {
-        File.WriteAllText(savePath, saveString);
+        File.WriteAllText(savePath + ".tmp", saveString);
+        if (File.Exists(savePath)) {
+            File.Replace(savePath + ".tmp", savePath, null);
+        }
+        else {
+            File.Move(savePath + ".tmp", savePath);
+        }
     }
 
     public void CloudServices_KeyValueStoreDidSynchroniseEvent(bool _succese) {
