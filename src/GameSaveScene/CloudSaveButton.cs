@@ -13,6 +13,10 @@ public class CloudSaveButton : MonoBehaviour
 			GameServiceAndCloudInitializer.OnDontTryToLogOnAgain += DisableButton;
 		}
 	}
+	public void OnDestroy()
+	{
+		GameServiceAndCloudInitializer.OnDontTryToLogOnAgain -= DisableButton;
+	}
 	public void DisableButton()
 	{
 		this.gameObject.SetActive(false);

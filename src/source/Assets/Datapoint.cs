@@ -42,7 +42,7 @@ public static class DeltaDnaSurfatron
         MSGer.AddListener<MSGS.DUSTY_DEATH_REASON>(DeathReasonFound);
 
 		DDNA.Instance.ClientVersion = Application.version;
-		DDNA.Instance.StartSDK(LIVE_KEY, COLLECT_URL, ENGAGE_URL);
+		DDNA.Instance.StartSDK(USE_DEV_KEY ? DEV_KEY : LIVE_KEY, COLLECT_URL, ENGAGE_URL);
         
 	}
 

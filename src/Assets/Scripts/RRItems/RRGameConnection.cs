@@ -50,7 +50,6 @@ public static class RRGameConnection
         }
         else
         {
-            connectedID = string.Empty;
             Debug.Log("Did not initate connection attempt because a request were already active");
         }
     }

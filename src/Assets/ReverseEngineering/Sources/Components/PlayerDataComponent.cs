@@ -710,7 +710,8 @@ public class PlayerDataComponent : IComponent
                 for (var i = questList.Count-1; i>=0;i--)
                 {
                     var questEntity = questList[i];
-                    RemoveQuest(questEntity);
+                    questList.RemoveAt(i);
+                    DisableActiveQuest(questEntity);
                     questEntity.Destroy();
                 }
             }
