@@ -55,6 +55,7 @@ namespace UnityEngine.Networking
             isDone = true;
             return new UnityWebRequestAsyncOperation { webRequest = this };
         }
+        public void Abort() { if (!isDone) { isDone = true; error = "Request aborted"; } }
         public void Dispose() { }
     }
 

@@ -89,6 +89,9 @@ public class WebRequest
         {
             Debug.LogError("[WEB REQUEST ERROR] TIMEOUT");
             b_activeRequest.Stop();
+            request.Abort();
+            if (OnConnectionTimedOut != null)
+                OnConnectionTimedOut();
         }
     }
 
