@@ -88,19 +88,20 @@ namespace Game.Tests
         }
 
         // J3: the app goes to the background and back mid-run (pause and resume each raise OnApplicationPause): the game
-        // pauses and counts down 2, 1, GO, a second each, then play goes on (left alone, Bob eats Dusty after 4.25 s of
+        // pauses and counts down 3, 2, 1, GO, a second each, then play goes on (left alone, Bob eats Dusty after 4.25 s of
         // play; the pause holds him off past that).
         [Fact]
         public void BackgroundPausesAndCountsDown()
         {
             string[] parts = Marked(Run("frames 60", "pause", "resume", "frames 30", "text", "mark", "frames 60", "text", "mark", "frames 60", "text", "mark",
-                "seconds 2", "text", "mark", "seconds 8"));
-            Assert.Contains("GUIWindowResumeCountdown/text: 2", parts[0]);
-            Assert.Contains("GUIWindowResumeCountdown/text: 1", parts[1]);
-            Assert.Contains("GUIWindowResumeCountdown/text: GO", parts[2]);
-            Assert.DoesNotContain("GUIWindowResumeCountdown", parts[3]);
-            Assert.DoesNotContain(Death, parts[0] + parts[1] + parts[2] + parts[3]);
-            Assert.Contains(Death, parts[4]);
+                "frames 60", "text", "mark", "seconds 2", "text", "mark", "seconds 8"));
+            Assert.Contains("GUIWindowResumeCountdown/text: 3", parts[0]);
+            Assert.Contains("GUIWindowResumeCountdown/text: 2", parts[1]);
+            Assert.Contains("GUIWindowResumeCountdown/text: 1", parts[2]);
+            Assert.Contains("GUIWindowResumeCountdown/text: GO", parts[3]);
+            Assert.DoesNotContain("GUIWindowResumeCountdown", parts[4]);
+            Assert.DoesNotContain(Death, parts[0] + parts[1] + parts[2] + parts[3] + parts[4]);
+            Assert.Contains(Death, parts[5]);
         }
 
         // J4: the pause window holds the run (eight seconds in it, and Bob has not eaten Dusty; the run lasted the one

@@ -17,8 +17,6 @@ public class GUIWindowResumeCountdown : GUIWindow
     {
         while (countDown >= 0)
         {
-            countDown--;
-
             if (countDown <= 0)
             {
                 text.text = "GO";
@@ -36,6 +34,8 @@ public class GUIWindowResumeCountdown : GUIWindow
                 gameObject.SetActive(false);
                 yield break;
             }
+
+            countDown--;
         }
     }
 
