@@ -410,7 +410,7 @@ public class GUIEquipInfoPanel : GUIWindow, IInitialize
             Advertisement.Show("rewardedVideo", options);
         }
         else
-            Speedup.enabled = false;
+            Speedup.interactable = false;
     }
 
     private void HandleShowResult(ShowResult result)
@@ -468,6 +468,7 @@ public class GUIEquipInfoPanel : GUIWindow, IInitialize
             else
             {
                 slots.transform.SetAsFirstSibling();
+                SetEquipButtonState(itemData.equippped);
             }
         }
     }
