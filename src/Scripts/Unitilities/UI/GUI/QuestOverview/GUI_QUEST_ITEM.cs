@@ -33,6 +33,11 @@ public class GUI_QUEST_ITEM : MonoBehaviour
         {
             this.progress.rectTransform.anchoredPosition = new Vector2(-660, 0);
         }
+        else
+        {
+            widthRemaining = quest.CurrentValue;
+            this.progress.rectTransform.anchoredPosition = new Vector2(-660 + quest.Progress * 660, 0);
+        }
         progressText.text = widthRemaining.ToString() + " /  " + quest.ToValue.ToString(quest.Format);
     }
 }

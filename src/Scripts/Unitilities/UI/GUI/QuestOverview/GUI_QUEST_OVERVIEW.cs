@@ -68,6 +68,8 @@ public class GUI_QUEST_OVERVIEW : MonoBehaviour, GUIInitialize
             guiQuest.transform.SetAsLastSibling();
         }
         guiQuestRefs.Add(entity, guiQuest);
+        guiQuest.reward.sprite = EntityFactory.Reward.GetVisuals(quest.GetReward()).Mini;
+        QuestProgressUpdated(entity);
     }
 
     public void QuestProgressUpdated(Entity entity)
