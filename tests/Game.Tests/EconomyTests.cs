@@ -100,6 +100,11 @@ namespace Game.Tests
             int cancel = log.IndexOf("equipButtonText: Cancel"), swapped = log.IndexOf("equipButtonText: UNEQUIP", cancel);
             Assert.True(cancel > 0 && swapped > cancel);
             Assert.True(log.LastIndexOf("equipButtonText: EQUIP") > swapped);
+            // In swap mode the same cartridge picked again (the grid's [7]) leaves swap mode: the button is Equip again.
+            log = Player().Play(Cartridges(2, "call GUIEquippableCartridge[0].OnItemClicked", "click equipButton", "call GUIEquippableCartridge[2].OnItemClicked",
+                "click equipButton", "call GUIEquippableCartridge[4].OnItemClicked", "click equipButton", "call GUIEquippableCartridge[6].OnItemClicked",
+                "click equipButton", "call GUIEquippableCartridge[7].OnItemClicked", "text"));
+            Assert.Contains("equipButtonText: EQUIP", log.Substring(log.IndexOf("equipButtonText: Cancel") + 1));
         }
 
         // J32: an upgrade costs coins and runs a timer (notification at its end); the skipped ad gives no speed-up;
@@ -144,6 +149,7 @@ namespace Game.Tests
 
         // J22: three quests, one active (with progress); a skip is refused without 500 coins, then (10000 coins saved) costs 500;
         // in a run the active quest progresses and completes (Debugging fakeQuestProgress, completeQuest): a chest and a new quest.
+        // Each row shows its own quest's progress, also a row the pool hands on from the completed quest.
         [Fact]
         public void QuestsSkipAndComplete()
         {
@@ -155,13 +161,14 @@ namespace Game.Tests
                 Key("Alpha4", 1, 5), "call GUIWindowPlay.OpenGUI 4", "frames 5", "text"));
             string[] texts = log.Split(new[] { "GUITopMenu/freeCurrency" }, System.StringSplitOptions.None);
             Assert.Equal(3, Regex.Matches(texts[1], "questContainer/GUI_QUEST_ITEM\\(Clone\\)/description").Count);
-            Assert.Single(Regex.Matches(texts[1], "questContainer/GUI_QUEST_ITEM\\(Clone\\)/progressText"));
+            Assert.Equal(3, Regex.Matches(texts[1], "questContainer/GUI_QUEST_ITEM\\(Clone\\)/progressText: 0[.0]* / ").Count);
             Assert.Contains("Need 500\nmore coins!", texts[2]);
             Assert.Contains("<mspace=0.6em>9500<", texts[3]);
             Assert.Contains("Quest skipped", texts[3]);
             Assert.Matches("progressText: [0-9.]*[1-9][0-9.]* / ", texts[4]);
             Assert.Contains("\"rewardName\":\"Quest Reward\",\"rewardProducts\":{\"items\":[{\"item\":{\"itemName\":\"Worn\",\"itemType\":\"Chest\"", texts[4]);
             Assert.Equal(3, Regex.Matches(texts[5], "questContainer/GUI_QUEST_ITEM\\(Clone\\)/description").Count);
+            Assert.DoesNotMatch("progressText: ([0-9.]+) / \\1\n", texts[5]);
         }
 
         // J23: with game services on, a run's pixel clouds reach Coinivore's first stage (reported); saved (the free chest's save),
