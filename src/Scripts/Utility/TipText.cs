@@ -4,10 +4,12 @@ using UnityEngine;
 
 public class TipText : MonoBehaviour
 {
+	private System.Action<MSGS.GUI_OPEN> onGuiOpen;
+
 	private void Awake()
 	{
 		RefreshTip();
-		MSGer.AddListener(delegate(MSGS.GUI_OPEN msg)
+		MSGer.AddListener(onGuiOpen = delegate(MSGS.GUI_OPEN msg)
 		{
 			if (msg.windowTypeToOpen == WindowType.PocketMode)
 			{
@@ -19,6 +21,11 @@ public class TipText : MonoBehaviour
 	private void OnEnable()
 	{
 		RefreshTip();
+	}
+
+	private void OnDestroy()
+	{
+		MSGer.RemoveListener(onGuiOpen);
 	}
 
 	private void RefreshTip()

@@ -69,7 +69,7 @@ public class GUIRivalScore : MonoBehaviour, GUIInitialize
         if (UserHandler.Connected)
         {
             float dif = 0;
-            if (friends.Count != 0)
+            if (friends != null && friends.Count != 0)
             {
                 var rival = friends.Last();
                 dif = rival.Score - score;
