@@ -457,6 +457,7 @@ public class GUIWindowEndScreen : GUIWindow
 
     public void CloseWindow()
     {
+        TouchHandler.Instance.UnSubscribe(TouchPatterns.Tap, OnTap, "default");
         questItems.Clear();
         questParent.anchoredPosition = new Vector2(0, 363);		// The start position ot questParent before animating
         SetOpenChestButton(false);
@@ -491,12 +492,13 @@ public class GUIWindowEndScreen : GUIWindow
                     UserHandler.player.Score = Main.Instance.PlayerData.HighScore;
                     allFriends.Add(UserHandler.player);
                 }
+                allFriends = allFriends.Where(x => x.Score != -1).ToList();
                 topRunner1.gameObject.SetActive(allFriends.Count >= 1);
                 topRunner2.gameObject.SetActive(allFriends.Count >= 2);
                 topRunner3.gameObject.SetActive(allFriends.Count >= 3);
                 if (allFriends.Count > 0)
                 {
-                    allFriends = allFriends.Where(x => x.Score != -1).OrderByDescending(x => x.Score).ToList();
+                    allFriends = allFriends.OrderByDescending(x => x.Score).ToList();
                     int counter = 1;
                     foreach (var friend in allFriends)
                     {
