@@ -43,7 +43,7 @@ public class ToggleButton : Button
     {
         if(targetGraphic != null)
         {
-            targetGraphic.color = !Toggled ? toggledColor : unToggledColor;
+            targetGraphic.color = Toggled ? toggledColor : unToggledColor;
         }
     }
 }

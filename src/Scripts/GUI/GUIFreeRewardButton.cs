@@ -59,7 +59,7 @@ public class GUIFreeRewardButton : MonoBehaviour, GUIInitialize
         MSGer.Post<MSGS.TUTORIAL_MSG_CLOSE>(msg => { });
         MSGer.Post<MSGS.GUI_UNHIGHLIGHT>(msg => { });
 
-        int availableChests = CalculateChests();
+        int availableChests = player != null ? CalculateChests() : 0;
         Debug.Log($"Chests available: {availableChests}");
 
         if (player != null && timeLeft.Ticks < 0)

@@ -185,7 +185,7 @@ public class GUIScreenRR : MonoBehaviour, IInitialize
 		responseMessage.text = msg.message;
 
 		PlayerDataComponent player = Main.Instance.PlayerData;
-        if (inputField.text != player.RRid)
+        if (msg.isConnected && inputField.text != player.RRid)
         {
 			player.RRid = inputField.text;
 			MSGer.Post<PLAYER_SAVE>(out_msg => { });

@@ -64,6 +64,7 @@ public class GUIEquipInfoAttribute : MonoBehaviour
             
             else if(setToState == InfoAttributeState.Next)
             {
+                name.text = nextDescription;
                 description.text = itemEffectInfo.UnknownDescription;
                 icon.color = unavailableAttributeColor;
                 background.sprite = nextSprite;
