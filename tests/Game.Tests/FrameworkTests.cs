@@ -1,5 +1,7 @@
+using System.Collections.Generic;
 using IXVELIX.Debugging;
 using IXVELIX.Messages;
+using IXVELIX.ObjectPooling;
 using IXVELIX.Stats;
 using UnityEngine;
 using Xunit;
@@ -71,6 +73,19 @@ namespace Game.Tests
             Assert.False(fired);
             for (int i = 0; i < 15; i++) Engine.RunFrame(1 / 60f);
             Assert.True(fired);
+        }
+
+        // The navigation graph: a baked AStar walks the shortest routes it baked, and answers none where there is none.
+        [Fact]
+        public void BakedAStarFollowsTheShortestRoutes()
+        {
+            var graph = new Graph(new List<object> { "a", "b", "c", "d" }, new List<Edge> { new Edge("a", "b", 1), new Edge("b", "c", 1), new Edge("a", "c", 5) });
+            var aStar = new AStar(graph);
+            aStar.Bake();
+            Assert.Equal(new object[] { "a", "b", "c" }, aStar.FindShortestPath("a", "c"));
+            Assert.Equal(new object[] { "c", "b", "a" }, aStar.FindShortestPath("c", "a"));
+            Assert.Equal(new object[] { "b" }, aStar.FindShortestPath("b", "b"));
+            Assert.Empty(aStar.FindShortestPath("a", "d"));
         }
 
         [Fact]

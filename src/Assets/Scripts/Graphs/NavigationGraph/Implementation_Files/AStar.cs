@@ -32,7 +32,7 @@ public class AStar
                 List<object> shortestPath = FindShortestPath(graph.nodes[i], graph.nodes[j]);
                 if (shortestPath.Count > 0)
                 {
-                    bakedMap[i, j] = shortestPath.First();
+                    bakedMap[i, j] = shortestPath[1];
                 }
             }
         }
@@ -59,13 +59,15 @@ public class AStar
             List<object> shortestPath = new List<object>();
             int destinationIndex = graph.nodes.IndexOf(destination);
 
-            object startingNode = bakedMap[graph.nodes.IndexOf(start), destinationIndex];
+            object startingNode = start;
             shortestPath.Add(startingNode);
 
-            while (!startingNode.Equals(destination) && !shortestPath.Contains(startingNode))
+            while (!startingNode.Equals(destination))
             {
                 int nodeIndex = graph.nodes.IndexOf(startingNode);
                 startingNode = bakedMap[nodeIndex, destinationIndex];
+                if (startingNode == null || shortestPath.Contains(startingNode))
+                    return new List<object>();
                 shortestPath.Add(startingNode);
             }
             return shortestPath;
