@@ -88,6 +88,22 @@ namespace Game.Tests
             Assert.Empty(aStar.FindShortestPath("a", "d"));
         }
 
+        // Object pools: the instances made at setup are handed out; an item that releases itself on disable, released by hand, goes back once.
+        [Fact]
+        public void PoolHandsOutItsInstancesAndTakesEachBackOnce()
+        {
+            var prefab = new GameObject("pooled");
+            var pool = new Pool(prefab);
+            pool.CreateInstances(1);
+            prefab.name = "later";
+            GameObject item = pool.Get();
+            Assert.StartsWith("pooled", item.name);
+            item.GetComponent<ObjectPoolItem>().automaticRelease = true;
+            item.SetActive(true);
+            ObjectPoolHandler.Release(item);
+            Assert.NotSame(pool.Get(), pool.Get());
+        }
+
         [Fact]
         public void ConsoleCommandAnswersATypedLine()
         {

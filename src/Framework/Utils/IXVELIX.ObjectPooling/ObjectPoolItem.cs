@@ -20,7 +20,8 @@ public class ObjectPoolItem : MonoBehaviour
     public void OnManualRelease()
     {
         gameObject.SetActive(false);
-        Disable();
+        if (!automaticRelease)
+            Disable();
     }
 
     public void Disable()

@@ -40,7 +40,7 @@ namespace IXVELIX.ObjectPooling
         {
             for (int i = 0; i < quantity; i++)
             {
-                InstantiateInstance();
+                Disable(InstantiateInstance());
             }
         }
 
