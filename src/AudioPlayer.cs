@@ -211,7 +211,7 @@ public class AudioPlayer
             }
 
             currentClip++;
-            if (audio.Loop && currentClip >= audio.Clips.Length)
+            if ((audio.Loop || audio.PlayMode == AudioConfig.PlayModes.AllSequentialLoopLast) && currentClip >= audio.Clips.Length)
             {
                 if (audio.PlayMode == AudioConfig.PlayModes.AllSequentialLoopLast)
                 {

@@ -104,6 +104,23 @@ namespace Game.Tests
             Assert.NotSame(pool.Get(), pool.Get());
         }
 
+        // Sounds: one that loops its last clip plays on until it is stopped, and then stops.
+        [Fact]
+        public void LoopLastSoundStopsWhenStopped()
+        {
+            Engine.Reset();
+            new GameObject("camera").AddComponent<Camera>().tag = "MainCamera";
+            var config = ScriptableObject.CreateInstance<AudioConfig>();
+            config.Clips = new[] { Resources.Load<AudioClip>("Audio/Clips/Gong") };
+            config.PlayMode = AudioConfig.PlayModes.AllSequentialLoopLast;
+            var player = new AudioPlayer();
+            player.Play(config, null);
+            for (int i = 0; i < 60; i++) Engine.RunFrame(1 / 60f);
+            Assert.True(player.source.isPlaying);
+            player.Stop();
+            Assert.False(player.source.isPlaying);
+        }
+
         [Fact]
         public void ConsoleCommandAnswersATypedLine()
         {

@@ -55,6 +55,8 @@ namespace IXVELIX.Audio
 			CheckIfInitialized ();
 
 			SoundGroup soundGroup = GetSoundGroup (playSound);
+			if (soundGroup == null)
+				return;
 
 			SoundObject source = soundGroup.GetSoundObject ();
 			source.transformToFollow = transformToFollow;

@@ -182,6 +182,10 @@ public class AudioPlayBehaviour : EntityBehaviour
                     RefreshPriorities();
                 }
             }
+            else
+            {
+                highestActivePriority = 0;
+            }
         }
     }
 
@@ -221,6 +225,9 @@ public class AudioPlayBehaviour : EntityBehaviour
 
     protected override void OnPreEntityDetached()
     {
+        IXVELIX.Messages.MSGer.RemoveListener<MSGS.GAME_STARTED>(GameStarted);
+        IXVELIX.Messages.MSGer.RemoveListener<MSGS.DUSTY_DEATH>(GameOver);
+        IXVELIX.Messages.MSGer.RemoveListener<MSGS.GAME_RESTART_GAME>(IdleMode);
     }
 
     protected override void OnEntityDestroyed()
