@@ -121,6 +121,14 @@ namespace Game.Tests
             Assert.False(player.source.isPlaying);
         }
 
+        // Atlas sprites: a name not cached yet is looked up in its atlas again.
+        [Fact]
+        public void AtlasSpriteFoundByPartOfItsName()
+        {
+            Assert.Equal("Hand2", ReferenceGetter.GetSpriteFromAtlas("Atlas/GUIAtlas", "Hand2").name);
+            Assert.Equal("Hand2", ReferenceGetter.GetSpriteFromAtlas("Atlas/GUIAtlas", "Hand").name);
+        }
+
         [Fact]
         public void ConsoleCommandAnswersATypedLine()
         {

@@ -11,17 +11,17 @@ public static class ReferenceGetter
     public static T GetReference<T>(string pathName, bool createInstance = false) where T : UnityEngine.Object
     {
         LoadAtlas();
-        var referencePool = GetOrCreatePool();
+        var referencePool = GetOrCreatePool<T>();
         return GetInstance<T>(referencePool, pathName, createInstance);
     }
 
-    private static Dictionary<string, Object> GetOrCreatePool()
+    private static Dictionary<string, Object> GetOrCreatePool<T>()
     {
         Dictionary<string, Object> referencePool;
-        if (!referencePools.TryGetValue(typeof(Sprite), out referencePool))
+        if (!referencePools.TryGetValue(typeof(T), out referencePool))
         {
             referencePool = new Dictionary<string, Object>();
-            referencePools.Add(typeof(Sprite), referencePool);
+            referencePools.Add(typeof(T), referencePool);
         }
         return referencePool;
     }
@@ -51,7 +51,7 @@ public static class ReferenceGetter
 
     public static Sprite GetSpriteFromAtlas(string atlasPath, string spriteName)
     {
-        var atlasPool = GetOrCreatePool();
+        var atlasPool = GetOrCreatePool<Sprite>();
 
         Object reference;
         if (!atlasPool.TryGetValue(spriteName, out reference))
@@ -59,7 +59,8 @@ public static class ReferenceGetter
             Sprite[] referencesToAdd = Resources.LoadAll<Sprite>(atlasPath);
             for (int i = 0; i < referencesToAdd.Length; i++)
             {
-                atlasPool.Add(referencesToAdd[i].name, referencesToAdd[i]);
+                if (!atlasPool.ContainsKey(referencesToAdd[i].name))
+                    atlasPool.Add(referencesToAdd[i].name, referencesToAdd[i]);
                 if(referencesToAdd[i].name.Contains(spriteName))
                     reference = referencesToAdd[i];
             }
