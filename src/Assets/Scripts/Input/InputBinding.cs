@@ -147,7 +147,7 @@ public class InputBinding : Singleton<InputBinding>
             float x = Input.mousePosition.x;
             float y = Input.mousePosition.y;
 
-            foreach (var command in mouseHook)
+            foreach (var command in mouseHook.ToArray())
             {
                 command(x, y);
             }

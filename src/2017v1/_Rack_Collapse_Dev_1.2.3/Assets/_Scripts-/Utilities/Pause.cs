@@ -13,13 +13,14 @@ public static class Pause
 
     public static void PAUSE()
     {
-        timeScaleCache = Time.timeScale;
+        if (!PAUSED)
+            timeScaleCache = Time.timeScale;
         Time.timeScale = 0;
         PAUSED = true;
     }
     public static void UNPAUSE()
     {
-        Time.timeScale = 1;
+        Time.timeScale = timeScaleCache;
         PAUSED = false;
     }
 
