@@ -86,9 +86,10 @@ public class AudioPlayer
 
     public void Stop()
     {
-        if (wWaitPlay != null)
+        if (wWaitPlay != null && wWaitPlay.isRunning)
         {
             wWaitPlay.Stop();
+            OnStopped();
         }
 
         if (!wPlayRoutine.isRunning) return;
