@@ -135,7 +135,7 @@ namespace Surfatron.Host
         static void Click(string path, int n)
         {
             UnityEngine.UI.Button button = UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Button>()
-                .Where(b => b.gameObject.activeInHierarchy && ("/" + Path(b.transform)).EndsWith("/" + path)).Skip(n).FirstOrDefault();
+                .Where(b => b.gameObject.activeInHierarchy && ("/" + Path(b.transform)).EndsWith("/" + path)).OrderBy(b => Order(b.transform)).Skip(n).FirstOrDefault();
             if (button == null)
                 throw new ArgumentException("no active button " + path);
             button.OnPointerClick(new UnityEngine.EventSystems.PointerEventData());
@@ -149,6 +149,12 @@ namespace Surfatron.Host
                 if (!string.IsNullOrEmpty(value) && text.gameObject.activeInHierarchy && ((Behaviour)text).enabled)
                     Console.WriteLine(Path(text.transform) + ": " + value);
             }
+        }
+
+        // Where an object is listed in the hierarchy: its sibling indices from its root (the N-th button is the N-th shown).
+        static string Order(Transform t)
+        {
+            return t.parent == null ? "" : Order(t.parent) + t.GetSiblingIndex().ToString("D4") + ".";
         }
 
         static string Path(Transform t)
