@@ -86,9 +86,10 @@ public class AudioPlayer
 
     public void Stop()
     {
-        if (wWaitPlay != null)
+        if (wWaitPlay != null && wWaitPlay.isRunning)
         {
             wWaitPlay.Stop();
+            OnStopped();
         }
 
         if (!wPlayRoutine.isRunning) return;
@@ -211,7 +212,7 @@ public class AudioPlayer
             }
 
             currentClip++;
-            if (audio.Loop && currentClip >= audio.Clips.Length)
+            if ((audio.Loop || audio.PlayMode == AudioConfig.PlayModes.AllSequentialLoopLast) && currentClip >= audio.Clips.Length)
             {
                 if (audio.PlayMode == AudioConfig.PlayModes.AllSequentialLoopLast)
                 {

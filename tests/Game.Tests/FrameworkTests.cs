@@ -1,5 +1,7 @@
+using System.Collections.Generic;
 using IXVELIX.Debugging;
 using IXVELIX.Messages;
+using IXVELIX.ObjectPooling;
 using IXVELIX.Stats;
 using UnityEngine;
 using Xunit;
@@ -71,6 +73,60 @@ namespace Game.Tests
             Assert.False(fired);
             for (int i = 0; i < 15; i++) Engine.RunFrame(1 / 60f);
             Assert.True(fired);
+        }
+
+        // The navigation graph: a baked AStar walks the shortest routes it baked, and answers none where there is none.
+        [Fact]
+        public void BakedAStarFollowsTheShortestRoutes()
+        {
+            var graph = new Graph(new List<object> { "a", "b", "c", "d" }, new List<Edge> { new Edge("a", "b", 1), new Edge("b", "c", 1), new Edge("a", "c", 5) });
+            var aStar = new AStar(graph);
+            aStar.Bake();
+            Assert.Equal(new object[] { "a", "b", "c" }, aStar.FindShortestPath("a", "c"));
+            Assert.Equal(new object[] { "c", "b", "a" }, aStar.FindShortestPath("c", "a"));
+            Assert.Equal(new object[] { "b" }, aStar.FindShortestPath("b", "b"));
+            Assert.Empty(aStar.FindShortestPath("a", "d"));
+        }
+
+        // Object pools: the instances made at setup are handed out; an item that releases itself on disable, released by hand, goes back once.
+        [Fact]
+        public void PoolHandsOutItsInstancesAndTakesEachBackOnce()
+        {
+            var prefab = new GameObject("pooled");
+            var pool = new Pool(prefab);
+            pool.CreateInstances(1);
+            prefab.name = "later";
+            GameObject item = pool.Get();
+            Assert.StartsWith("pooled", item.name);
+            item.GetComponent<ObjectPoolItem>().automaticRelease = true;
+            item.SetActive(true);
+            ObjectPoolHandler.Release(item);
+            Assert.NotSame(pool.Get(), pool.Get());
+        }
+
+        // Sounds: one that loops its last clip plays on until it is stopped, and then stops.
+        [Fact]
+        public void LoopLastSoundStopsWhenStopped()
+        {
+            Engine.Reset();
+            new GameObject("camera").AddComponent<Camera>().tag = "MainCamera";
+            var config = ScriptableObject.CreateInstance<AudioConfig>();
+            config.Clips = new[] { Resources.Load<AudioClip>("Audio/Clips/Gong") };
+            config.PlayMode = AudioConfig.PlayModes.AllSequentialLoopLast;
+            var player = new AudioPlayer();
+            player.Play(config, null);
+            for (int i = 0; i < 60; i++) Engine.RunFrame(1 / 60f);
+            Assert.True(player.source.isPlaying);
+            player.Stop();
+            Assert.False(player.source.isPlaying);
+        }
+
+        // Atlas sprites: a name not cached yet is looked up in its atlas again.
+        [Fact]
+        public void AtlasSpriteFoundByPartOfItsName()
+        {
+            Assert.Equal("Hand2", ReferenceGetter.GetSpriteFromAtlas("Atlas/GUIAtlas", "Hand2").name);
+            Assert.Equal("Hand2", ReferenceGetter.GetSpriteFromAtlas("Atlas/GUIAtlas", "Hand").name);
         }
 
         [Fact]
