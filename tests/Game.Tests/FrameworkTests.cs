@@ -21,6 +21,11 @@ namespace Game.Tests
             Assert.Equal(4f, value.CurrentValue);
             value.RemoveModifier(doubled);
             Assert.Equal(2f, (float)value);
+            value.AddModifier(new Modifier<float>("timed", 1f) { Duration = 0.5f });
+            Modifiable<float> clone = value.Clone();
+            Assert.Equal(3f, clone.CurrentValue);
+            for (int i = 0; i < 60; i++) Engine.RunFrame(1 / 60f);
+            Assert.Equal(2f, clone.CurrentValue);
         }
 
         [Fact]

@@ -91,6 +91,7 @@ namespace IXVELIX.Stats {
 			Modifiable<T> cloned = new Modifiable<T>(_baseValue, Adder, Multiplier);
 			cloned._current = _current;
 			cloned.dirty = dirty;
+			cloned.useTimer = useTimer;
 			cloned.appliedModifiers = new List<AppliedModifier<T>>(appliedModifiers);
 			return cloned;
 		}
