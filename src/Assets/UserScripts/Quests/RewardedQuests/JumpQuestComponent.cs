@@ -109,6 +109,10 @@ namespace Quests
 						comp.consecutiveJumps = 0;
 					}
 				}
+				else
+				{
+					comp.consecutiveJumps = 0;
+				}
 			}
 		}	
 
