@@ -36,6 +36,7 @@ public class ItemEffect
 	public ItemEffect(string ID, ItemEffectTier tier)
 	{
 		this.ID = ID;
+		this.Tier = tier;
 
 		if (ItemEffectSystem.itemEffects.ContainsKey(ID))
 		{
@@ -205,7 +206,7 @@ public class ItemEffectComparer : IEqualityComparer<ItemEffect>
 				bool m = false;
 				for (int iy = 0; iy < y.triggeredEffects.Count; iy++)
 				{
-					if (x.triggeredEffects[ix].GetType() == y.triggeredEffects[iy].GetType() && x.triggers[ix].GetType() == y.triggers[iy].GetType())
+					if (x.triggeredEffects[ix].GetType() == y.triggeredEffects[iy].GetType() && x.triggers.Select(tr => tr.GetType()).SequenceEqual(y.triggers.Select(tr => tr.GetType())))
 					{
 						m = true;
 					}
@@ -223,6 +224,6 @@ public class ItemEffectComparer : IEqualityComparer<ItemEffect>
 
 	public int GetHashCode(ItemEffect obj)
 	{
-		return obj.GetHashCode();
+		return obj.passiveEffects.Count * 31 + obj.triggeredEffects.Count;
 	}
 }

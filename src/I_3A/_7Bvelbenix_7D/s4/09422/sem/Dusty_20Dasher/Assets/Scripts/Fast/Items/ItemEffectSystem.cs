@@ -38,7 +38,7 @@ public static class ItemEffectSystem
             #region ID3
             ItemEffect ie_id3 = new ItemEffect("ID3", ItemEffectTier.Bit32)
                 .SetIcon(ReferenceGetter.GetReference<Sprite>("ShieldGUI"))
-                .AddPassiveEffect(new ItemEffects.EEGainMaxShield((ep) => Mathf.RoundToInt(ep + 1.25f))); //+2 - 3 shield
+                .AddPassiveEffect(new ItemEffects.EEGainMaxShield((ep) => Mathf.RoundToInt(ep + 1.75f))); //+2 - 3 shield
             #endregion
             #region ID41
             //Improved shield gain
@@ -278,7 +278,7 @@ public static class ItemEffectSystem
             ItemEffect ie_id17 = new ItemEffect("ID17", ItemEffectTier.Bit16)
                 .SetIcon(ReferenceGetter.GetReference<Sprite>("freemium_1"))
                 .AddEventTrigger<EventTriggers.ETShieldPickup>()
-                .AddTriggeredEffect(new ItemEffects.EEIncreaseCoinValue((ep) => Mathf.Lerp(0.03f, 0.01f, ep)));
+                .AddTriggeredEffect(new ItemEffects.EEIncreaseCoinValue((ep) => Mathf.Lerp(0.05f, 0.1f, ep)));
             #endregion
             #region ID56
             ItemEffect ie_id56 = new ItemEffect("ID56", ItemEffectTier.Bit32)
