@@ -29,7 +29,7 @@ public class RewardBehaviour : EntityBehaviour {
             object reward1 = reward.Rarities.DrawItem();
             if (reward1 is ItemTier) {
                 // regular item reward
-                int tier = (int)reward.Rarities.DrawItem<ItemTier>();
+                int tier = (int)(ItemTier)reward1;
                 Entity item = EntityFactory.Items.CreateTier(tier);
                 Entity RRitem = EntityFactory.RRItems.RRItems.GetRRItemFromTier((int)this.reward.rewardTier);
 
