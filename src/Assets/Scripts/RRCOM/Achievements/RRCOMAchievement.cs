@@ -9,6 +9,7 @@ public abstract class RRCOMAchievement
 	public       string globalAchievementId;
 	public       int[]  stageGoals;
 	private      int    _progress;
+	private      float  _appliedBonus;
 	public const float  ACHIEVEMENT_MULTIPLIER_BONUS = 0.1f;
 
 	public int stage
@@ -75,11 +76,12 @@ public abstract class RRCOMAchievement
 
 	void ApplyBonus(Entity dusty)
 	{
-		dusty.GetComponent<DustyScoreMultiplierComponent>().scoreMultiplier += stage * ACHIEVEMENT_MULTIPLIER_BONUS;
+		_appliedBonus = stage * ACHIEVEMENT_MULTIPLIER_BONUS;
+		dusty.GetComponent<DustyScoreMultiplierComponent>().scoreMultiplier += _appliedBonus;
 	}
 
 	void UnApplyBonus(Entity dusty)
 	{
-		dusty.GetComponent<DustyScoreMultiplierComponent>().scoreMultiplier -= stage * ACHIEVEMENT_MULTIPLIER_BONUS;
+		dusty.GetComponent<DustyScoreMultiplierComponent>().scoreMultiplier -= _appliedBonus;
 	}
 }
