@@ -22,7 +22,7 @@ namespace RRCOMAchievements
 
 		public override void OnDeactivate()
 		{
-
+			Entity.UnAffectAll(DustyPredicate, HookEvents, UnhookEvents);
 		}
 
 
@@ -30,6 +30,11 @@ namespace RRCOMAchievements
 		{
 			dustyFloat = e.GetComponent<FloatComponent>();
 			e.AddRelayLocal<MSGS.ENTITY_ATTACHED>(DustyAttached);
+		}
+
+		void UnhookEvents(Entity e)
+		{
+			e.Messager.RemoveListener<MSGS.ENTITY_ATTACHED>(DustyAttached);
 		}
 
 		void DustyAttached(MSG unused)

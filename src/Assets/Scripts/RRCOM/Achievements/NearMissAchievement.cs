@@ -32,6 +32,7 @@ namespace RRCOMAchievements
 
 		void UnhookEvents(Entity e)
 		{
+			e.Messager.RemoveListener<MSGS.ENTITY_NEAR_MISS>(OnNearMiss);
 		}
 
 		void OnNearMiss(MSG unused)

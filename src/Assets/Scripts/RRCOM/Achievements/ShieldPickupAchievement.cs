@@ -25,11 +25,17 @@ namespace RRCOMAchievements
 
 		void HookEvents(Entity e)
 		{
-			e.Messager.AddListener<MSGS.DUSTY_PICKUP_SHIELD>(msg => ++Progress);
+			e.Messager.AddListener<MSGS.DUSTY_PICKUP_SHIELD>(OnShieldPickup);
 		}
 
 		void UnhookEvents(Entity e)
 		{
+			e.Messager.RemoveListener<MSGS.DUSTY_PICKUP_SHIELD>(OnShieldPickup);
+		}
+
+		void OnShieldPickup(MSG unused)
+		{
+			++Progress;
 		}
 	}
 }

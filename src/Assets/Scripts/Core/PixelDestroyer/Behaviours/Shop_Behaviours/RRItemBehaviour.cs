@@ -35,7 +35,7 @@ public class RRItemBehaviour : EntityBehaviour {
     }
 
     protected override void OnEntityDestroyed() {
-
+        MSGer.RemoveListener<MSGS.RR_ITEM_POPULATE_FROM_DESERIALIZED>(PopulateQuantityFromDeserialization);
     }
 
     void PopulateQuantityFromDeserialization(MSGS.RR_ITEM_POPULATE_FROM_DESERIALIZED msg) {
