@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -164,6 +165,28 @@ namespace Game.Tests
             Assert.Equal(3, Regex.Matches(texts[5], "questContainer/GUI_QUEST_ITEM\\(Clone\\)/description").Count);
         }
 
+        // J22 rule: "Make 3 consecutive jumps": a jump later than half a second after landing starts the count again.
+        [Fact]
+        public void ConsecutiveJumpsRestartAfterALateJump()
+        {
+            var dusty = new Entity("Dusty");
+            dusty.AddComponent(new DustyComponent());
+            var quest = new Quests.JumpQuestComponent { Condition = 1 };
+            Entity entity = EntityFactory.Quest.CreateSpecific(quest, new Quests.JumpQuestBehaviour());
+            entity.Messager.PostMessage<MSGS.QUEST_STARTED>();
+            int[] waits = { 0, 0, 60, 0, 0, 0 };
+            for (int jump = 0; jump < waits.Length; jump++)
+            {
+                dusty.Messager.PostMessage<MSGS.ENTITY_ATTACHED>();
+                for (int i = 0; i < waits[jump]; i++) UnityEngine.Engine.RunFrame(1 / 60f);
+                dusty.Messager.PostMessage<MSGS.INPUT_JUMPED>();
+                Assert.Equal(jump < 5 ? 0f : 1f, quest.CurrentValue);
+            }
+            entity.Messager.PostMessage<MSGS.QUEST_STOPPED>();
+            entity.Destroy();
+            dusty.Destroy();
+        }
+
         // J23: with game services on, a run's pixel clouds reach Coinivore's first stage (reported); saved (the free chest's save),
         // the next start's Dusty has +10 % score multiplier and the achievements window lists it.
         [Fact]
@@ -177,6 +200,22 @@ namespace Game.Tests
             Assert.Contains("GUI_MULTIPLIER_TEXT/txt: 110%", log);
             Assert.Contains("GUI_ACHIEVEMENT(Clone)/titleText: Coinivore", log);
             Assert.Contains("totalBonusText: +10%", log);
+        }
+
+        // J23 rule: an achievement that passes a stage while active takes back, when deactivated, the bonus it gave.
+        [Fact]
+        public void AchievementTakesBackTheBonusItGave()
+        {
+            var dusty = new Entity("Dusty");
+            dusty.AddComponent(new DustyComponent());
+            var multiplier = new DustyScoreMultiplierComponent();
+            dusty.AddComponent(multiplier);
+            var jumps = new RRCOMAchievements.JumpAchievement();
+            jumps.Activate();
+            jumps.Progress = 10;
+            jumps.Deactivate();
+            Assert.Equal(1f, multiplier.scoreMultiplier, 4);
+            dusty.Destroy();
         }
 
         // J25: a run with a completed quest (Debugging completeQuest) ends: the end screen adds the day's 500 coins; not a second
@@ -228,6 +267,7 @@ namespace Game.Tests
             var shield = new ShieldComponent();
             dusty.AddComponent(shield);
             dusty.AddComponent(new FloatComponent());
+            dusty.Activate(); // as the game's Character.Create does: triggers set up before Dusty hook it now
             float coins = 0;
             IXVELIX.Messages.MSGer.AddListener<MSGS.PLAYER_FREE_CURRENCY_DELTA>(msg => coins += msg.deltaFree);
             if (EventTriggerSystem.eventTriggers == null) // what the Initializer runs at the start
@@ -256,6 +296,30 @@ namespace Game.Tests
             lost.SetState(false);
             gained.SetState(false);
             dusty.Destroy();
+        }
+
+        // J28 rule: an effect's number grows with its tier and power (ID3, 32-bit: +2 to +3 max shields; the coin value per shield
+        // gained: ID18, 8-bit, up to ID17, 16-bit, up to ID56, 32-bit); it keeps its tier (which sets the least power a cartridge gives it);
+        // a cartridge draws no two alike (jump coins at each tier; one trigger firing two effects).
+        [Fact]
+        public void EffectTiersAndLikeEffects()
+        {
+            if (EventTriggerSystem.eventTriggers == null)
+                typeof(EventTriggerSystem).GetMethod("Init", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+            ItemEffectSystem.AttemptToInitialise();
+            System.Func<string, float, float> number = (id, power) =>
+                float.Parse(Regex.Match(ItemEffectSystem.itemEffects[id].GetDescription(power, true), ">([0-9.]+)<").Groups[1].Value);
+            Assert.Equal(new[] { 2f, 3f }, new[] { number("ID3", 0f), number("ID3", 1f) });
+            Assert.True(number("ID18", 1f) <= number("ID17", 0f) && number("ID17", 0f) < number("ID17", 1f) && number("ID17", 1f) <= number("ID56", 0f));
+            Assert.All(ItemEffectSystem.itemEffectsTiered, tier => Assert.All(tier.Value, effect => Assert.Equal(tier.Key, effect.Tier)));
+            var comparer = new ItemEffectComparer();
+            Assert.Single(new[] { "ID8", "ID10", "ID47" }.Select(id => ItemEffectSystem.itemEffects[id]).Distinct(comparer));
+            var twice = new[] { "twice1", "twice2" }.Select(id => new ItemEffect(id, (ItemEffectTier)99).AddEventTrigger<EventTriggers.ETJump>()
+                .AddTriggeredEffect(new ItemEffects.EEGainCoin(power => 1)).AddTriggeredEffect(new ItemEffects.EEGainShield(power => 1))).ToArray();
+            Assert.True(comparer.Equals(twice[0], twice[1]));
+            ItemEffectSystem.itemEffects.Remove("twice1");
+            ItemEffectSystem.itemEffects.Remove("twice2");
+            ItemEffectSystem.itemEffectsTiered.Remove((ItemEffectTier)99);
         }
     }
 }
