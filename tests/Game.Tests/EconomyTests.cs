@@ -165,28 +165,6 @@ namespace Game.Tests
             Assert.Equal(3, Regex.Matches(texts[5], "questContainer/GUI_QUEST_ITEM\\(Clone\\)/description").Count);
         }
 
-        // J22 rule: "Make 3 consecutive jumps": a jump later than half a second after landing starts the count again.
-        [Fact]
-        public void ConsecutiveJumpsRestartAfterALateJump()
-        {
-            var dusty = new Entity("Dusty");
-            dusty.AddComponent(new DustyComponent());
-            var quest = new Quests.JumpQuestComponent { Condition = 1 };
-            Entity entity = EntityFactory.Quest.CreateSpecific(quest, new Quests.JumpQuestBehaviour());
-            entity.Messager.PostMessage<MSGS.QUEST_STARTED>();
-            int[] waits = { 0, 0, 60, 0, 0, 0 };
-            for (int jump = 0; jump < waits.Length; jump++)
-            {
-                dusty.Messager.PostMessage<MSGS.ENTITY_ATTACHED>();
-                for (int i = 0; i < waits[jump]; i++) UnityEngine.Engine.RunFrame(1 / 60f);
-                dusty.Messager.PostMessage<MSGS.INPUT_JUMPED>();
-                Assert.Equal(jump < 5 ? 0f : 1f, quest.CurrentValue);
-            }
-            entity.Messager.PostMessage<MSGS.QUEST_STOPPED>();
-            entity.Destroy();
-            dusty.Destroy();
-        }
-
         // J23: with game services on, a run's pixel clouds reach Coinivore's first stage (reported); saved (the free chest's save),
         // the next start's Dusty has +10 % score multiplier and the achievements window lists it.
         [Fact]

@@ -8,6 +8,21 @@ namespace Game.Tests
     // after every other test (AssemblyInfo.cs), for the game's static state stays.
     public class SceneTests
     {
+        static bool booted;
+
+        // The scene, booted once: a second boot would lose what the game's statics keep of the first (the behaviours' loop).
+        static void Boot()
+        {
+            if (booted) return;
+            booted = true;
+            var run = new HostRun();
+            System.Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", run.DataPath);
+            System.Environment.SetEnvironmentVariable("CLOUD_DATA_PATH", run.CloudPath);
+            Engine.Reset();
+            Surfatron.Host.SceneBuilder.Build();
+            Surfatron.Host.Program.Run("frames 60");
+        }
+
         // J13, J16: the pickups that a chunk spawns by chance (5 % and 3 %), made here by the game's factories where
         // Dusty runs: a multiplier adds 10 %, a gem one premium coin.
         [Fact]
@@ -15,14 +30,10 @@ namespace Game.Tests
         {
             var output = new System.IO.StringWriter();
             var console = System.Console.Out;
-            var run = new HostRun();
-            System.Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", run.DataPath);
-            System.Environment.SetEnvironmentVariable("CLOUD_DATA_PATH", run.CloudPath);
+            Boot();
             System.Console.SetOut(output);
             try
             {
-                Engine.Reset();
-                Surfatron.Host.SceneBuilder.Build();
                 foreach (string line in Concat("frames 60", Key("Alpha5"), "call GUIWindowPocket.OnPlay", "seconds 1"))
                     Surfatron.Host.Program.Run(line);
                 Vector3 dusty = Singleton<Main>.Instance.plCharacter.GetComponent<ViewComponent>().View.position;
@@ -37,6 +48,29 @@ namespace Game.Tests
             }
             Assert.Contains("GUI_MULTIPLIER_TEXT/txt: 110%", output.ToString());
             Assert.Contains("premiumCurrency: <mspace=0.6em>1<", output.ToString());
+        }
+
+        // J22 rule: "Make 3 consecutive jumps": a jump later than half a second after landing starts the count again.
+        [Fact]
+        public void ConsecutiveJumpsRestartAfterALateJump()
+        {
+            Boot();
+            var dusty = new Entity("Dusty");
+            dusty.AddComponent(new DustyComponent());
+            var quest = new Quests.JumpQuestComponent { Condition = 1 };
+            Entity entity = EntityFactory.Quest.CreateSpecific(quest, new Quests.JumpQuestBehaviour());
+            entity.Messager.PostMessage<MSGS.QUEST_STARTED>();
+            int[] waits = { 0, 0, 1, 0, 0, 0 };
+            for (int jump = 0; jump < waits.Length; jump++)
+            {
+                dusty.Messager.PostMessage<MSGS.ENTITY_ATTACHED>();
+                Surfatron.Host.Program.Run("seconds " + waits[jump]);
+                dusty.Messager.PostMessage<MSGS.INPUT_JUMPED>();
+                Assert.Equal(jump < 5 ? 0f : 1f, quest.CurrentValue);
+            }
+            entity.Messager.PostMessage<MSGS.QUEST_STOPPED>();
+            entity.Destroy();
+            dusty.Destroy();
         }
     }
 }
