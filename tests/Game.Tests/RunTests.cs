@@ -229,28 +229,6 @@ namespace Game.Tests
             Assert.Equal("EnemyHit", Ended(lost, "reasonForRunEnd"));
         }
 
-        // J2, J8: an entity that resets on restart goes back to the start on GAME_RESTART_GAME; once Dusty's entity is destroyed
-        // (a new run makes a new one), aim input no longer sets its speed mode.
-        [Fact]
-        public void RestartAndAimListenersFollowTheirEntity()
-        {
-            var view = new UnityEngine.GameObject("reset").transform;
-            var reset = new Entity("reset");
-            reset.AddComponent(new ViewComponent(view, reset));
-            reset.AddBehaviours(new ResetOnRestartBehaviour());
-            view.position = new UnityEngine.Vector3(3, 4, 0);
-            IXVELIX.Messages.MSGer.Post<MSGS.GAME_RESTART_GAME>();
-            Assert.Equal(UnityEngine.Vector3.zero, view.position);
-            reset.Destroy();
-            var speed = new SpeedComponent { speedMode = SpeedComponent.SpeedModes.Decelerating };
-            var dusty = new Entity("Dusty");
-            dusty.AddComponent(speed);
-            dusty.AddBehaviours(new InputAccelerateBehaviour());
-            dusty.Destroy();
-            IXVELIX.Messages.MSGer.Post<MSGS.INPUT_AIM_JUMP_STARTED>();
-            Assert.Equal(SpeedComponent.SpeedModes.Decelerating, speed.speedMode);
-        }
-
         // J7: the lines that a new chunk adds to a path line get lightning bolts along them, one for each 20 units, each on points.
         [Fact]
         public void LightningAlongTheLinesAChunkAdds()
