@@ -76,9 +76,10 @@ namespace Game.Tests
             parts = Marked(Run(player, Concat("seconds 1", Key("Alpha4", 1, 0), Key("Alpha9", 1, 0), Key("Alpha3"), "seconds 6", "text", "mark",
                 "call GUIWindowEndScreen.ContinuePressed", "frames 10", "text", "mark", "call GUIWindowReward.RewardClaimed", "frames 10",
                 "call GUIWindowEndScreen.ContinuePressed", "frames 200", "text")));
-            float[] row = Regex.Match(parts[0], "END_SCREEN\\(Clone\\)/progressText: ([0-9.]+) / ([0-9.]+)\n").Groups.Cast<Group>().Skip(1)
-                .Select(g => float.Parse(g.Value, CultureInfo.InvariantCulture)).ToArray();
-            Assert.InRange(row[0], row[1] / 10, row[1]);
+            Match counted = Regex.Match(parts[0], "END_SCREEN\\(Clone\\)/progressText: ([0-9.]+) / ([0-9]+(\\.[0-9]+)?)\n");
+            float[] row = counted.Groups.Cast<Group>().Skip(1).Take(2).Select(g => float.Parse(g.Value, CultureInfo.InvariantCulture)).ToArray();
+            // The row counts in the quest's format (whole numbers or tenths): a tenth of 4 reads 0.
+            Assert.InRange(row[0], (float)System.Math.Round(row[1] / 10, System.Math.Max(0, counted.Groups[3].Length - 1)), row[1]);
             Assert.Matches("END_SCREEN\\(Clone\\)/progressText: [^/\n]+\n", parts[0]);
             Assert.Contains("GUIWindowEndScreen/openChestLabel: Open chest", parts[0]);
             Assert.Contains("Main/GUI/Reward/", parts[1]);
