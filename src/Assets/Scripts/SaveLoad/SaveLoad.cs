@@ -160,6 +160,13 @@ public class SaveLoad
 			DataContractSerializer dataContractSerializer = new DataContractSerializer(data.GetType());
 			dataContractSerializer.WriteObject(stream, data);
 		}
+		ReplaceWithTemporary(path);
+		Debug.Log("Saved to " + path);
+	}
+
+	// Puts the file written beside path (path + ".tmp") in its place, so a failed write leaves the previous file as it was.
+	public static void ReplaceWithTemporary(string path)
+	{
 		if (File.Exists(path))
 		{
 			File.Replace(path + ".tmp", path, null);
@@ -168,6 +175,5 @@ public class SaveLoad
 		{
 			File.Move(path + ".tmp", path);
 		}
-		Debug.Log("Saved to " + path);
 	}
 }

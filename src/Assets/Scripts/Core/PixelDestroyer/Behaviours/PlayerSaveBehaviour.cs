@@ -70,12 +70,7 @@ public class PlayerSaveBehaviour : EntityBehaviour {
 
     void SaveLocal(string saveString) {
         File.WriteAllText(savePath + ".tmp", saveString);
-        if (File.Exists(savePath)) {
-            File.Replace(savePath + ".tmp", savePath, null);
-        }
-        else {
-            File.Move(savePath + ".tmp", savePath);
-        }
+        SaveLoad.ReplaceWithTemporary(savePath);
     }
 
     public void CloudServices_KeyValueStoreDidSynchroniseEvent(bool _succese) {
