@@ -82,33 +82,33 @@ public static class PushNotes
 		}
 		if (RRCOMSettings.Instance.PushChestReady || RRCOMSettings.Instance.PushDailyQuest)
 		{
-			DateTime t = DateTime.UtcNow.Date.AddHours(19.0);
-			if (DateTime.UtcNow > t)
+			DateTime notificationTime = DateTime.UtcNow.Date.AddHours(19.0);
+			if (DateTime.UtcNow > notificationTime)
 			{
-				t = t.AddDays(1.0);
+				notificationTime = notificationTime.AddDays(1.0);
 			}
 			string text = "Hey, you haven't completed your daily quest. I even have a free chest for ya.";
 			string profileTag = "daily_quest";
-			TimeSpan timeSpan = t - playerData.FreeRewardTimestamp;
-			int value = (int)(timeSpan.TotalHours / 4.0);
-			bool flag = RRCOMSettings.Instance.PushChestReady && value > 0;
-			bool flag2 = playerData.LastDailyRewardDateTime.Date != t.Date && RRCOMSettings.Instance.PushDailyQuest;
-			if (flag && !flag2)
+			TimeSpan timeSpan = notificationTime - playerData.FreeRewardTimestamp;
+			int freeChests = (int)(timeSpan.TotalHours / 4.0);
+			bool chestWaiting = RRCOMSettings.Instance.PushChestReady && freeChests > 0;
+			bool dailyQuestOpen = playerData.LastDailyRewardDateTime.Date != notificationTime.Date && RRCOMSettings.Instance.PushDailyQuest;
+			if (chestWaiting && !dailyQuestOpen)
 			{
 				text = "There's a free chest waiting for ya.";
 				profileTag = "chest_ready";
 			}
-			else if (flag2 && !flag)
+			else if (dailyQuestOpen && !chestWaiting)
 			{
 				text = "Hey, you haven't completed your daily quest.";
 				profileTag = "daily_quest";
 			}
-			else if (!flag2 && !flag)
+			else if (!dailyQuestOpen && !chestWaiting)
 			{
-				t = t.AddDays(1.0);
+				notificationTime = notificationTime.AddDays(1.0);
 			}
 			Manager.Instance.CancelNotification(t18Notification);
-			Manager.Instance.ScheduleNotificationRepeating(t, (int)(TimeSpan.FromDays(1.0).TotalSeconds + 0.5), "Surfatron!", text, t18Notification, null, profileTag);
+			Manager.Instance.ScheduleNotificationRepeating(notificationTime, (int)(TimeSpan.FromDays(1.0).TotalSeconds + 0.5), "Surfatron!", text, t18Notification, null, profileTag);
 		}
 		else
 		{

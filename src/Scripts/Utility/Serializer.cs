@@ -61,23 +61,23 @@ public static class Serializer
 			}
 			return null;
 		}
-		object result2 = null;
-		fsResult result3 = localSerializer.TryDeserialize(data, type, ref result2);
+		object deserialized = null;
+		fsResult deserializeResult = localSerializer.TryDeserialize(data, type, ref deserialized);
 		try
 		{
-			result3.AssertSuccessWithoutWarnings();
+			deserializeResult.AssertSuccessWithoutWarnings();
 		}
 		catch
 		{
 			failed = true;
-			foreach (string rawMessage2 in result3.RawMessages)
+			foreach (string rawMessage in deserializeResult.RawMessages)
 			{
-				Debug.LogError("DESERIALIZE ERROR".Brackets() + " " + rawMessage2);
+				Debug.LogError("DESERIALIZE ERROR".Brackets() + " " + rawMessage);
 			}
 			return null;
 		}
 		failed = false;
-		return result2;
+		return deserialized;
 	}
 
 	public static string Encrypt(string input)

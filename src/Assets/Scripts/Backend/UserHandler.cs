@@ -106,7 +106,7 @@ public static class UserHandler
     private const string facebookTokenPath = "/FacebookToken.json";
     private const string restTokenPath = "/Token.json";
 
-    public static void DeleteFaceMenu()
+    public static void DeleteFacebookToken()
     {
         if (File.Exists(Application.persistentDataPath + facebookTokenPath))
         {
@@ -126,7 +126,7 @@ public static class UserHandler
         File.WriteAllText(Application.persistentDataPath + facebookTokenPath, Serializer.ToJSON<ModifiedFacebookAccessToken>(facebookAccessToken));
     }
 
-    public static void DeleteRestMenu()
+    public static void DeleteRestToken()
     {
         if (File.Exists(Application.persistentDataPath + restTokenPath))
         {
@@ -200,9 +200,9 @@ public static class UserHandler
             string finalURL = string.Format(tableURL, player.id);
             WebRequest webRequest = RestAPI.GetRequest(finalURL, "PUT", data.ToString(), false);
             webRequest.timeoutMax = 10f;
-            webRequest.OnConnectionSucceeded = new Action<WebRequest>((unused) =>
+            webRequest.OnConnectionSucceeded = new Action<WebRequest>((web) =>
             {
-                UnityEngine.Debug.Log(unused.GetResult());
+                UnityEngine.Debug.Log(web.GetResult());
                 DEBUG_MSG("Uploaded highscore");
                 if(callback != null)
                 {
@@ -246,8 +246,8 @@ public static class UserHandler
         RestAPI.CurrentRestToken = null;
         AccessToken.CurrentAccessToken = null;
 
-        DeleteFaceMenu();
-        DeleteRestMenu();
+        DeleteFacebookToken();
+        DeleteRestToken();
     }
 
     private static void InitFacebook(System.Action callback)
@@ -481,19 +481,19 @@ public static class UserHandler
 
             webRequest.OnConnectionSucceeded = new Action<WebRequest>((obj) =>
             {
-                JSONNode temp = obj.GetJSONResult;
-                if(!string.IsNullOrEmpty(temp["error"]))
+                JSONNode response = obj.GetJSONResult;
+                if(!string.IsNullOrEmpty(response["error"]))
                 {
                     UnityEngine.Debug.LogError(obj.GetResult());
                     return;
                 }
                 RestToken token = new RestToken
                 {
-                    access_token = temp["access_token"],
-                    refresh_token = temp["refresh_token"],
-                    scope = temp["scope"],
-                    token_type = temp["token_type"],
-                    expiration_date = DateTime.UtcNow.AddSeconds(temp["expires_in"].AsDouble - 10)
+                    access_token = response["access_token"],
+                    refresh_token = response["refresh_token"],
+                    scope = response["scope"],
+                    token_type = response["token_type"],
+                    expiration_date = DateTime.UtcNow.AddSeconds(response["expires_in"].AsDouble - 10)
                 };
 
                 RestAPI.LoadToken(token);
@@ -538,15 +538,15 @@ public static class UserHandler
 
         webRequest.OnConnectionSucceeded += (web) =>
         {
-            JSONNode temp = web.GetJSONResult;
+            JSONNode response = web.GetJSONResult;
             UnityEngine.Debug.LogError("New rest token received");
             RestToken token = new RestToken
             {
-                access_token = temp["access_token"],
-                refresh_token = temp["refresh_token"],
-                scope = temp["scope"],
-                token_type = temp["token_type"],
-                expiration_date = DateTime.UtcNow.AddSeconds(temp["expires_in"].AsDouble - 10)
+                access_token = response["access_token"],
+                refresh_token = response["refresh_token"],
+                scope = response["scope"],
+                token_type = response["token_type"],
+                expiration_date = DateTime.UtcNow.AddSeconds(response["expires_in"].AsDouble - 10)
             };
 
             RestAPI.LoadToken(token);
@@ -595,13 +595,13 @@ public static class UserHandler
 
     private static void UserScoreReceived(WebRequest webRequest)
     {
-        JSONNode p = webRequest.GetJSONResult;
-        if(p != null)
+        JSONNode row = webRequest.GetJSONResult;
+        if(row != null)
         {
             User user;
-            if(friends.TryGetValue(p["RowKey"].AsLong, out user))
+            if(friends.TryGetValue(row["RowKey"].AsLong, out user))
             {
-                user.Score = p["score"].AsFloat;
+                user.Score = row["score"].AsFloat;
                 _rankDirty = true;
                 MSGer.Post<MSGS.FB_USERS_UPDATED>(msg => { });
             }
@@ -625,16 +625,16 @@ public static class UserHandler
 
     private static void ClaimReward(System.Action callback)
     {
-        var player = global::Main.Instance.PlayerData;
-        if (!player.ClaimedFacebookReward)
+        var playerData = global::Main.Instance.PlayerData;
+        if (!playerData.ClaimedFacebookReward)
         {
-            player.FreeCurrency += freeCurrencyReward;
-            player.PremiumCurrency += premiumCurrencyReward;
+            playerData.FreeCurrency += freeCurrencyReward;
+            playerData.PremiumCurrency += premiumCurrencyReward;
 
             MSGer.Post<MSGS.REWARD_GAINED>(msg => msg.reward = EntityFactory.Reward.CreateRewardFromTier(facebookRewardTier));
             MSGer.Post<MSGS.GUI_OPEN_POPUP>(msg => msg.popupToOpen = PopupWindowType.RewardScreen);
 
-            player.ClaimedFacebookReward = true;
+            playerData.ClaimedFacebookReward = true;
             MSGer.Post<MSGS.PLAYER_SAVE>(msg => { });
 
             Debug.Log("POPULATE RANKS");

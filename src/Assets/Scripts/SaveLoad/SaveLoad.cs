@@ -26,12 +26,12 @@ public class SaveLoad
 
 		public void InitiateCallbacks(SaveLoadCallback callbackType)
 		{
-			List<MethodInfo> value;
-			if (callbackDic.TryGetValue(callbackType, out value))
+			List<MethodInfo> callbacks;
+			if (callbackDic.TryGetValue(callbackType, out callbacks))
 			{
-				for (int i = 0; i < value.Count; i++)
+				for (int i = 0; i < callbacks.Count; i++)
 				{
-					value[i].Invoke(null, null);
+					callbacks[i].Invoke(null, null);
 				}
 			}
 		}
@@ -53,14 +53,14 @@ public class SaveLoad
 					continue;
 				}
 				FieldInfo[] fields = type.GetFields();
-				foreach (FieldInfo member in fields)
+				foreach (FieldInfo field in fields)
 				{
-					HandleAttribute(member);
+					HandleAttribute(field);
 				}
 				MethodInfo[] methods = type.GetMethods();
-				foreach (MethodInfo member2 in methods)
+				foreach (MethodInfo method in methods)
 				{
-					HandleAttribute(member2);
+					HandleAttribute(method);
 				}
 			}
 		}
@@ -96,25 +96,25 @@ public class SaveLoad
 				continue;
 			}
 			SaveLoadAttribute saveLoadAttribute = (SaveLoadAttribute)customAttributes[i];
-			if (!registeredObjects.TryGetValue(saveLoadAttribute.path, out RegisteredSerializableObject value))
+			if (!registeredObjects.TryGetValue(saveLoadAttribute.path, out RegisteredSerializableObject registered))
 			{
-				value = new RegisteredSerializableObject();
-				registeredObjects.Add(saveLoadAttribute.path, value);
+				registered = new RegisteredSerializableObject();
+				registeredObjects.Add(saveLoadAttribute.path, registered);
 			}
 			if (member is FieldInfo)
 			{
-				value.field = (FieldInfo)member;
+				registered.field = (FieldInfo)member;
 			}
 			else if (member is MethodInfo)
 			{
 				SaveLoadMethod saveLoadMethod = (SaveLoadMethod)(object)saveLoadAttribute;
-				if (!value.callbackDic.TryGetValue(saveLoadMethod.callbackType, out List<MethodInfo> value2))
+				if (!registered.callbackDic.TryGetValue(saveLoadMethod.callbackType, out List<MethodInfo> callbacks))
 				{
-					value2 = new List<MethodInfo>();
-					value.callbackDic.Add(saveLoadMethod.callbackType, value2);
+					callbacks = new List<MethodInfo>();
+					registered.callbackDic.Add(saveLoadMethod.callbackType, callbacks);
 				}
 				MethodInfo item = (MethodInfo)member;
-				value2.Add(item);
+				callbacks.Add(item);
 			}
 		}
 	}
