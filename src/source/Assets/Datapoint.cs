@@ -93,20 +93,17 @@ public static class DeltaDnaSurfatron
 
     public static void RegularDataCapture()
     {
-        var evt = HolisticDataCapture("scheduledDataReport");
-        DDNA.Instance.RecordEvent(evt);
+        DDNA.Instance.RecordEvent(HolisticDataCapture("scheduledDataReport"));
     }
 
     public static GameEvent HolisticDataCapture(string eventName)
     {
-        var evt = new GameEvent(eventName)
+        return new GameEvent(eventName)
             .AddParam("buildVersion", VersionNumberGenerator.CurrentVersion)
             .AddParam("coinsThisAppSession", CurrentPlayerDataComponent.FreeCurrency - freeCurrencyAtStart)
             .AddParam("coinsTotal", CurrentPlayerDataComponent.FreeCurrency)
             .AddParam("questsCompletedThisSession", QUESTS_COMPLETED)
             .AddParam("runsCompleted", RUNS_ENDED);
-
-        return evt;
     }
 
 }

@@ -179,9 +179,7 @@ public static class UserHandler
 
         RestAPI.urlMapper = dict;
 
-        string inputLayer = "default";
-        KeyCode key = KeyCode.L;
-        InputBinding.BindKeyPress(inputLayer, key, () => UploadHighscore());
+        InputBinding.BindKeyPress("default", KeyCode.L, () => UploadHighscore());
 
     }
     #endregion

@@ -102,7 +102,7 @@ public class PlayerDataComponent : IComponent
     public int DailyRewardCount
     {
         get { return dailyRewardCount; }
-        set { int count = Mathf.Clamp(value, 0, 5); dailyRewardCount = count; }
+        set { dailyRewardCount = Mathf.Clamp(value, 0, 5); }
     }
 
     /// <summary>
@@ -612,8 +612,7 @@ public class PlayerDataComponent : IComponent
                 DisableActiveQuest(quest);
 
                 AddQuest(newQuest);
-                var index2 = QUEST_MAX_ACTIVE - 1;
-                var nextActiveQuest = questList[index2];
+                var nextActiveQuest = questList[QUEST_MAX_ACTIVE - 1];
                 MSGer.Post<MSGS.QUEST_REMOVED_INACTIVE>((msg) =>
                 {
                     msg.quest = nextActiveQuest;
@@ -779,11 +778,7 @@ public class PlayerDataComponent : IComponent
     }
 
     public float GetAchievementBonus() {
-        float output = 0;
-        output += achievements.Sum(x => x.stage) * 0.1f;
-
-
-        return output;
+        return achievements.Sum(x => x.stage) * 0.1f;
     }
 
     #endregion

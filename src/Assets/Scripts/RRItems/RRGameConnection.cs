@@ -259,8 +259,7 @@ public class RestAPI
 
         if (rawData != null)
         {
-            var uploadHandler = new UnityEngine.Networking.UploadHandlerRaw(rawData);
-            unityWebRequest.uploadHandler = uploadHandler;
+            unityWebRequest.uploadHandler = new UnityEngine.Networking.UploadHandlerRaw(rawData);
         }
 
         if (requestMethod == "GET" && rawData != null)

@@ -107,14 +107,13 @@ public class SaveLoad
 			}
 			else if (member is MethodInfo)
 			{
-				SaveLoadMethod saveLoadMethod = (SaveLoadMethod)(object)saveLoadAttribute;
+				SaveLoadMethod saveLoadMethod = (SaveLoadMethod)saveLoadAttribute;
 				if (!registered.callbackDic.TryGetValue(saveLoadMethod.callbackType, out List<MethodInfo> callbacks))
 				{
 					callbacks = new List<MethodInfo>();
 					registered.callbackDic.Add(saveLoadMethod.callbackType, callbacks);
 				}
-				MethodInfo item = (MethodInfo)member;
-				callbacks.Add(item);
+				callbacks.Add((MethodInfo)member);
 			}
 		}
 	}

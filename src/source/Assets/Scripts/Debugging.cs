@@ -208,8 +208,7 @@ public class Debugging : MonoBehaviour
 
         InputBinding.BindKeyRelease("play", fakeQuestProgress, () =>
         {
-            var quest = Singleton<Main>.Instance.PlayerData.questList[0];
-            quest.Messager.PostMessage<MSGS.QUEST_DEBUG_PROGRESS>();
+            Singleton<Main>.Instance.PlayerData.questList[0].Messager.PostMessage<MSGS.QUEST_DEBUG_PROGRESS>();
         });
 
         InputBinding.BindKeyRelease("default", openEndGUIScreen, () =>
@@ -222,8 +221,7 @@ public class Debugging : MonoBehaviour
 
         InputBinding.BindKeyRelease("default", addAllQuests, () =>
         {
-            var player = Singleton<Main>.Instance.PlayerData;
-            player.FillPlayerWithQuests();
+            Singleton<Main>.Instance.PlayerData.FillPlayerWithQuests();
         });
 
         InputBinding.BindKeyRelease("default", connectToFacebook, () =>
