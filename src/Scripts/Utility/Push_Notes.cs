@@ -47,9 +47,9 @@ public static class PushNotes
 
 	private static void DebugPushNote(MSG msg)
 	{
-		Manager.Instance.ScheduleNotification(DateTime.Now.AddSeconds(10.0), "ITEM UPGRADE COMPLETE!", "Item Upgrade", 500, null, "item_upgraded");
-		Manager.Instance.ScheduleNotification(DateTime.Now.AddSeconds(20.0), "Daily Quest", "Daily Quest", 501, null, "daily_quest");
-		Manager.Instance.ScheduleNotification(DateTime.Now.AddSeconds(30.0), "Free Chest", "Free Chest", 502, null, "chest_ready");
+		Manager.Instance.ScheduleNotification(DateTime.Now.AddSeconds(10.0), "ITEM UPGRADE COMPLETE!", "Item Upgrade", 500, null, PROFILE_ITEM_UPGRADED);
+		Manager.Instance.ScheduleNotification(DateTime.Now.AddSeconds(20.0), "Daily Quest", "Daily Quest", 501, null, PROFILE_DAILY_QUEST);
+		Manager.Instance.ScheduleNotification(DateTime.Now.AddSeconds(30.0), "Free Chest", "Free Chest", 502, null, PROFILE_CHEST_READY);
 	}
 
 	private static void PushSettingsChanged(MSG unused)
@@ -70,7 +70,7 @@ public static class PushNotes
 	{
 		if (RRCOMSettings.Instance.PushItemUpgrade)
 		{
-			Manager.Instance.ScheduleNotification(completeTime, "ITEM UPGRADE COMPLETE!", upgradeDescription, ItemUpgradedStart, null, "item_upgraded");
+			Manager.Instance.ScheduleNotification(completeTime, "ITEM UPGRADE COMPLETE!", upgradeDescription, ItemUpgradedStart, null, PROFILE_ITEM_UPGRADED);
 		}
 	}
 
@@ -87,21 +87,21 @@ public static class PushNotes
 			{
 				notificationTime = notificationTime.AddDays(1.0);
 			}
-			string text = "Hey, you haven't completed your daily quest. I even have a free chest for ya.";
-			string profileTag = "daily_quest";
+			string text = MSG_18_CHEST_AND_DAILY;
+			string profileTag = PROFILE_DAILY_QUEST;
 			TimeSpan timeSpan = notificationTime - playerData.FreeRewardTimestamp;
 			int freeChests = (int)(timeSpan.TotalHours / 4.0);
 			bool chestWaiting = RRCOMSettings.Instance.PushChestReady && freeChests > 0;
 			bool dailyQuestOpen = playerData.LastDailyRewardDateTime.Date != notificationTime.Date && RRCOMSettings.Instance.PushDailyQuest;
 			if (chestWaiting && !dailyQuestOpen)
 			{
-				text = "There's a free chest waiting for ya.";
-				profileTag = "chest_ready";
+				text = MSG_18_CHEST;
+				profileTag = PROFILE_CHEST_READY;
 			}
 			else if (dailyQuestOpen && !chestWaiting)
 			{
-				text = "Hey, you haven't completed your daily quest.";
-				profileTag = "daily_quest";
+				text = MSG_18_DAILY;
+				profileTag = PROFILE_DAILY_QUEST;
 			}
 			else if (!dailyQuestOpen && !chestWaiting)
 			{

@@ -109,7 +109,7 @@ public class Debugging : MonoBehaviour
 
         InputBinding.BindKeyRelease("default", DeleteSave, () =>
         {
-            NPBinding.CloudServices.SetString("save", string.Empty);
+            NPBinding.CloudServices.SetString(PlayerSaveBehaviour.SAVE_KEY, string.Empty);
             if (System.IO.File.Exists(Application.persistentDataPath + "/playerdata.json"))
             {
                 System.IO.File.Delete(Application.persistentDataPath + "/playerdata.json");
