@@ -18,12 +18,6 @@ namespace FullSerializer
 			VersionString = versionString;
 			PreviousModels = previousModels;
 		}
-
-		public fsObjectAttribute(string versionString, fsMemberSerialization memberSerialization)
-		{
-			VersionString = versionString;
-			MemberSerialization = memberSerialization;
-		}
 	}
 
 	public class fsConfig

@@ -9,7 +9,7 @@ using System.Linq;
 /// <summary>
 /// Player configuration component
 /// </summary>
-[fsObject("1", fsMemberSerialization.OptIn)]
+[fsObject("1", MemberSerialization = fsMemberSerialization.OptIn)]
 [Serializable]
 public class PlayerDataComponent : IComponent
 {
