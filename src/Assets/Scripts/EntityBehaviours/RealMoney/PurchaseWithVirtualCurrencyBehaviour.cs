@@ -65,7 +65,7 @@ public class PurchaseWithVirtualCurrencyBehaviour : EntityBehaviour
 				IXVELIX.Messages.MSGer.Post<MSGS.REDIRECT_PURCHASE>((outmsg) =>
 				   {
 					    outmsg.currencyType = purchaseComponent.currencyType;
-					   	outmsg.difference = purchaseComponent.price - (purchaseComponent.currencyType != CurrencyType.Free ? playerData.PremiumCurrency : playerData.FreeCurrency);
+					   	outmsg.difference = purchaseComponent.price - (((int)purchaseComponent.currencyType) != 0 ? playerData.PremiumCurrency : playerData.FreeCurrency);
 						outmsg.OnPurchased = () => { OnPurchaseConfirmation(msg); };
 					});
 			}
