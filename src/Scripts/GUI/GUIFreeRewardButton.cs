@@ -110,37 +110,37 @@ public class GUIFreeRewardButton : MonoBehaviour, GUIInitialize
 
         if (lastClickedTimestamp != DateTime.MinValue)
         {
-            var totalAmount = DateTime.UtcNow - lastClickedTimestamp;
-            int j = 0;
+            var elapsed = DateTime.UtcNow - lastClickedTimestamp;
+            int hoursElapsed = 0;
 
-            for (int i = totalAmount.Days; i > 0; i--)
+            for (int i = elapsed.Days; i > 0; i--)
             {
-                j += 24;
+                hoursElapsed += 24;
             }
 
-            for (int i = totalAmount.Hours; i > 0; i--)
+            for (int i = elapsed.Hours; i > 0; i--)
             {
-                j++;
+                hoursElapsed++;
             }
 
-            int x = j / 4;
+            int chestsEarned = hoursElapsed / 4;
 
-            var actualX = Mathf.Clamp(x, 0, imageChests.Length);
+            var chestCount = Mathf.Clamp(chestsEarned, 0, imageChests.Length);
 
-            int j2 = 0;
+            int chest = 0;
 
-            for (; j2 < actualX; j2++)
+            for (; chest < chestCount; chest++)
             {
-                isChestAvailable[j2] = true;
+                isChestAvailable[chest] = true;
             }
 
-            for (; j2 < imageChests.Length; j2++)
+            for (; chest < imageChests.Length; chest++)
             {
-                isChestAvailable[j2] = false;
+                isChestAvailable[chest] = false;
             }
 
             SetChestColour();
-            return actualX;
+            return chestCount;
         }
         else
         {

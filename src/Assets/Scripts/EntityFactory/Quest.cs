@@ -17,10 +17,9 @@ namespace EntityFactory
 		[InitializeMethod]
 		private static void PopulateQuestPool()
 		{
-			var asses = AppDomain.CurrentDomain.GetAssemblies();
-			foreach (var ass in asses)
+			foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
 			{
-				var types = ass.GetTypes();
+				var types = assembly.GetTypes();
 				List<Type> validQuests = types.Where(
 					t =>
 						typeof(QuestComponent).IsAssignableFrom(t) &&

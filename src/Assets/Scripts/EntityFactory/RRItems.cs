@@ -77,18 +77,18 @@ namespace EntityFactory.RRItems
 			// LOTTERY: distribute chance to gain this entity
 			for (int i = 0; i < chanceBagInclusions.Length; i++)
 			{
-				ChanceBag a;
+				ChanceBag bag;
 
 				// If there is no ChanceBag of this rarity
-				if (!itemRarity.TryGetValue(chanceBagInclusions[i], out a))
+				if (!itemRarity.TryGetValue(chanceBagInclusions[i], out bag))
 				{
 					// Then make one
-					a = new ChanceBag();
-					itemRarity.Add(chanceBagInclusions[i], a);
+					bag = new ChanceBag();
+					itemRarity.Add(chanceBagInclusions[i], bag);
 				}
 
 				// Add this item
-				a.AddItemChance(entity, tickets);
+				bag.AddItemChance(entity, tickets);
 			}
 
 		}

@@ -166,25 +166,25 @@ public class ItemEffectComparer : IEqualityComparer<ItemEffect>
 {
 	public bool Equals(ItemEffect x, ItemEffect y)
 	{
-		bool t = false;
-		bool p = false;
+		bool passiveMatch = false;
+		bool triggeredMatch = false;
 
 		if (x.passiveEffects.Count == 0 && y.passiveEffects.Count == 0)
 		{
-			t = true;
+			passiveMatch = true;
 		}
 		else if (x.passiveEffects.Count != y.passiveEffects.Count)
 		{
-			t = false;
+			passiveMatch = false;
 		}
 		else
 		{
-			t = true;
+			passiveMatch = true;
 			foreach (var xEffect in x.passiveEffects)
 			{
 				if(!y.passiveEffects.Exists(ef => ef.GetType() == xEffect.GetType()))
 				{
-					t = false;
+					passiveMatch = false;
 					break;
 				}
 			}
@@ -192,34 +192,34 @@ public class ItemEffectComparer : IEqualityComparer<ItemEffect>
 
 		if (x.triggeredEffects.Count == 0 && y.triggeredEffects.Count == 0)
 		{
-			p = true;
+			triggeredMatch = true;
 		}
 		else if (x.triggeredEffects.Count != y.triggeredEffects.Count)
 		{
-			p = false;
+			triggeredMatch = false;
 		}
 		else
 		{
-			p = true;
+			triggeredMatch = true;
 			for (int ix = 0; ix < x.triggeredEffects.Count; ix++)
 			{
-				bool m = false;
+				bool matched = false;
 				for (int iy = 0; iy < y.triggeredEffects.Count; iy++)
 				{
 					if (x.triggeredEffects[ix].GetType() == y.triggeredEffects[iy].GetType() && x.triggers.Select(tr => tr.GetType()).SequenceEqual(y.triggers.Select(tr => tr.GetType())))
 					{
-						m = true;
+						matched = true;
 					}
 				}
-				if (!m)
+				if (!matched)
 				{
-					p = false;
+					triggeredMatch = false;
 					break;
 				}
 			}
 		}
 
-		return t && p;
+		return passiveMatch && triggeredMatch;
 	}
 
 	public int GetHashCode(ItemEffect obj)

@@ -26,10 +26,10 @@ public class RewardBehaviour : EntityBehaviour {
         // awards items
         if (reward.Rarities != null) {
             // draws an item
-            object reward1 = reward.Rarities.DrawItem();
-            if (reward1 is ItemTier) {
+            object drawn = reward.Rarities.DrawItem();
+            if (drawn is ItemTier) {
                 // regular item reward
-                int tier = (int)(ItemTier)reward1;
+                int tier = (int)(ItemTier)drawn;
                 Entity item = EntityFactory.Items.CreateTier(tier);
                 Entity RRitem = EntityFactory.RRItems.RRItems.GetRRItemFromTier((int)this.reward.rewardTier);
 
@@ -41,12 +41,12 @@ public class RewardBehaviour : EntityBehaviour {
                     outMsg.items = rewardedItems;
                 });
             }
-            else if (reward1 is Entity) {
-                if (((Entity)reward1).HasComponent<ItemDataComponent>()) {
+            else if (drawn is Entity) {
+                if (((Entity)drawn).HasComponent<ItemDataComponent>()) {
                     // item type reward
-                    player.AddItem((Entity)reward1);
+                    player.AddItem((Entity)drawn);
 
-                    List<Entity> rewardedItems = new List<Entity>() { (Entity)reward1 };
+                    List<Entity> rewardedItems = new List<Entity>() { (Entity)drawn };
                     IXVELIX.Messages.MSGer.Post<MSGS.ITEMS_REWARDED>(outMsg => {
                         outMsg.items = rewardedItems;
                     });

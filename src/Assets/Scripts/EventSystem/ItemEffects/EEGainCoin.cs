@@ -14,8 +14,8 @@ namespace ItemEffects
         }
         public override void Trigger(float effectPower)
         {
-            DustyDo((after) => {
-                float coins = ((after.GetComponent<CurrencyComponent>().Multiplier.CurrentValue + 1) * EvaluatePower(effectPower));
+            DustyDo((dusty) => {
+                float coins = ((dusty.GetComponent<CurrencyComponent>().Multiplier.CurrentValue + 1) * EvaluatePower(effectPower));
                 MSGer.Post<MSGS.PLAYER_FREE_CURRENCY_DELTA>((MSGS.PLAYER_FREE_CURRENCY_DELTA msg) => {
                     msg.deltaFree = coins;
                 });

@@ -13,10 +13,10 @@ namespace ItemEffects
         }
         public override void Trigger(float effectPower)
         {
-            DustyDo((after) => {
-                after.GetComponent<CurrencyComponent>().Multiplier.BaseValue += EvaluatePower(effectPower);
+            DustyDo((dusty) => {
+                dusty.GetComponent<CurrencyComponent>().Multiplier.BaseValue += EvaluatePower(effectPower);
                 MSGer.Post<MSGS.COIN_VALUE_UPDATED>((MSGS.COIN_VALUE_UPDATED msg) => {
-                    msg.newValue = (after.GetComponent<CurrencyComponent>().Multiplier.BaseValue) + 1f;
+                    msg.newValue = (dusty.GetComponent<CurrencyComponent>().Multiplier.BaseValue) + 1f;
                 });
             });
             TriggerTextQueue.TriggerText("+" + EvaluatePower(effectPower).ToString("0.00") + CurrencyTypeHelper.GetCurrencyInfo(CurrencyType.Free).FormattedSpriteNumber + " value");

@@ -25,10 +25,10 @@ public class ChanceBag
         {
             Debug.LogError("No items in bag");
         }
-        int num = UnityEngine.Random.Range(0, totalTickets);
+        int ticket = UnityEngine.Random.Range(0, totalTickets);
         for (int i = 0; i < items.Count; i++)
         {
-            if (items[i].Value > num)
+            if (items[i].Value > ticket)
             {
                 return items[i].Key;
             }

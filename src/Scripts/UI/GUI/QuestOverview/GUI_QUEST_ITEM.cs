@@ -28,16 +28,16 @@ public class GUI_QUEST_ITEM : MonoBehaviour
         icon.sprite = quest.Icon;
         description.text = quest.GetDescription();
 
-        float widthRemaining = 0;
+        float shownValue = 0;
         if (!updateProgressBar)
         {
             this.progress.rectTransform.anchoredPosition = new Vector2(-660, 0);
         }
         else
         {
-            widthRemaining = quest.CurrentValue;
+            shownValue = quest.CurrentValue;
             this.progress.rectTransform.anchoredPosition = new Vector2(-660 + quest.Progress * 660, 0);
         }
-        progressText.text = widthRemaining.ToString() + " /  " + quest.ToValue.ToString(quest.Format);
+        progressText.text = shownValue.ToString() + " /  " + quest.ToValue.ToString(quest.Format);
     }
 }
