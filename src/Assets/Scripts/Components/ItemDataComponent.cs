@@ -252,8 +252,7 @@ public class ItemDataComponent : IComponent
 	
 	public float NormalTotalEffectScore{
 		get{
-			float normalizedTotalEffectScore = itemEffects.Sum(x => x.EffectPower) / 4;
-			return normalizedTotalEffectScore;
+			return itemEffects.Sum(x => x.EffectPower) / 4;
 		}
 	}
 }

@@ -157,7 +157,7 @@ namespace EntityFactory
 		/// </summary>
 		public static Entity CreateRandom()
 		{
-			var rarity = ((IEnumerable<ItemTier>)Enum.GetValues(typeof(ItemTier))).OfType<ItemTier>().Random();
+			var rarity = Enum.GetValues(typeof(ItemTier)).OfType<ItemTier>().Random();
 			return Reward.New()
 				.AddItemRarityChance(rarity, 1)
 				.Finish();

@@ -45,8 +45,7 @@ public class PickupItemBehaviour : EntityBehaviour {
             coinsGained += dustyCurrency.Multiplier.CurrentValue;
 
             if (entCurrency.Multiplier.CurrentValue > 1f) {
-                var fText = FactoryFloatyText.CreateCurrencyFloatyText((int)coinsGained, CurrencyType.Free, true, viewComponent.View.position);
-                fText.SizeEnd(0.5f);
+                FactoryFloatyText.CreateCurrencyFloatyText((int)coinsGained, CurrencyType.Free, true, viewComponent.View.position).SizeEnd(0.5f);
             }
 
             IXVELIX.Messages.MSGer.Post((MSGS.PLAYER_FREE_CURRENCY_DELTA msg) => { msg.deltaFree = coinsGained; });
@@ -62,8 +61,7 @@ public class PickupItemBehaviour : EntityBehaviour {
             float multGained = scoreMult.scoreMultiplier - currentMult;
 
             IXVELIX.Messages.MSGer.Post((MSGS.SCORE_MULTIPLIER_UPDATED msg) => { msg.newMultiplier = scoreMult.scoreMultiplier; });
-            var score = FloatyText.Create(string.Format("+{0}", GUI_MULTIPLIER_TEXT.MultiplierFormat(multGained)), viewComponent.View.position);
-            score.SizeStart(1f).SizeEnd(1f).ColorStart(Color.white);
+            FloatyText.Create(string.Format("+{0}", GUI_MULTIPLIER_TEXT.MultiplierFormat(multGained)), viewComponent.View.position).SizeStart(1f).SizeEnd(1f).ColorStart(Color.white);
         } else if (ent.HasComponent<SuperFistComponent>()) {
             AttachedEntity.Messager.PostMessage((MSGS.DUSTY_ENABLE_SUPER_FIST msg) => { });
 

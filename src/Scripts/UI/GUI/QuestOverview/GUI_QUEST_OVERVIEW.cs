@@ -79,8 +79,7 @@ public class GUI_QUEST_OVERVIEW : MonoBehaviour, GUIInitialize
             QuestComponent quest = entity.GetComponent<QuestMetaComponent>().questComponent;
 
             var width = (gui_quest.progress.rectTransform.rect.width) * (1 - quest.Progress);
-            var pos = new Vector2(0 - width, 0);
-            gui_quest.progress.rectTransform.anchoredPosition = pos;
+            gui_quest.progress.rectTransform.anchoredPosition = new Vector2(0 - width, 0);
 
             gui_quest.progressText.text = quest.CurrentValue.ToString(quest.Format) + " / " + quest.ToValue.ToString(quest.Format);
         }
