@@ -88,7 +88,7 @@ namespace EntityFactory
             foreach (ItemEffect ie in effects)
             {
                 ic.itemEffects.Add(new ItemEffectInfo(
-                    ie.ID, Random.Range(effectTierMinimumEP[ie.Tier], 1f)));
+                    ie.ID, Random.Range(effectTierMinimumEP[ie.Tier], ItemEffectSystem.EFFECT_POWER_MAX)));
             }
 
             ic.GameID = GameDatabase.GetGame(ic.NormalTotalEffectScore).Key;

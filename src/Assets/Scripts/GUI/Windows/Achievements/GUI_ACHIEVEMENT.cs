@@ -38,7 +38,7 @@ public class GUI_ACHIEVEMENT : MonoBehaviour
 
 				progressBar.Progress = achievement.ProgressPercent;
 				description.text = achievement.description;
-				bonusText.text = "+" + (achievement.stage * 0.1f* 100).ToString("0") + "%";
+				bonusText.text = "+" + (achievement.stage * RRCOMAchievement.ACHIEVEMENT_MULTIPLIER_BONUS * 100).ToString("0") + "%";
 				rank.text = ExclusiveStringColor(colorStageDefault, "Rank: ") + ExclusiveStringColor(colorStage, achievement.stage.ToString()) + ExclusiveStringColor(colorStageDefault, (" / " + maxStage));
 			}
 			
