@@ -26,13 +26,13 @@ public class GUIWindowPocketTop : GUIWindow
     {
         if (SpecialOpenConditions())
         {
-            bool newWindowsToShit = msg.windowTypeToOpen != WindowType.PlayMode &&
+            bool outOfGame = msg.windowTypeToOpen != WindowType.PlayMode &&
                                     msg.windowTypeToOpen != WindowType.EndScreen &&
                                     msg.windowTypeToOpen != WindowType.Clear &&
                                     WindowType.CountDown != msg.windowTypeToOpen ;
                                     
             expandedMenu.SetActive(msg.windowTypeToOpen == WindowType.PocketMode);
-            OpenWindow(newWindowsToShit);
+            OpenWindow(outOfGame);
             achievementScore.text = ((Singleton<Main>.Instance.PlayerData.GetAchievementBonus() * 100).ToString("0") + "%");
         }
 

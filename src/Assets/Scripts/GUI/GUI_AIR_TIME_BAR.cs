@@ -21,7 +21,7 @@ public class GUI_AIR_TIME_BAR : MonoBehaviour, GUIInitialize
     {
         trans = GetComponent<RectTransform>();
 
-        MSGer.AddListener<MSGS.DUSTY_AIR_TIME_LEFT_UPDATED>(OnStaminaUpdated);
+        MSGer.AddListener<MSGS.DUSTY_AIR_TIME_LEFT_UPDATED>(OnAirTimeUpdated);
 
         Entity.AffectAll(x => x.HasComponent<DustyComponent>(), Dusty);
         normGoal = 1f;
@@ -37,7 +37,7 @@ public class GUI_AIR_TIME_BAR : MonoBehaviour, GUIInitialize
         dusty.Messager.AddListener<MSGS.ENTITY_ATTACHED>(HideAirTime);
     }
 
-    void OnStaminaUpdated(MSGS.DUSTY_AIR_TIME_LEFT_UPDATED msg)
+    void OnAirTimeUpdated(MSGS.DUSTY_AIR_TIME_LEFT_UPDATED msg)
     {
         goal = msg.floatyData.currentFloatTime;
         goal = Mathf.Clamp(goal, 0f, msg.floatyData.deathTimer);

@@ -295,8 +295,8 @@ public class GUIWindowEndScreen : GUIWindow
     {
         if (RewardAvailable && CompletedQuest)
         {
-            int rewardDayTimeDisplayer = Main.Instance.PlayerData.DailyRewardCount;
-            if (rewardDayTimeDisplayer >= 5)
+            int dailyRewardCount = Main.Instance.PlayerData.DailyRewardCount;
+            if (dailyRewardCount >= 5)
             {
                 Debug.Log("chest reward");
                 FactoryFloatyText.CreateRewardFloatyText(RewardTiers.Study, Main.Instance.guiCanvas.transform.position);
@@ -309,7 +309,7 @@ public class GUIWindowEndScreen : GUIWindow
             else
             {
                 Debug.Log("coin reward");
-                var reward = DailyReward.rewards[Mathf.Clamp(rewardDayTimeDisplayer - 1, 0, 3)];
+                var reward = DailyReward.rewards[Mathf.Clamp(dailyRewardCount - 1, 0, 3)];
                 MSGer.Post<MSGS.AUDIO_PLAY>((MSGS.AUDIO_PLAY msg) =>
                 {
                     msg.audio = chestReceiveSFX;

@@ -77,10 +77,10 @@ public class GUIScreenRR : MonoBehaviour, IInitialize
 	public void CheckForOpeningOfRRInfoWindow()
     {
 		PlayerDataComponent player = Main.Instance.PlayerData;
-		bool condition = !string.IsNullOrEmpty(player.RRid) ? true : false;
+		bool hasRRid = !string.IsNullOrEmpty(player.RRid) ? true : false;
 
-		rrInfoScreen.gameObject.SetActive(!condition);
-		rrTransferScreen.gameObject.SetActive(condition);
+		rrInfoScreen.gameObject.SetActive(!hasRRid);
+		rrTransferScreen.gameObject.SetActive(hasRRid);
 
 	}
 	public void AttemptSync()

@@ -336,7 +336,7 @@ public class GUIEquipInfoPanel : GUIWindow, IInitialize
         this.favoriteIcon.color = !toState ? this.unfavoredcolor : this.favoredColor;
     }
 
-    public void ItemTimeUpdated(MSG unusued)
+    public void ItemTimeUpdated(MSG unused)
     {
         UpdateTimeLabels();
     }
