@@ -52,8 +52,7 @@ public class GUI_STAMINA_BAR : MonoBehaviour, GUIInitialize
 
         current = Interpolation.LerpUnclamped(current, normGoal, 0.1f);
 
-        Rect r = refRect.rect;
-        pos.y = -r.height + refRect.rect.height * current;
+        pos.y = -refRect.rect.height + refRect.rect.height * current;
 
         fillImg.rectTransform.anchoredPosition = pos;
     }

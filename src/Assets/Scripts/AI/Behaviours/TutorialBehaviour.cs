@@ -197,7 +197,7 @@ public class TutorialBehaviour : EntityBehaviour {
             msg.Title = "PIXEL COINS!";
             msg.Description = "Collect coins!";
             msg.UseProgress = true;
-            msg.Progress = (float)pixelClouds / 5f;
+            msg.Progress = pixelClouds / 5f;
             msg.ProgressText = "Coins (" + pixelClouds + "/" + 5 + ")";
             msg.positionBottom = false;
             msg.moveAnimation = true;
@@ -210,7 +210,7 @@ public class TutorialBehaviour : EntityBehaviour {
             msg.Title = "PIXEL COINS!";
             msg.Description = "Collect coins!";
             msg.UseProgress = true;
-            msg.Progress = (float)pixelClouds / 5f;
+            msg.Progress = pixelClouds / 5f;
             msg.ProgressText = "Coins (" + pixelClouds + "/" + 5 + ")";
             msg.positionBottom = false;
             msg.moveAnimation = false;
@@ -230,7 +230,7 @@ public class TutorialBehaviour : EntityBehaviour {
             msg.Title = "JUMPING!";
             msg.Description = "Swipe anywhere on the screen to JUMP!";
             msg.UseProgress = true;
-            msg.Progress = (float)jumps / 5f;
+            msg.Progress = jumps / 5f;
             msg.ProgressText = "Jumps (" + jumps + "/" + 5 + ")";
             msg.positionBottom = false;
             msg.moveAnimation = true;
@@ -245,7 +245,7 @@ public class TutorialBehaviour : EntityBehaviour {
             msg.Title = "JUMPING!";
             msg.Description = "Swipe anywhere on the screen to JUMP!";
             msg.UseProgress = true;
-            msg.Progress = (float)jumps / 5f;
+            msg.Progress = jumps / 5f;
             msg.ProgressText = "Jumps (" + jumps + "/" + 5 + ")";
             msg.positionBottom = false;
             msg.moveAnimation = false;
@@ -281,7 +281,7 @@ public class TutorialBehaviour : EntityBehaviour {
             msg.Title = "SHIELDS!";
             msg.Description = "You can pickup new shields to protect yourself!";
             msg.UseProgress = true;
-            msg.Progress = (float)shields.Charges / (float)shields.MaxCharges;
+            msg.Progress = (float)shields.Charges / shields.MaxCharges;
             msg.ProgressText = "Shields (" + shields.Charges + "/" + shields.MaxCharges + ")";
             msg.positionBottom = false;
             msg.moveAnimation = true;
@@ -299,7 +299,7 @@ public class TutorialBehaviour : EntityBehaviour {
             msg.Title = "SHIELDS!";
             msg.Description = "You can pickup new shields to protect yourself!";
             msg.UseProgress = true;
-            msg.Progress = (float)shields.Charges / (float)shields.MaxCharges;
+            msg.Progress = (float)shields.Charges / shields.MaxCharges;
             msg.ProgressText = "Shields (" + shields.Charges + "/" + shields.MaxCharges + ")";
             msg.positionBottom = false;
             msg.moveAnimation = false;

@@ -327,8 +327,7 @@ public class GUIEquipInfoPanel : GUIWindow, IInitialize
 
     void SetNotification(MSGS.SETTINGS_PUSH_REFRESH unused)
     {
-        bool toState = RRCOMSettings.Instance.PushItemUpgrade;
-        notificationImage.color = !toState ? Color.white : notificationDisabled;
+        notificationImage.color = !RRCOMSettings.Instance.PushItemUpgrade ? Color.white : notificationDisabled;
     }
 
     void UpdateFavoriteIcon(bool toState)
