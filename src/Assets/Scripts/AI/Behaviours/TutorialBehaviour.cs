@@ -138,7 +138,7 @@ public class TutorialBehaviour : EntityBehaviour {
     void TeachAccelerationUpdate() {
         if (InputHandler.Accelerate) {
             timeSpentAccelerating += Time.deltaTime;
-            timeSpentAccelerating = Mathf.Min(2, timeSpentAccelerating);
+            timeSpentAccelerating = Mathf.Min(TIME_TO_SPEND_ACCELERATING, timeSpentAccelerating);
         }
 
         IXVELIX.Messages.MSGer.Post<MSGS.TUTORIAL_MSG_SHOW>(msg => {

@@ -41,6 +41,6 @@ public class GUIWindow_ACHIEVEMENTS : GUIWindow
 
 	void OnEnable()
 	{
-		totalBonusText.text = "+"+ (achievements.Sum(x => x.Achievement.stage) * 0.1f * 100).ToString("0") + "%";
+		totalBonusText.text = "+"+ (achievements.Sum(x => x.Achievement.stage) * RRCOMAchievement.ACHIEVEMENT_MULTIPLIER_BONUS * 100).ToString("0") + "%";
 	}
 }
