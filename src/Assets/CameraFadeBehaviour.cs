@@ -8,7 +8,7 @@ public class CameraFadeBehaviour : EntityBehaviour
 {
     bool firstFade;
     FadeRoutine gameResetFade;
-    FadeRoutine firstFadeCycle;
+    FadeRoutine firstFadeRoutine;
 
     protected override void OnEntityAttached()
     {
@@ -34,7 +34,7 @@ public class CameraFadeBehaviour : EntityBehaviour
                 },
             }
         };
-        firstFadeCycle = new FadeRoutine()
+        firstFadeRoutine = new FadeRoutine()
         {
             layer = uiLayer,
             fadeCycles = new List<FadeCycle>()
@@ -64,8 +64,8 @@ public class CameraFadeBehaviour : EntityBehaviour
         else
         {
             firstFade = true;
-            firstFadeCycle.position = Camera.main.transform.position;
-            Singleton<CameraFade>.Instance.PlayCycle(firstFadeCycle, true);
+            firstFadeRoutine.position = Camera.main.transform.position;
+            Singleton<CameraFade>.Instance.PlayCycle(firstFadeRoutine, true);
         }
     }
 }

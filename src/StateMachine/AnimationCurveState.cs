@@ -38,14 +38,14 @@ public class AnimationCurveState
     {
         if(xValues == null)
             ForceUpdate();
-        float closestDistanceIndex = float.MaxValue;
+        float closestDistance = float.MaxValue;
         int xIndex = -1;
         for (int i = 0; i < precision; i++)
         {
             var distance = Mathf.Abs(yValues[i] - y);
-            if (distance < closestDistanceIndex)
+            if (distance < closestDistance)
             {
-                closestDistanceIndex = distance;
+                closestDistance = distance;
                 xIndex = i;
             }
         }
