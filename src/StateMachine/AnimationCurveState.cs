@@ -24,7 +24,7 @@ public class AnimationCurveState
         yValues = new float[precision];
         for (int i = 0; i < precision; i++)
         {
-            xValues[i] = 0.05f * (float)i;
+            xValues[i] = 0.05f * i;
             yValues[i] = animation.Evaluate(xValues[i]);
         }
     }

@@ -251,8 +251,7 @@ public class AnimationCurveStateMachine
 
     public void EscapeTo(int state)
     {
-        float val = Evaluate();
-        EscapeTo(state, states[state].ReverseEvaluate(val));
+        EscapeTo(state, states[state].ReverseEvaluate(Evaluate()));
     }
 
     public void EscapeTo(int state, float time)

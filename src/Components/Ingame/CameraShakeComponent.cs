@@ -17,8 +17,7 @@ public class CameraShakeComponent : IComponent
 	{
 		get { return shakeTime; }
 		set {
-			float clampedValue = Mathf.Max(0f, value);
-			shakeTime = clampedValue;
+			shakeTime = Mathf.Max(0f, value);
 		}
 	}
 	
@@ -28,8 +27,7 @@ public class CameraShakeComponent : IComponent
 	{
 		get { return magnitude; }
 		set {
-			float clampedValue = Mathf.Max(0f, value);
-			magnitude = clampedValue;
+			magnitude = Mathf.Max(0f, value);
 		}
 	}
 

@@ -8,7 +8,7 @@ public class MonoImageFillAnimation : MonoInterpolationAnimation
     {
         if (imageAnimation != null)
         {
-            imageAnimation.OnValueUpdate((float)f);
+            imageAnimation.OnValueUpdate(f);
         }
     }
 }

@@ -43,8 +43,7 @@ public class CameraShakeBehaviour : EntityBehaviour
                 if (float.IsNaN(yChange))
                     yChange = 0;
 
-                var move = new Vector3(xChange, yChange, 0);
-                cameraShakeComp.Camera.transform.position += move;
+                cameraShakeComp.Camera.transform.position += new Vector3(xChange, yChange, 0);
             }
             else
             {

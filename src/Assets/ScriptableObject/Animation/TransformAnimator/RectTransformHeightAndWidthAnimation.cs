@@ -18,8 +18,7 @@ public class RectTransformHeightAndWidthAnimation : MonoInterpolationAnimation
             x = Interpolation.LerpUnclamped(fromWidth, toWidth, value);
         }else
         {
-            var size = rectTransform.sizeDelta;
-            x = size.x;
+            x = rectTransform.sizeDelta.x;
         }
         float y = 0;
         if(fromHeight != toHeight)

@@ -17,8 +17,7 @@ public class TextCounterAnimation : IAnimatable
             textLabel.text = preFix + toValue.ToString(format) + postFix;
         }else
         {
-            float animValue = Mathf.LerpUnclamped(fromValue, toValue, value);
-            textLabel.text = preFix + animValue.ToString(format) + postFix;
+            textLabel.text = preFix + Mathf.LerpUnclamped(fromValue, toValue, value).ToString(format) + postFix;
         }
     }
 }
