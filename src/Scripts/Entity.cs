@@ -427,14 +427,14 @@ public class Entity : IEntity
     }
     private void RemoveBehaviour(Type type)
     {
-        if (behaviours.TryGetValue(type, out var newBehaviour))
+        if (behaviours.TryGetValue(type, out var behaviour))
         {
             //shut down at first
-            if (newBehaviour.Activated)
-                newBehaviour.Stop();
+            if (behaviour.Activated)
+                behaviour.Stop();
 
             behaviours.Remove(type);
-            newBehaviour.AttachedEntity = null;
+            behaviour.AttachedEntity = null;
         }
         else
             return;

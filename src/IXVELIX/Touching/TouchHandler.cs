@@ -96,16 +96,16 @@ namespace IXVELIX.Touching {
 						break;
 					case TouchPhase.Ended:
 					case TouchPhase.Canceled:
-						TouchData td3 = touches.Find(x => x.fingerID == t.fingerId);
-						if(td3 != null) {
-							td3.ended = true;
-							td3.endTouch = t.position;
+						TouchData endedTouch = touches.Find(x => x.fingerID == t.fingerId);
+						if(endedTouch != null) {
+							endedTouch.ended = true;
+							endedTouch.endTouch = t.position;
 						}
 						break;
 					default:
-						TouchData td2 = touches.Find(x => x.fingerID == t.fingerId);
-						if(td2 != null) {
-							td2.positions.Add(t.position);
+						TouchData movedTouch = touches.Find(x => x.fingerID == t.fingerId);
+						if(movedTouch != null) {
+							movedTouch.positions.Add(t.position);
 						}
 						break;
 					}

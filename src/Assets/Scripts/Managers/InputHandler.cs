@@ -18,8 +18,8 @@ public static class InputHandler
     public static bool DUSTY_CENTER_CONTROLS = false;//Start point is now dusty, not your press down.
     public static bool Accelerate { get; private set; }
     public static JumpStages JumpStage { get; private set; }
-    public static float AIM_VECTOR_MAGNITUDE_NORMALIZED;//Width of screen times deadzone percent = dimensions of deadzone square. Magnitude D = Width W, D = (W * P)
-    public static float AIM_VECTOR_MAGNITUDE_NORMALIZED_SQUARED;
+    public static float AIM_CANCEL_RADIUS;//Width of screen times deadzone percent = dimensions of deadzone square. Magnitude D = Width W, D = (W * P)
+    public static float AIM_CANCEL_RADIUS_SQUARED;
     private static Vector3 _aimVector;
     public static Vector3 AimVector { get { return _aimVector; } private set { _aimVector = value; } }
     public static bool FingerTouching { get; private set; }
@@ -32,8 +32,8 @@ public static class InputHandler
     {
         Entity.AffectAll((IEntity e) => { return e.HasComponent<DustyComponent>(); }, SetDusty);
 
-        AIM_VECTOR_MAGNITUDE_NORMALIZED = Screen.width * AIM_CANCEL_RADIUS_WIDTH_PERCENT;
-        AIM_VECTOR_MAGNITUDE_NORMALIZED_SQUARED = AIM_VECTOR_MAGNITUDE_NORMALIZED * AIM_VECTOR_MAGNITUDE_NORMALIZED;
+        AIM_CANCEL_RADIUS = Screen.width * AIM_CANCEL_RADIUS_WIDTH_PERCENT;
+        AIM_CANCEL_RADIUS_SQUARED = AIM_CANCEL_RADIUS * AIM_CANCEL_RADIUS;
         InputBinding.BindKeyRelease("default", KeyCode.Escape, GUIWindow.GUIGoBackStatic);
         Accelerate = false;
 
@@ -83,7 +83,7 @@ public static class InputHandler
 
         AimVector = FingerStartPosition - FingerCurrentPosition;
 
-        var refreshAimVector = td.StartPosition - td.LastPosition;
+        var screenAimVector = td.StartPosition - td.LastPosition;
 
         if (DUSTY_CENTER_CONTROLS)
         {
@@ -103,7 +103,7 @@ public static class InputHandler
         {
             MSGer.Post((MSGS.INPUT_AIM_START msg) => { return; });
         }
-        if (refreshAimVector.sqrMagnitude < AIM_VECTOR_MAGNITUDE_NORMALIZED_SQUARED * Main.Instance.PlayerData.sensitivity)
+        if (screenAimVector.sqrMagnitude < AIM_CANCEL_RADIUS_SQUARED * Main.Instance.PlayerData.sensitivity)
         {
             JumpStage = JumpStages.AimingCancel;
             if (lastFrameStage != JumpStage)

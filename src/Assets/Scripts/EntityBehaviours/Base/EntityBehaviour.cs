@@ -105,10 +105,10 @@ public abstract class EntityBehaviour
 			
 			for(int i=0;i<priorityKeys.Count;i++)
 			{
-				var dic = dicEntityPriorityBehaviour[priorityKeys[i]];
-				for (int j=0;j<dic.Count;j++)
+				var behaviours = dicEntityPriorityBehaviour[priorityKeys[i]];
+				for (int j=0;j<behaviours.Count;j++)
 				{
-					var entBehaviour = dic[j];
+					var entBehaviour = behaviours[j];
 					if (entBehaviour.UseUpdate() && entBehaviour.Activated)
 						entBehaviour.Update();
 				}
