@@ -41,9 +41,7 @@ public class Entity : IEntity
 
     public static void FindFirstEntity(Func<IEntity, bool> predicate, Action<Entity> callback)
     {
-        var entities = FindEntities(predicate);
-
-        var enumerator = entities.GetEnumerator();
+        var enumerator = FindEntities(predicate).GetEnumerator();
         if (enumerator.MoveNext())
         {
             callback.Invoke(enumerator.Current);
@@ -325,9 +323,7 @@ public class Entity : IEntity
 
             foreach (Type type in behaviour.BaseTypesForFillComponent())
             {
-                List<PropertyInfo> info = infos;
-
-                info.AddRange(type.GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                infos.AddRange(type.GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
                     .Where(p => p.GetCustomAttributes(typeof(FillComponentAttribute), true).Length > 0));
             }            
 

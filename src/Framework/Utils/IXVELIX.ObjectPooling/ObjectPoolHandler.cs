@@ -84,18 +84,14 @@ namespace IXVELIX.ObjectPooling
 
             GameObject gameObject = Get(objectID);
 
-            T component = gameObject.GetComponent<T>();
-
-            return component;
+            return gameObject.GetComponent<T>();
         }
 
         public static GameObject Get(string objectID)
         {
             Pool pool = poolDictionary[objectID];
 
-            GameObject gameObject = pool.Get();
-
-            return gameObject;
+            return pool.Get();
         }
 
         public static void Release(GameObject gameObject)
@@ -153,8 +149,7 @@ namespace IXVELIX.ObjectPooling
 
         public static void ReleaseTimer(GameObject go, float timer)
         {
-            CoroutineWrapper releaseTimerCoroutine = new CoroutineWrapper(B_ReleaseTimer(go, timer));
-            releaseTimerCoroutine.Start();
+            new CoroutineWrapper(B_ReleaseTimer(go, timer)).Start();
         }
 
         static IEnumerable B_ReleaseTimer(GameObject go, float timer)
