@@ -10,14 +10,14 @@ public class PatrolSpawnBehaviour : EntityBehaviour {
     }
 
     protected override void OnStarted() {
-        AttachedEntity.Messager.AddListener<MSGS.PATH_CHUNK_CREATED>(SpawnChaser);
+        AttachedEntity.Messager.AddListener<MSGS.PATH_CHUNK_CREATED>(SpawnPatrollers);
     }
 
     protected override void OnStopped() {
-        AttachedEntity.Messager.RemoveListener<MSGS.PATH_CHUNK_CREATED>(SpawnChaser);
+        AttachedEntity.Messager.RemoveListener<MSGS.PATH_CHUNK_CREATED>(SpawnPatrollers);
     }
 
-    void SpawnChaser(MSGS.PATH_CHUNK_CREATED msg) {
+    void SpawnPatrollers(MSGS.PATH_CHUNK_CREATED msg) {
         List<PatrollerSpawnData> spawnData = msg.pathChunk.patrollerSpawnData;
 
         foreach (var patroller in spawnData) {

@@ -12,7 +12,7 @@ namespace EventTriggers
         public ETNearMiss() {
             Entity.AffectAll(DustyFinder, e => {
                 e.Messager.AddListener<ENTITY_ATTACHED>(attached => {
-                    e.Messager.AddListener<ENTITY_NEAR_MISS>(shields => {
+                    e.Messager.AddListener<ENTITY_NEAR_MISS>(msg => {
                         RaiseEvent();
                     });
                 });

@@ -12,7 +12,7 @@ namespace EventTriggers
         public ETSecretFound() {
             Entity.AffectAll(DustyFinder, e => {
                 e.Messager.AddListener<ENTITY_ATTACHED>(attached => {
-                    e.Messager.AddListener<SECRET_PATH_FOUND>(shields => {
+                    e.Messager.AddListener<SECRET_PATH_FOUND>(msg => {
                         RaiseEvent();
                     });
                 });
