@@ -154,7 +154,7 @@ public class PathCreationBehaviour : EntityBehaviour {
     protected override void Update() {
         if (dustyTransform != null) {
             //if the distance to dustys y-axis is less than 60, we need more chunks!
-            if ((pathManagerData.endPoint.y - dustyTransform.position.y) < 60f) {
+            if ((pathManagerData.endPoint.y - dustyTransform.position.y) < EntityFactory.Path.PathManager.MAX_SPAWN_DISTANCE) {
                 if (nextChunks.Count > 0) {
                     SpawnChunk(nextChunks.Dequeue());
                 }

@@ -15,7 +15,7 @@ namespace EventTriggers
                 e.Messager.AddListener<ENTITY_ATTACHED>(msg => {
                     FloatComponent floatcomp = e.GetComponent<FloatComponent>();
                     // Must be floating extra long from a jump
-                    if (floatcomp.floatBecauseJumped && floatcomp.currentFloatTime >= 1.5f) {
+                    if (floatcomp.floatBecauseJumped && floatcomp.currentFloatTime >= JumpRewardBehaviour.LONG_JUMP_TIME) {
                         RaiseEvent();
                     }
                 });
