@@ -16,21 +16,21 @@ namespace EntityFactory.Enemies {
 
             var entity = new Entity("Chaser: " + (count++));
 
-            var gObj = ObjectPoolHandler.Get<ChaserRefs>("Chaser");
-            gObj.name = entity.name;
+            var references = ObjectPoolHandler.Get<ChaserRefs>("Chaser");
+            references.name = entity.name;
 
             var dir = pathPosition.path.GetDirectionAtDistance(pathPosition.Distance);
 
             targetTransform.rotation = Quaternion.LookRotation(Vector3.up, dir);
             var pos = pathPosition.path.GetPositionFromDistance(pathPosition.Distance);
-            gObj.transform.position = pos;
+            references.transform.position = pos;
             targetTransform.position = pos;
 
             BaseEnemy.Create(
-                entity, gObj.transform, pos,
-                25f, gObj.collisionHook,
-                Difficulty.config.ChaserSpeed, gObj.transform,
-                gObj.pixelBloodColor
+                entity, references.transform, pos,
+                25f, references.collisionHook,
+                Difficulty.config.ChaserSpeed, references.transform,
+                references.pixelBloodColor
                 );
 
             var speedComp = entity.GetComponent<SpeedComponent>();
@@ -42,18 +42,18 @@ namespace EntityFactory.Enemies {
 
             entity.AddComponents(
                 pathPosition,
-                new ChaserComponent { references = gObj },
+                new ChaserComponent { references = references },
                 new MoveDirectionComponent { CurrentDirection = dir },
-                new ParticleComponent(gObj.ParticleSystem),
+                new ParticleComponent(references.ParticleSystem),
 
                 new VulnerableColliderComponent(new CollisionHook[] {
-                    gObj.behindCollisionHook
+                    references.behindCollisionHook
                 }),
                 new FloatComponent { floatTarget = targetTransform, startFloatOnDeath = true },
                 new RotationComponent() { view = targetTransform },
                 new FollowPathComponent { targetTransform = targetTransform },
                 new YThresholdComponent { yThreshold = y },
-                new MatchTransformComponent { toTargetTransform = targetTransform, targetTransform = gObj.transform }
+                new MatchTransformComponent { toTargetTransform = targetTransform, targetTransform = references.transform }
             );
 
 

@@ -11,12 +11,12 @@ namespace EntityFactory.Enemies {
 		public static Entity Create(Vector3 position) {
 			var entity = new Entity("Firewall " + (count++));
 
-			var go = ObjectPoolHandler.Get<Transform>("Firewall");
-			go.transform.position = position;
-			go.gameObject.SetActive(true);
+			var view = ObjectPoolHandler.Get<Transform>("Firewall");
+			view.transform.position = position;
+			view.gameObject.SetActive(true);
 
 			entity.AddComponents(
-				new ViewComponent(go, entity),
+				new ViewComponent(view, entity),
 				new EntityReferenceComponent { entity = Singleton<Main>.Instance.plCharacter },
 				new FirewallComponent(),
 				new SpeedComponent { Speed = 25f },

@@ -11,10 +11,10 @@ public class RotateWithDirectionBehaviour : EntityBehaviour
     public MoveDirectionComponent MoveDir { get; set; }
 
     [FillComponent]
-    public RotationComponent View { get; set; }
+    public RotationComponent Rotation { get; set; }
 
     protected override void Update()
     {
-        View.view.localRotation = Quaternion.LookRotation(Vector3.forward, MoveDir.CurrentDirection);
+        Rotation.view.localRotation = Quaternion.LookRotation(Vector3.forward, MoveDir.CurrentDirection);
     }
 }

@@ -8,7 +8,7 @@ public class StroposcopeVisualBehaviour : EntityBehaviour
     [FillComponent] SpriteRendererComponent sprite { get; set; }
     [FillComponent] DustyHandsComponent hands { get; set; }
     bool stroposcope = false;
-    float deltatime = 30;
+    float elapsedTime = 30;
 
     protected override bool UseUpdate()
     {
@@ -36,16 +36,16 @@ public class StroposcopeVisualBehaviour : EntityBehaviour
     public void StartStroposcope()
     {
         stroposcope = true;
-        deltatime = 0;
+        elapsedTime = 0;
     }
 
     protected override void Update()
     {
         if (stroposcope)
         {          
-            deltatime += Pause.DeltaTime;
+            elapsedTime += Pause.DeltaTime;
 
-            float lerp = Mathf.PingPong(deltatime / visual.PingPongDuration, 1f);
+            float lerp = Mathf.PingPong(elapsedTime / visual.PingPongDuration, 1f);
             sprite.Renderer.color = Color.Lerp(visual.StartColor, visual.EndColor, lerp);
             hands.leftHandSprite.color = Color.Lerp(visual.StartColor, visual.EndColor, lerp);
             hands.rightHandSprite.color = Color.Lerp(visual.StartColor, visual.EndColor, lerp);
@@ -59,7 +59,7 @@ public class StroposcopeVisualBehaviour : EntityBehaviour
             hands.rightHandSprite.color = visual.StartColor;
             hands.rightArm.color = visual.StartColor;
             hands.leftArm.color = visual.StartColor;
-            deltatime = 0;
+            elapsedTime = 0;
         }     
     }
 }

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 public class DisableCollisionOnDeathBehaviour : EntityBehaviour {
     [FillComponent]
-    DisableCollisionOnDeathComponent disableOnCollisionComponent { get; set; }
+    DisableCollisionOnDeathComponent disableCollisionOnDeath { get; set; }
 
 
     public override List<Type> GetIncompatibleBehaviours() {
@@ -43,8 +43,8 @@ public class DisableCollisionOnDeathBehaviour : EntityBehaviour {
     protected override void OnEntityDestroyed() {
     }
     void SetColliderState(bool toState) {
-        for (int i = 0; i < disableOnCollisionComponent.collisionHooks.Length; i++) {
-            disableOnCollisionComponent.collisionHooks[i].SendMessages = toState;
+        for (int i = 0; i < disableCollisionOnDeath.collisionHooks.Length; i++) {
+            disableCollisionOnDeath.collisionHooks[i].SendMessages = toState;
         }
     }
 

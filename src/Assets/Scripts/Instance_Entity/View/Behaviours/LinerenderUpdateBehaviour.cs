@@ -6,7 +6,7 @@ public class LinerenderUpdateBehaviour : EntityBehaviour
 	public LineRenderComponent lr { get; set; }
 
 	[FillComponent]
-	public SwingerComponent pc { get; set; }
+	public SwingerComponent swinger { get; set; }
 
 	protected override bool UseUpdate()
 	{
@@ -14,7 +14,7 @@ public class LinerenderUpdateBehaviour : EntityBehaviour
 	}
 	protected override void Update()
 	{
-		lr.lineRender.SetPosition(0, pc.swingPoint.position);
-		lr.lineRender.SetPosition(1, pc.head.position);
+		lr.lineRender.SetPosition(0, swinger.swingPoint.position);
+		lr.lineRender.SetPosition(1, swinger.head.position);
 	}
 }
