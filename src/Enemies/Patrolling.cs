@@ -21,12 +21,10 @@ namespace EntityFactory.Enemies {
                 references.pixelBloodColor
             );
 
-            Func<float, float> method = Interpolation.SmoothStep;
-
             entity.AddComponents(
                 new PatrollerComponent { references = references },
                 new FromToComponent { from = position + fromPos, to = position + toPos },
-                new InterpolationComponent { duration = speed, method = method },
+                new InterpolationComponent { duration = speed, method = Interpolation.SmoothStep },
                 new LineRenderComponent { lineRender = references.lineRenderer }
             );
 

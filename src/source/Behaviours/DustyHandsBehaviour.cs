@@ -91,8 +91,6 @@ public class DustyHandsBehaviour : EntityBehaviour
             {
                 if (superFist.entitiesToFist.Count > 0)
                 {
-                    var currentPos = viewComponent.View.position;
-                    float oldHeight = currentPos.y;
 
                     fistTargetEntity = superFist.entitiesToFist.OrderByDescending(e => e.GetComponent<SuperFistTargetComponent>().target.position.y).First();
                 }
@@ -114,7 +112,7 @@ public class DustyHandsBehaviour : EntityBehaviour
 
             if (superFistTime <= fistBuildUp)
             { 
-                var beforeRelease = fistBuildupPosition + (Vector3)viewComponent.View.position;
+                var beforeRelease = fistBuildupPosition + viewComponent.View.position;
                 handsComponent.rightHandTarget.position = Interpolation.LerpUnclamped(fistStartPosition, beforeRelease, Mathf.Clamp01(Interpolation.Overshoot(GetNormalTime(fistBuildUp), 3)));
                 handsComponent.rightHandSprite.transform.localScale = Vector3.one * Mathf.Lerp(1, fistScale, Mathf.Clamp01(GetNormalTime(fistBuildUp)));
             }
@@ -122,7 +120,7 @@ public class DustyHandsBehaviour : EntityBehaviour
             { 
                 var percentageOfActionDone = Mathf.Clamp01(Interpolation.Overshoot(Interpolation.Accelerate(GetNormalTime(fistRelease, fistBuildUp)), 3));
                 var direction = fistTargetPosition - viewComponent.View.position;
-                var beforeRelease = fistBuildupPosition + (Vector3)viewComponent.View.position;
+                var beforeRelease = fistBuildupPosition + viewComponent.View.position;
                 handsComponent.rightHandTarget.position = Interpolation.LerpUnclamped(beforeRelease, fistTargetPosition, percentageOfActionDone);
                 if (!fistHit && percentageOfActionDone >= 1.0f)
                 {
@@ -214,8 +212,7 @@ public class DustyHandsBehaviour : EntityBehaviour
         Vector3 secondPosition = pathComponent.path.GetPositionFromDistance(dist - secondOffsetDistance);
         Vector3 dirVector = pos - secondPosition;
         Quaternion rot = Quaternion.AngleAxis(normalRotation, Vector3.forward);
-        Vector3 direction = rot * dirVector;
-        hand.right = direction;
+        hand.right = rot * dirVector;
         hand.transform.position = pos;
     }
 

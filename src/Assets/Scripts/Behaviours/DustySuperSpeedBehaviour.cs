@@ -89,7 +89,7 @@ public class DustySuperSpeedBehaviour : EntityBehaviour
         this.speed.SpeedMax = this.superSpeed.SpeedMax;
 	    this.speed.speedMode = SpeedComponent.SpeedModes.Constant;
 		Transform speedWaveTransform = this.dusty.refs.speedWave.transform;
-		float speedxWave = 1.0f * UnityEngine.Random.Range(this.speed.Speed / this.superSpeed.SpeedMax, 2 * this.speed.Speed / this.superSpeed.SpeedMax);
+		float speedxWave = UnityEngine.Random.Range(this.speed.Speed / this.superSpeed.SpeedMax, 2 * this.speed.Speed / this.superSpeed.SpeedMax);
 		speedWaveTransform.localScale = this.dusty
 			.refs
 			.speedWave

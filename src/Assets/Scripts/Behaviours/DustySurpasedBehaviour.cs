@@ -20,9 +20,7 @@ public class DustySurpasedBehaviour : EntityBehaviour
 	protected override bool UseUpdate() { return true; }
 	protected override void Update()
 	{
-		var dustyYpos = DustyEntity.GetComponent<ViewComponent>().View.position;
-
-		if (dustyYpos.y - 1.655f > SurpassLocation.SurpassVector3.y && !passed)
+		if (DustyEntity.GetComponent<ViewComponent>().View.position.y - 1.655f > SurpassLocation.SurpassVector3.y && !passed)
 		{
 			DustyEntity.GetComponent<DustyScoreMultiplierComponent>().scoreMultiplier +=0.5f;
 			this.passed = true;

@@ -17,8 +17,7 @@ public class InvincibilityComponent : IComponent
 	{
 		get { return invincibilityTimeLeft; }
 		set {
-			float unclampedValue = Mathf.Max(value, 0f);
-			invincibilityTimeLeft = unclampedValue;
+			invincibilityTimeLeft = Mathf.Max(value, 0f);
 		}
 	}
 }

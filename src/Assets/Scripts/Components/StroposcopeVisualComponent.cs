@@ -20,8 +20,7 @@ public class StroposcopeVisualComponent : IComponent
         get { return runDuration; }
         set
         {
-            float clampedValue = Mathf.Max(value, 0f);
-            runDuration = clampedValue;
+            runDuration = Mathf.Max(value, 0f);
         }
     }
     private float pingpongDuration;

@@ -35,8 +35,7 @@ public class WithinRangeComponent : IComponent
         get { return percentage; }
         set
         {
-            var clampedValue = Mathf.Clamp01(value);
-            percentage = clampedValue;
+            percentage = Mathf.Clamp01(value);
         }
     }
 
@@ -77,8 +76,7 @@ public class WithinRangeComponent : IComponent
         }
         set
         {
-            var limitValue = Mathf.Clamp(value, 0f, float.MaxValue);
-            totalGrapTime = limitValue;
+            totalGrapTime = Mathf.Clamp(value, 0f, float.MaxValue);
         }
     }
 
@@ -91,8 +89,7 @@ public class WithinRangeComponent : IComponent
         }
         set
         {
-            var limitValue = Mathf.Min(totalGrapTime, value);
-            grapTime = limitValue;
+            grapTime = Mathf.Min(totalGrapTime, value);
         }
     }
 

@@ -213,8 +213,7 @@ namespace EntityFactory
 		{
 			if (File.Exists(PlayerSaveBehaviour.savePath))
 			{
-				var loadString = File.ReadAllText(PlayerSaveBehaviour.savePath);
-				return TryLoadFromString(loadString);
+				return TryLoadFromString(File.ReadAllText(PlayerSaveBehaviour.savePath));
 			}
 			else
 			{

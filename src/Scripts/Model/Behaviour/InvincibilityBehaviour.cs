@@ -23,7 +23,7 @@ public class InvincibilityBehaviour : EntityBehaviour {
 
     void OnDustyHit(MSGS.DUSTY_LOST_SHIELD msg) {
         if (invincible.IsVulnerable) {
-            invincible.InvincibilityTimeLeft += 1f;
+            invincible.InvincibilityTimeLeft += InvincibilityComponent.INVUL_TIME_ON_HIT;
             AttachedEntity.Messager.PostMessage((MSGS.DUSTY_INVINCIBILITY_ON x) => { });
         }
     }

@@ -33,7 +33,7 @@ public class ShieldBehaviour : EntityBehaviour
     {
         if (shield.Charges == shield.MaxCharges)
         {
-            float coins = shield.ShieldToCoinsRate * (1 + (float)currency.Multiplier);
+            float coins = shield.ShieldToCoinsRate * (1 + currency.Multiplier);
             MSGer.Post((MSGS.PLAYER_FREE_CURRENCY_DELTA msg) => { msg.deltaFree = coins; });
             FloatyText.Create(StringExtensions.Size(TmproIDRef.InlineString(TmproID.Salvage) + TmproIDRef.InlineString(TmproID.Shield), 65) + "\n" + StringExtensions.Color("+" + CurrencyTypeHelper.GetCurrencyInfo(CurrencyType.Free).FormattedSpriteNumber + coins.ToString("0"), Color.yellow), Singleton<Main>.Instance.guiCanvas.transform.position).SizeStart(0.5f).PositionEndLocal(Vector3.up * 5);
         }
