@@ -91,7 +91,6 @@ public class DustyHandsBehaviour : EntityBehaviour
             {
                 if (superFist.entitiesToFist.Count > 0)
                 {
-
                     fistTargetEntity = superFist.entitiesToFist.OrderByDescending(e => e.GetComponent<SuperFistTargetComponent>().target.position.y).First();
                 }
             }
