@@ -778,7 +778,7 @@ public class PlayerDataComponent : IComponent
     }
 
     public float GetAchievementBonus() {
-        return achievements.Sum(x => x.stage) * 0.1f;
+        return achievements.Sum(x => x.stage) * RRCOMAchievement.ACHIEVEMENT_MULTIPLIER_BONUS;
     }
 
     #endregion
