@@ -77,7 +77,7 @@ public class GUIScreenRR : MonoBehaviour, IInitialize
 	public void CheckForOpeningOfRRInfoWindow()
     {
 		PlayerDataComponent player = Main.Instance.PlayerData;
-		bool hasRRid = !string.IsNullOrEmpty(player.RRid) ? true : false;
+		bool hasRRid = !string.IsNullOrEmpty(player.RRid);
 
 		rrInfoScreen.gameObject.SetActive(!hasRRid);
 		rrTransferScreen.gameObject.SetActive(hasRRid);
